@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+
+namespace Dto.Form.Fields {
+    /// <summary>
+    /// Multiple-choice field with its options and a mode string.
+    /// </summary>
+    [Serializable()]
+    public class MultipleFieldDto : FormFieldDto
+    {
+		public MultipleFieldDto(){
+            this.fieldType = Common.Form.FieldType.Multiple;
+		}
+
+		public String mode { get; set; }
+		public List<MItemDto> options { get; set; }
+
+		/// <summary>
+		/// Returns the label of the option with this Id, or null when none matches.
+		/// </summary>
+		public String getOptionLabel(Guid optionId){
+			if(options == null){
+				return null;
+			}
+			foreach (var o in options)
+			{
+				if(o.Id.Equals(optionId)){
+					return o.label;
+				}
+			}
+			return null;
+		}
+	}
+}

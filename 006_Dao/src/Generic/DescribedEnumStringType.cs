@@ -1,0 +1,62 @@
+using System;
+using NHibernate.Type;
+using NHibernate;
+
+namespace Dao.Generic
+{
+    /// <summary>
+    /// Maps enum T to its name string in the database.
+    /// </summary>
+    public class DescribedEnumStringType<T> : EnumStringType where T : struct
+    {
+        public DescribedEnumStringType()
+            : base(typeof(T))
+        {
+        }
+
+        public override object GetInstance(object code)
+        {
+            try
+            {
+                // A null or unknown string makes Enum.Parse throw; only
+                // ArgumentOutOfRangeException is wrapped.
+                return FromString(code as string);
+            }
+            catch (ArgumentOutOfRangeException cause)
+            {
+                throw new HibernateException(string.Format("Can't Parse {0} as [{1}]", code, typeof(T)), cause);
+            }
+        }
+
+        public override object GetValue(object code)
+        {
+            return GetDescriptionOf((T)code);
+        }
+
+        public override void Set(System.Data.IDbCommand cmd, object value, int index)
+        {
+            System.Data.IDataParameter parm = (System.Data.IDataParameter)cmd.Parameters[index];
+            // A null value is written as DBNull.
+            if (value == null)
+            {
+                parm.Value = DBNull.Value;
+            }
+            else
+            {
+                parm.Value = GetDescriptionOf((T)value);
+            }
+        }
+
+        private static object FromString(string value)
+        {
+            Type type = typeof(T);
+            // Case-insensitive, so "monday" and "Monday" give the same value.
+            return Enum.Parse(type, value, true);
+        }
+
+        private static string GetDescriptionOf(T value)
+        {
+            return value.ToString();
+        }
+    }
+}

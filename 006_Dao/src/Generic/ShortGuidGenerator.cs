@@ -1,0 +1,21 @@
+using Common.Util;
+using NHibernate.Engine;
+using NHibernate.Id;
+
+namespace Dao.Generic
+{
+    /// <summary>
+    /// Every new entity receives a fresh ShortGuid id, so no database sequence is needed.
+    /// </summary>
+    internal class ShortGuidGenerator : IIdentifierGenerator
+    {
+        #region IIdentifierGenerator Members
+
+        public object Generate(ISessionImplementor session, object obj)
+        {
+            return ShortGuid.NewGuid();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,8 @@
+using Dao.Generic;
+namespace Dao
+{
+	/// <summary>
+	/// Only the generic operations, keyed by string id.
+	/// </summary>
+	public class PointItemDao : HibernateDao<PointItem, string> , IPointItemDao{}
+}

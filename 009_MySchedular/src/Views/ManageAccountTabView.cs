@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace MySchedular.Views
+{
+    /// <summary>
+    /// Interaction logic for ManageAccountTabView.xaml
+    /// </summary>
+    public partial class ManageAccountTabView : UserControl
+    {
+        public ManageAccountTabView()
+        {
+            // Builds the XAML tree; Menus and CfgTabs exist only after this.
+            InitializeComponent();     
+        }
+    }
+}

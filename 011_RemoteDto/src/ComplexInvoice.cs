@@ -1,0 +1,22 @@
+using System;
+using System.Collections.Generic;
+
+namespace RemoteDto
+{
+    /// <summary>
+    /// An invoice bundled with its parties, sale records, vender, provider and paid amount.
+    /// </summary>
+    [Serializable]
+    public class ComplexInvoice
+    {
+        #region required
+        public InvoiceDto Invoice { get; set; }
+        public ClientDto ShipTo { get; set; }
+        public ClientDto BillTo { get; set; }
+        public IList<SaleRecordDto> SaleRecords { get; set; }
+        public VenderCfgDto Vender { get; set; }
+        public ResourceInfoDto Provider { get; set; }
+        public decimal Paid { get; set; }
+        #endregion
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+
+namespace RemoteDto
+{
+    [Serializable]
+    public class TaxItemDto : IdentifiableDto
+    {
+        public string Name { get; set; }
+        /// <summary>
+        /// A percentage. ValueLabel shows 8.5 as "8.50%", using the current culture's decimal
+        /// separator.
+        /// </summary>
+        public decimal TaxValue { get; set; }
+        public bool IsEnabled { get; set; }
+
+        [Newtonsoft.Json.JsonIgnore]
+        public string ValueLabel
+        {   
+            get{
+                return TaxValue.ToString("f2")+"%";
+            }
+        }
+        
+        [Newtonsoft.Json.JsonIgnore]
+        public string Display
+        {
+            get
+            {
+                if(IsEnabled)
+                {
+                    return Name+": "+ValueLabel;
+                }
+                // "[Disabled]" is appended with no space before it.
+                return Name+": "+ValueLabel + "[Disabled]";
+            }
+        }
+    }
+}
