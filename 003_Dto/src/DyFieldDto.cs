@@ -1,5 +1,4 @@
 using System;
-using Common.Model;
 using AppResource;
 
 namespace Dto {

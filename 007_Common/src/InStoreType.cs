@@ -29,7 +29,52 @@ namespace Common
         /// 消费卡内金额
         /// </summary>
         [System.ComponentModel.Description("消费卡内金额")]
-        INCARDCREDIT
+        INCARDCREDIT,
+        /// <summary>
+        /// 套餐
+        /// </summary>
+        [System.ComponentModel.Description("套餐")]
+        COMBO,
+        /// <summary>
+        /// 店内预存
+        /// </summary>
+        [System.ComponentModel.Description("店内预存")]
+        Credit,
+        /// <summary>
+        /// 默认
+        /// </summary>
+        [System.ComponentModel.Description("默认")]
+        DEFAULT,
+        /// <summary>
+        /// 消费店内金额
+        /// </summary>
+        [System.ComponentModel.Description("消费店内金额")]
+        InStoreCredit,
+        /// <summary>
+        /// 消费店内预存
+        /// </summary>
+        [System.ComponentModel.Description("消费店内预存")]
+        InStoreItem,
+        /// <summary>
+        /// 金额
+        /// </summary>
+        [System.ComponentModel.Description("金额")]
+        MONEY,
+        /// <summary>
+        /// 消费卡内金额
+        /// </summary>
+        [System.ComponentModel.Description("消费卡内金额")]
+        MyCardCredit,
+        /// <summary>
+        /// 积分
+        /// </summary>
+        [System.ComponentModel.Description("积分")]
+        POINT,
+        /// <summary>
+        /// 服务
+        /// </summary>
+        [System.ComponentModel.Description("服务")]
+        SERVICE
     }
 
      /// <summary>
@@ -49,7 +94,13 @@ namespace Common
          /// 折扣率
          /// </summary>
          [System.ComponentModel.Description("商品打折")]
-         DISCOUNT
+         DISCOUNT,
+
+         [System.ComponentModel.Description("累计店内积分")]
+         Points,
+
+         [System.ComponentModel.Description("商品打折")]
+         Discount
      }
 
      /// <summary>
@@ -65,6 +116,8 @@ namespace Common
 
         ONINVOICE,
 
-        ONPAY
+        ONPAY,
+
+        ConvertItem
      }
 }

@@ -20,6 +20,24 @@ namespace RemoteDto
         public IList<InvoiceTaxItemDto> TaxItems { set; get; }
         #endregion
 
+        public string ProductId { get; set; }
+        public string VenderId { get; set; }
+        public decimal UnitCost { get; set; }
+        public string ReturnFromInvoice { get; set; }
+        public string ReturnFromInvoiceLine { get; set; }
+
+        /// <summary>
+        /// Adds a tax of taxRate percent on this line's amount, rounded to cents.
+        /// </summary>
+        public void AddTax(string taxName, decimal taxRate)
+        {
+            if (TaxItems == null)
+            {
+                TaxItems = new List<InvoiceTaxItemDto>();
+            }
+            TaxItems.Add(new InvoiceTaxItemDto { OwnerId = OwnerId, InvoiceLineId = Id, Name = taxName, TaxValue = taxRate, Amount = Math.Round(Amount * taxRate / 100, 2) });
+        }
+
         #region non-json
         /// <summary>
         /// Pre-tax amount. Example: 3 × 12.50 = 37.50. A negative Qty gives a negative amount.

@@ -47,28 +47,8 @@ namespace AppEvent.Event
     /// Reply base; R is the concrete reply type FromJson returns.
     /// </summary>
     [Serializable]
-    public class EventResult<R> : IEventResult where R : IEventResult
+    public class EventResult<R> : EventResult, IEventResult where R : IEventResult
     {
-        public static String Result = "ResultEvent.Result";
-        public static String Fault = "ResultEvent.Fault";
-
-        public String Msg { get; set; }
-        public bool AccessDenied;
-
-        /// <summary>
-        /// True only when the name equals Result; a reply under any other name, not just Fault,
-        /// reads as failed.
-        /// </summary>
-        public bool Success
-        {
-            get { return EventResult<R>.Result.Equals(getName()); }
-        }
-
-        public String getName()
-        {
-            return _name;
-        }
-
         /// <summary>
         /// Dates are read as ISO strings with Unspecified kind, so no time zone shift is applied on
         /// the receiver.
@@ -82,22 +62,15 @@ namespace AppEvent.Event
             });
         }
 
-        /// <summary>
-        /// Public so the serializer keeps the name, since Success depends on it.
-        /// </summary>
-        public String _name = EventResult<R>.Result;
-
-        public EventResult(String eventName)
+        public EventResult(String eventName) : base(eventName)
         {
-            _name = eventName;
         }
 
         /// <summary>
         /// A parameterless reply starts in the success state.
         /// </summary>
-        public EventResult()
+        public EventResult() : base(Result)
         {
-            _name = EventResult<R>.Result;
         }
     }
 }

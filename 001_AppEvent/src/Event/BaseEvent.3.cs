@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json;
 
 using AppEvent.Event;
 
@@ -10,13 +11,21 @@ namespace AppEvent.Event {
     /// </summary>
     [Serializable]
     public abstract class BaseEvent : EventArgs, IGenericEvent {
-        private String name;
-        private Object data;
+        public string name { get; set; }
+
+        public object data { get; set; }
      
         public String Op;
         public string UserName;
         public string Pass;
         public string ProdVer;
+        public string OpVenderId;
+
+        /// <summary>
+        /// The field is public, so JSON round-trips it. A deserialized event keeps the flag the
+        /// sender computed and does not recompute it.
+        /// </summary>
+        public bool _async;
     
         private bool encrypted = false;
         /// <summary>
@@ -28,8 +37,25 @@ namespace AppEvent.Event {
         /// </summary>
         public bool _expectREsult = true;
 
-        public abstract EventResult FaultResult();
-        public abstract EventResult SuccessResult();
+        /// <summary>
+        /// The reply as an EventResult. An event of the generic family answers through its own
+        /// FaultResult/SuccessResult, which IGenericEvent reaches; one of this family overrides these.
+        /// </summary>
+        public virtual EventResult FaultResult() {
+            return (EventResult)((IGenericEvent)this).FaultResult();
+        }
+
+        public virtual EventResult SuccessResult() {
+            return (EventResult)((IGenericEvent)this).SuccessResult();
+        }
+
+        IEventResult IGenericEvent.FaultResult() {
+            return FaultResult();
+        }
+
+        IEventResult IGenericEvent.SuccessResult() {
+            return SuccessResult();
+        }
 
         /// <summary>
         /// The event name identifies the operation; results reuse it to signal success or fault.
@@ -78,6 +104,35 @@ namespace AppEvent.Event {
         public void setOp(string op)
         {
             this.Op = op;
+        }
+
+        public void setOpVender(string venderId)
+        {
+            OpVenderId = venderId;
+        }
+
+        public string getOp()
+        {
+            return Op;
+        }
+
+        public string getOpVender()
+        {
+            return OpVenderId;
+        }
+
+        public bool isAsync()
+        {
+            return _async;
+        }
+
+        IGenericEvent IGenericEvent.FromJson(string data)
+        {
+            return (IGenericEvent) JsonConvert.DeserializeObject(data, GetType(), new JsonSerializerSettings
+            {
+                DateFormatHandling = DateFormatHandling.IsoDateFormat
+                , DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
+            });
         }
         public bool expectResult() {
             return _expectREsult;

@@ -1,12 +1,13 @@
 using System;
+using Newtonsoft.Json;
 
 namespace AppEvent.Event {
 
     [Serializable]
-    public class EventResult : BaseEvent {
+    public class EventResult : BaseEvent, IEventResult {
         public static String Result = "ResultEvent.Result";
         public static String Fault = "ResultEvent.Fault";
-        public string Msg;
+        public string Msg { get; set; }
 
 
         /// <summary>
@@ -32,6 +33,13 @@ namespace AppEvent.Event {
 
         public override EventResult SuccessResult() {
             return new EventResult(Result);
+        }
+
+        IEventResult IEventResult.FromJson(String json) {
+            return (IEventResult)JsonConvert.DeserializeObject(json, GetType(), new JsonSerializerSettings() {
+                DateFormatHandling = DateFormatHandling.IsoDateFormat,
+                DateTimeZoneHandling = DateTimeZoneHandling.Unspecified,
+            });
         }
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
+using Common.Form;
 using Dto.Form.Fields;
 
 namespace Dto.Form

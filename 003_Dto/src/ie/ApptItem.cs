@@ -4,19 +4,6 @@ using Common.Util;
 using System;
 using System.Collections.Generic;
 
-namespace Dto.ie
-{
-  /// <summary>
-  /// The values from ToCsvRow must line up one to one, in order, with the GetCsvHeader columns.
-  /// </summary>
-  public interface CsvItem
-  {
-    IList<string> GetCsvHeader();
-    IList<string> ToCsvRow();
-  }
-
-}
-
 namespace Dto {
 	/// <summary>
 	/// Appt data to be sent over http request.

@@ -1,7 +1,3 @@
-using ServiceStack;
-using ServiceStack.Logging;
-using ServiceStack.Messaging;
-using ServiceStack.Text;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,0 +1,10 @@
+using System;
+
+namespace Common.AppException
+{
+    public class DupAccountNameException : Exception
+    {
+        public DupAccountNameException(String message) : base(message) {
+        }
+    }
+}

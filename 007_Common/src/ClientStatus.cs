@@ -1,0 +1,14 @@
+using System;
+
+namespace Common
+{
+    [Serializable]
+    public enum ClientStatus
+    {
+        ACTIVE,
+        Active,
+        All,
+        不活跃,
+        活跃
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Common.Form
+{
+    [Serializable]
+    public enum EntryItemType
+    {
+    }
+}

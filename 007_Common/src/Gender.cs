@@ -1,0 +1,14 @@
+using System;
+
+namespace Common
+{
+    [Serializable]
+    public enum Gender
+    {
+        F,
+        FEMALE,
+        Female,
+        M,
+        女
+    }
+}

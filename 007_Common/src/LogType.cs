@@ -1,0 +1,11 @@
+using System;
+
+namespace Common
+{
+    [Serializable]
+    public enum LogType
+    {
+        Event,
+        INFO
+    }
+}

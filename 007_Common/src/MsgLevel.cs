@@ -1,0 +1,13 @@
+using System;
+
+namespace Common
+{
+    [Serializable]
+    public enum MsgLevel
+    {
+        Critical,
+        Error,
+        Info,
+        Warning
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Common
+{
+    [Serializable]
+    public enum MyProd
+    {
+        Client,
+        Port365
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Common
+{
+    [Serializable]
+    public enum OverPaidOpt
+    {
+        Not,
+        ToCustomer,
+        ToEmployee
+    }
+}

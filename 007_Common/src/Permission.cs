@@ -1,0 +1,54 @@
+using System;
+
+namespace Common
+{
+    [Serializable]
+    public enum Permission
+    {
+        ACCESS_BILL,
+        ACCESS_SCHEDULE,
+        AddWorkingHourNtoAnyMobile,
+        Appt_AdjustHistorical,
+        Appt_CheckIn,
+        Appt_Close,
+        Appt_Create,
+        Appt_Edit,
+        Appt_TreatProc,
+        CoachTreatProc_Create,
+        ColumnEvent,
+        CreateInvoice,
+        Finance_DoSale,
+        Finance_Invoice,
+        InstoreRecharge,
+        InstoreRefund,
+        InvoiceCreate,
+        InvoiceEdit,
+        InvoiceEditPayment,
+        InvoicePayment,
+        MANAGE_ASR,
+        MANAGE_BILLING,
+        MANAGE_INVOICE,
+        MANAGE_PAYMENT,
+        MANAGE_SALE,
+        ManageCustRef,
+        OpenInvoice,
+        Patient_Create,
+        Patient_Modify,
+        PayFromAppt,
+        Payment,
+        PaymentCreate,
+        PaymentEdit,
+        Payment_View,
+        PerPaymtAdd,
+        PerPaymtEdit,
+        PrintView,
+        R_36_ResourceTab,
+        SALE_PAYMNET,
+        SuperAdmin,
+        TreatProc_Create,
+        TreatProc_Query,
+        VENDER_ADD,
+        VENDER_VIEW,
+        VenderCfg_Edit
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Common
+{
+    [Serializable]
+    public enum TaskStatus
+    {
+        Cancelled,
+        Finished,
+        InProgress,
+        New,
+        Overdue
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Common
+{
+    [Serializable]
+    public enum UserName
+    {
+        System
+    }
+}

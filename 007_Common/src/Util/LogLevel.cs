@@ -1,0 +1,17 @@
+using System;
+
+namespace Common.Util
+{
+    [Serializable]
+    public enum LogLevel
+    {
+        DEBUG,
+        ERROR,
+        Error,
+        INFO,
+        Trace,
+        VERBOSE,
+        WARNING,
+        Warn
+    }
+}
