@@ -106,7 +106,7 @@ namespace AppEventHandler.Handler
                 clientService.RemovePatientById(realEvent.CustId);
             }
 
-            if (Event.getName().Equals(CustEvent.FindRefersAndLabels)) {
+            if (Event.getName().Equals(CustEvent.FindLabels)) {
                 result.Refers = clientService.getReferList();
                 result.Labels = clientService.getLabelList();
             }

@@ -42,7 +42,7 @@ namespace AppEventHandler.Handler
 
             
 
-            if (Event.getName().Equals(MyServEvent.FindActive))
+            if (Event.getName().Equals(MyServEvent.FindAvailByVender))
             {
                 result.Services = servService.findActiveServices();
             }

@@ -65,9 +65,7 @@ namespace AppEventHandler.Handler
             {
                 myProductService.deleteById(e.ProductId, e.Op);
             }
-            // This compares against a MyServEvent name, not a ProductEvent one, but still reads
-            // CatId from the ProductEvent cast.
-            if (Event.getName().Equals(MyServEvent.FindByCatId))
+            if (Event.getName().Equals(ProductEvent.FindByCatId))
             {
                 result.Products = myProductService.findAllProdsByCat(e.CatId);
             }

@@ -13,6 +13,33 @@ namespace Dto
 	public partial class AppCfgDto
 	{
 		/// <summary>
+		/// Calendar and display settings, one per SettingKey of the same name.
+		/// </summary>
+		public string ApptBilledColor { get; set; }
+		public string ApptCanceledColor { get; set; }
+		public string ApptCheckedInColor { get; set; }
+		public string ApptClosedColor { get; set; }
+		public string ApptNewColor { get; set; }
+		public string ApptPaidColor { get; set; }
+		public string ApptHasBalanceColor { get; set; }
+		public string BkPath { get; set; }
+		public int CalenderEnd { get; set; }
+		public int CalenderStart { get; set; }
+		public int ColumnWidth { get; set; }
+		public string HeaderBkColor { get; set; }
+		public int HeaderHeight { get; set; }
+		public string OffPeakTimeColor { get; set; }
+		public string PeakTimeColor { get; set; }
+		public int RowHeight { get; set; }
+		public float ScannerDpi { get; set; }
+		public string ScannerId { get; set; }
+		public string ScannerName { get; set; }
+		public string ServerIp { get; set; }
+		public string ServerPort { get; set; }
+		public int TimeScale { get; set; }
+		public string ApptToolTip { get; set; }
+
+		/// <summary>
 		/// Master settings
 		/// </summary>
 		public Dictionary<SettingKey, string> Master {

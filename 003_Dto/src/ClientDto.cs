@@ -2,6 +2,7 @@ using AppResource;
 using Common;
 using Common.Util;
 using System;
+using System.Collections.Generic;
 
 namespace Dto
 {
@@ -47,6 +48,17 @@ namespace Dto
     public decimal InStorePoint { get; set; }
 
     public MyCardDto MyCard { get; set; }
+
+    public IList<DyProperty> DyPropertys { get; set; }
+
+    /// <summary>
+    /// Ids of the client's sale records not yet invoiced, comma separated.
+    /// </summary>
+    public string BillableItemIds { get; set; }
+
+    public string FullName {
+      get { return Name; }
+    }
 
     /// <summary>
     /// Example: Name "Ann" with PatientNo 12 gives "Ann (12)".

@@ -12,7 +12,14 @@ namespace Dto {
 		public int PatientNo { get; set; }
     public string FileNo { get; set; }
     public string Label { get; set; }
-		public string Name { get; set; }
+		/// <summary>
+		/// The last name, then the first.
+		/// </summary>
+		public string Name {
+			get { return String.IsNullOrEmpty(FirstName) ? LastName : LastName + " " + FirstName; }
+		}
+		public string FirstName { get; set; }
+		public string LastName { get; set; }
 		public Common.Gender Gender { get; set; }
     public string BirthDate { get; set; }
     public string Title { get; set; }

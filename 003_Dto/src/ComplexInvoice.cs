@@ -18,7 +18,7 @@ namespace Dto {
 
     public ClientDto BillTo { get; set; }
 
-    public List<SaleRecordDto> SaleRecords { get; set; }
+    public IList<SaleRecordDto> SaleRecords { get; set; }
 
     public VenderCfgDto Vender { get; set; }
 

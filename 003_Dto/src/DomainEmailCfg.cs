@@ -45,6 +45,14 @@ namespace Dto {
 
         public string SenderName { get; set; }
         public string SenderEmail { get; set; }
+        public string ReplyEmail { get; set; }
+        public bool IsEnabled { get; set; }
+        public bool UseHtml { get; set; }
+        public string SmtpServer { get; set; }
+        public string SmtpPort { get; set; }
+        public string SmtpAccount { get; set; }
+        public string SmtpPass { get; set; }
+        public bool UseSSL { get; set; }
 
         public Dictionary<string,GeneralMsgTmpl> MsgTmpls {
             get;

@@ -6,6 +6,10 @@ namespace Dto
 	[Serializable]
 	public partial class GeneralMsgTmpl 
 	{
+		public string Title {
+			get;set;
+		}
+
 		/// <summary>
 		/// 模板，由系统定义
 		/// 1. 可以使用的变量

@@ -23,5 +23,12 @@ namespace Dto {
     public NotifyTypeCfg ResourceSms { get; set; }
 
     public NotifyTypeCfg CustSms { get; set; }
+
+    /// <summary>
+    /// Appointment changes that are sent to the resource and to the customer.
+    /// </summary>
+    public NotifyTypeCfg Resource { get; set; }
+
+    public NotifyTypeCfg Cust { get; set; }
   }
 }

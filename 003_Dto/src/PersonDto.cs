@@ -7,7 +7,18 @@ namespace Dto {
     public class PersonDto : TrackableDto
   {
     
-    public String Name { get; set; }
+    /// <summary>
+    /// The name as one text: the last name, then the first. Setting it keeps the whole text as the
+    /// last name, which is how a name entered in one field is stored.
+    /// </summary>
+    public String Name {
+      get { return String.IsNullOrEmpty(FirstName) ? LastName : LastName + " " + FirstName; }
+      set { LastName = value; FirstName = ""; }
+    }
+
+    public String FirstName { get; set; }
+
+    public String LastName { get; set; }
 
     public Gender Gender { get; set; }
 

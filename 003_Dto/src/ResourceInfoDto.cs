@@ -8,7 +8,17 @@ namespace Dto {
     {
         public int ResourceNo { get; set; }
 
-        public String Name { get; set; }
+        /// <summary>
+        /// The last name, then the first. Setting it keeps the whole text as the last name.
+        /// </summary>
+        public String Name {
+            get { return String.IsNullOrEmpty(FirstName) ? LastName : LastName + " " + FirstName; }
+            set { LastName = value; FirstName = ""; }
+        }
+
+        public String FirstName { get; set; }
+
+        public String LastName { get; set; }
 
         public int HourRate { get; set; }
 
@@ -30,9 +40,6 @@ namespace Dto {
 
         public List<WorkSpan> WorkAbs { get; set; }
         
-        /// <summary>
-        /// Written only through AddWorkingHour.
-        /// </summary>
         private IList<TimeSpanInfoDto> _wh = new List<TimeSpanInfoDto>();
 
         public string Display {
@@ -68,6 +75,10 @@ namespace Dto {
             {
                 return _wh.OrderBy(w => w.DayOfWeek).ToList();
             }
+            set
+            {
+                _wh = value == null ? new List<TimeSpanInfoDto>() : new List<TimeSpanInfoDto>(value);
+            }
         }
         public void AddWorkingHour(TimeSpanInfoDto ts)
         {
@@ -102,6 +113,24 @@ namespace Dto {
         }
 
         public bool ApptConflict { get; set; }
+
+        public bool WorkingHourConflict { get; set; }
+
+        /// <summary>
+        /// True when one of the day's working hours covers the whole of start to end; an end at or
+        /// before the start of the hours is taken as the next day.
+        /// </summary>
+        public bool CheckAvail(DateTime start, DateTime end)
+        {
+            foreach (TimeSpanInfoDto wh in getWorkingHoursByDate(start))
+            {
+                DateTime from = start.Date.AddHours(wh.StartHour).AddMinutes(wh.StartMinute);
+                DateTime to = start.Date.AddHours(wh.EndHour).AddMinutes(wh.EndMinute);
+                if (to <= from) to = to.AddDays(1);
+                if (start >= from && end <= to) return true;
+            }
+            return false;
+        }
 
         /// <summary>
         /// Either empty or the conflict text followed by two spaces.

@@ -12,5 +12,7 @@ namespace Dto {
   [Serializable]
   public class OtherCfg {
     public bool DisableWaitingList { get; set; }
+    public bool EnableSimpleAuth { get; set; }
+    public bool EnableBilling { get; set; }
   } 
 }

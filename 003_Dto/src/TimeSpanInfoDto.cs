@@ -31,6 +31,10 @@ namespace Dto {
 
         public TimeSpanInfoDto() { }
 
+        public TimeSpanInfoDto(string resourceId, DayOfWeek day, int startHour, int startMinute, int endHour, int endMinute)
+          : this(resourceId, null, day, startHour, startMinute, endHour, endMinute) {
+        }
+
         /// <summary>
         /// Seconds are fixed at 0. LocationName stays null here, so Desc shows "[]".
         /// </summary>

@@ -105,7 +105,7 @@ namespace Service
             using (var db = new LiteDatabase(AppUtil.AppMsgFilePath))
             {
                 var col = db.GetCollection<AppMessage>("AppMessage");
-                col.Delete(x => x.Id == msgId);
+                col.DeleteMany(x => x.Id == msgId);
             }
         }
     }

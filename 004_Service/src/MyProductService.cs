@@ -176,7 +176,7 @@ namespace Service
             var cat = catDao.Get(catId);
             // An unknown category id throws instead of returning an empty list.
             if (cat == null) throw new Exception(SchedulerResource.Err_CatNotFound);
-            var strSql = "Select ID from REGUlAR_CAT_VIEW where ";
+            var strSql = "Select ID from PRODUCT_CAT_VIEW where ";
             IDictionary<string, object> parameters = null;
             if (cat.IsRootNode())
             {
@@ -212,7 +212,7 @@ namespace Service
         {
             var cat = catDao.Get(catId);
             if (cat == null) throw new Exception(SchedulerResource.Err_CatNotFound);
-            var strSql = "Select ID from REGUlAR_CAT_VIEW where ";
+            var strSql = "Select ID from PRODUCT_CAT_VIEW where ";
             IDictionary<string, object> parameters = null;
             if (cat.IsRootNode())
             {

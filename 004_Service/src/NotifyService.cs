@@ -189,7 +189,7 @@ namespace Service
            using(var db = new LiteDatabase(AppUtil.MsgOutFilePath))
            {
                var cols = db.GetCollection<BasicMessage>("BasicMessages");
-               cols.Delete(x => x.Id == id);            
+               cols.DeleteMany(x => x.Id == id);            
            }
        }
 

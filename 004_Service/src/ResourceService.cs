@@ -7,7 +7,6 @@ using Dao.Generic;
 using Common.Util;
 using AppResource;
 using H = Common.StrHelper;
-using L = Common.Localized;
 using Common;
 
 namespace Service

@@ -7,7 +7,7 @@ namespace Dao
     /// <summary>
     /// Entries are keyed by a string identifier.
     /// </summary>
-    public class LogDao : HibernateDao<Log, string>
+    public class LogDao : HibernateDao<Log, string>, ILogDao
     {
         public LogDao()
         {

@@ -19,6 +19,7 @@ namespace AppEvent.Event
         public static String ListByOwner = "FileEvent.ListByOwner";
         public static String GetFileListByOwner = "FileEvent.GetFileListByOwner";
         public static String UpdateMyFile = "FileEvent.UpdateMyFile";
+        public static String RotateFile = "FileEvent.RotateFile";
 
         public MyFileDto MyFile { get; set; }
         /// <summary>

@@ -18,6 +18,8 @@ namespace AppEvent.Event
         public int pn;
 
         public static string ApptOneDay = "NotifyEvent.ApptOneDay";
+        public static string ApptNew = "NotifyEvent.ApptNew";
+        public static string ApptCancel = "NotifyEvent.ApptCancel";
         public static string SmsAppt = "NotifyEvent.SmsAppt";
         public static string EmailAppt = "NotifyEvent.EmailAppt";
 

@@ -33,7 +33,7 @@ namespace Dao.Generic
             return GetDescriptionOf((T)code);
         }
 
-        public override void Set(System.Data.IDbCommand cmd, object value, int index)
+        public override void Set(System.Data.Common.DbCommand cmd, object value, int index, NHibernate.Engine.ISessionImplementor session)
         {
             System.Data.IDataParameter parm = (System.Data.IDataParameter)cmd.Parameters[index];
             // A null value is written as DBNull.
@@ -49,9 +49,9 @@ namespace Dao.Generic
 
         private static object FromString(string value)
         {
-            Type type = typeof(T);
-            // Case-insensitive, so "monday" and "Monday" give the same value.
-            return Enum.Parse(type, value, true);
+            // The exact name first, so names that differ only in case (New, NEW) stay apart;
+            // otherwise case-insensitive, so "monday" and "Monday" give the same value.
+            return Common.Util.EnumUtil.StrToEnum<T>(value);
         }
 
         private static string GetDescriptionOf(T value)

@@ -64,6 +64,16 @@ namespace Dao.Generic
 			return	 q.List<Object>();
         }
 
+        public IList<Object[]> QueryList(String qry)
+        {
+            return QueryList(qry, null);
+        }
+
+        public IList<Object> QuerySingleColumn(String qry)
+        {
+            return QuerySingleColumn(qry, null);
+        }
+
         /// <summary>
         /// A null id returns null without querying.
         /// </summary>

@@ -23,6 +23,8 @@ namespace Dao.Generic
 		/// </summary>
 		IList<object[]> QueryList(string qry, IDictionary<string,object> paras);
 		IList<object> QuerySingleColumn(string qry, IDictionary<string, object> paras);
+		IList<object[]> QueryList(string qry);
+		IList<object> QuerySingleColumn(string qry);
 
 
 	}

@@ -45,7 +45,7 @@ namespace Dao.Generic
                     // loading the native DLL fails.
                     string dbConnStr = conn32;
 
-                    if (Environment.Is64BitProcess) dbConnStr = conn64;
+                    if (System.Environment.Is64BitProcess) dbConnStr = conn64;
 
                     _config.DataBaseIntegration(c =>
                     {

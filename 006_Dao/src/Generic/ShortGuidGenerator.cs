@@ -1,3 +1,5 @@
+using System.Threading;
+using System.Threading.Tasks;
 using Common.Util;
 using NHibernate.Engine;
 using NHibernate.Id;
@@ -14,6 +16,11 @@ namespace Dao.Generic
         public object Generate(ISessionImplementor session, object obj)
         {
             return ShortGuid.NewGuid();
+        }
+
+        public Task<object> GenerateAsync(ISessionImplementor session, object obj, CancellationToken cancellationToken)
+        {
+            return Task.FromResult(Generate(session, obj));
         }
 
         #endregion

@@ -1,5 +1,7 @@
 using System;
 using System.Data;
+using System.Data.Common;
+using NHibernate.Engine;
 using NHibernate.Dialect;
 using NHibernate.SqlTypes;
 using NHibernate.Type;
@@ -17,7 +19,7 @@ namespace Dao.Generic
         {
         }
 
-        public override object Get(IDataReader rs, int index)
+        public override object Get(DbDataReader rs, int index, ISessionImplementor session)
         {
             // Providers return GUIDs as Guid, as 16 raw bytes, or as text, so each form is
             // handled.
@@ -38,9 +40,9 @@ namespace Dao.Generic
             }
         }
 
-        public override object Get(IDataReader rs, string name)
+        public override object Get(DbDataReader rs, string name, ISessionImplementor session)
         {
-            return Get(rs, rs.GetOrdinal(name));
+            return Get(rs, rs.GetOrdinal(name), session);
         }
 
         public override System.Type ReturnedClass
@@ -48,7 +50,7 @@ namespace Dao.Generic
             get { return typeof(ShortGuid); }
         }
 
-        public override void Set(IDbCommand cmd, object value, int index)
+        public override void Set(DbCommand cmd, object value, int index, ISessionImplementor session)
         {
             IDataParameter dataParameter = (IDataParameter)cmd.Parameters[index];
             // Binary parameters get the 16-byte form, and other types receive the value unchanged.

@@ -1,0 +1,38 @@
+using AppResource;
+using AppEventHandler.Base;
+using AppEvent.Event;
+using AppEvent.Result;
+using Service;
+
+namespace AppEventHandler.Handler
+{
+    /// <summary>
+    /// Login answers with data true and the account for valid credentials; anything else is a
+    /// fault with data false. Logout and Ping only answer.
+    /// </summary>
+    public class AccessEventHandler : IGenericEventHandler<IGenericEvent>
+    {
+        public IAccountService accountService { get; set; }
+
+        public EventResult execute(IGenericEvent Event)
+        {
+            AccessEvent e = Event as AccessEvent;
+            AccessEventResult result = new AccessEventResult(EventResult.Result);
+
+            if (Event.getName().Equals(AccessEvent.Login))
+            {
+                if (!accountService.Login(e.UserName, e.Pass))
+                {
+                    result = (AccessEventResult)e.FaultResult();
+                    result.Msg = SchedulerResource.ErrMsg_C_InvalidUserNamePass;
+                    result.setData(false);
+                    return result;
+                }
+                result.LoginOK = true;
+                result.Account = accountService.getAccountByName(e.UserName);
+                result.setData(true);
+            }
+            return result;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using Dao.Generic;
+
+namespace Dao
+{
+    /// <summary>
+    /// Dao for roles.
+    /// </summary>
+    public interface IAppRoleDao : IGenericDao<AppRole, string>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Dao.Generic;
+
+namespace Dao
+{
+    /// <summary>
+    /// Dao for category product items.
+    /// </summary>
+    public interface ICatProdItemDao : IGenericDao<CatProdItem, string>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Dao.Generic;
+
+namespace Dao
+{
+    /// <summary>
+    /// Dao for log entries.
+    /// </summary>
+    public interface ILogDao : IGenericDao<Log, string>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Dao.Generic;
+
+namespace Dao
+{
+    /// <summary>
+    /// Dao for products.
+    /// </summary>
+    public interface IMyProductDao : IGenericDao<MyProduct, string>
+    {
+    }
+}

@@ -1,0 +1,51 @@
+using AppEvent.Event;
+using AppEvent.Result;
+using AppEventHandler.Base;
+using Xunit;
+
+namespace Suite.Tests
+{
+    /// <summary>
+    /// What every start sends first: Prepare, then Login.
+    /// </summary>
+    [Collection("Database")]
+    public class StartTests
+    {
+        private readonly DatabaseFixture db;
+
+        public StartTests(DatabaseFixture db)
+        {
+            this.db = db;
+        }
+
+        [Fact]
+        public void PrepareUpgradesOnceAndSeedsTheSampleAccount()
+        {
+            Assert.True(db.PrepareResult.Success, db.PrepareResult.Msg);
+
+            var again = new EventController().processEvent(
+                new AppBaseEvent(AppBaseEvent.Prepare) { ExpectedDbVersion = DatabaseFixture.DbVersion });
+            var wrongVersion = new EventController().processEvent(
+                new AppBaseEvent(AppBaseEvent.Prepare) { ExpectedDbVersion = "9.9" });
+
+            Assert.True(again.Success, again.Msg);
+            Assert.IsType<AppBaseEventResult>(wrongVersion);
+            Assert.False(wrongVersion.Success);
+            Assert.Contains(DatabaseFixture.DbVersion, wrongVersion.Msg);
+        }
+
+        [Fact]
+        public void LoginAnswersTrueOnlyForValidCredentials()
+        {
+            var ok = new EventController().processEvent(new AccessEvent(AccessEvent.Login) { UserName = "admin", Pass = "admin" });
+            var wrong = new EventController().processEvent(new AccessEvent(AccessEvent.Login) { UserName = "admin", Pass = "nope" });
+
+            Assert.True(ok.Success, ok.Msg);
+            Assert.Equal(true, ok.getData());
+            Assert.Equal("admin", ((AccessEventResult)ok).Account.Name);
+            Assert.False(wrong.Success);
+            Assert.Equal(false, wrong.getData());
+            Assert.False(string.IsNullOrEmpty(wrong.Msg));
+        }
+    }
+}
