@@ -164,9 +164,8 @@ namespace Service
             item.InvoiceId = row[1] as String;
             item.InvoiceNo = Convert.ToInt32(row[2]);
             item.AccountId = row[3] as String;
-            // Produces "Last-name-column, First-name-column (PatientNo)" using the order of
-            // columns 4 to 6.
-            item.AccountName = (row[4] as String) + ", " + row[5] + " (" + row[6] + ")";
+            // Produces "LastName, FirstName (PatientNo)" from columns 5, 4 and 6.
+            item.AccountName = (row[5] as String) + ", " + row[4] + " (" + row[6] + ")";
             item.Amount = Convert.ToDecimal(row[7]);
             item.TransactionType = row[8] as String;
             item.TransactionDate = (DateTime)row[9];

@@ -6,9 +6,9 @@ namespace Common
     public enum ClientStatus
     {
         ACTIVE,
-        Active,
+        Active = ACTIVE,
         All,
         不活跃,
-        活跃
+        活跃 = ACTIVE
     }
 }

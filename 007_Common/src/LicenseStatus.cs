@@ -7,10 +7,7 @@ namespace Common
     {
         Expired,
         Invalid,
-        LicenseCodeOk,
         NotInstall,
-        OK,
-        Ok,
-        Valid
+        Ok
     }
 }

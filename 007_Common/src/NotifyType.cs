@@ -6,6 +6,6 @@ namespace Common
     public enum NotifyType
     {
         EMAIL,
-        Email
+        Email = EMAIL
     }
 }

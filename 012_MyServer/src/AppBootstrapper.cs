@@ -2,11 +2,11 @@ using System;
 using System.Linq;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
+using System.ComponentModel.Composition.Primitives;
 using MyServer.ViewModels;
 using MyServer.Views;
 using System.Windows;
 using Caliburn.Micro;
-using NetSocketsC;
 using Dto;
 
 namespace MyServer

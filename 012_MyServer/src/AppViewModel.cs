@@ -11,6 +11,7 @@ using System.Net.Sockets;
 using MyServer.ViewModels;
 using MyServer.Util;
 using MyServer.Com;
+using AppContext = MyServer.Com.AppContext;
 using Common.Util;
 using Service;
 using AppEvent.Event;
@@ -383,6 +384,8 @@ namespace MyServer
                 server.OnStarted += new NetStartedEventHandler(server_OnStarted);
                 server.OnStopped += new NetStoppedEventHandler(server_OnStopped);
                 server.Start(IPAddress.Parse(ServerIp), Port,AppContext.Instance.MaxClients);                
+                checkerThread = new Thread(new ClientHearBeatChecker { MainThread = this }.check) { IsBackground = true };
+                checkerThread.Start();
                 IsServerRunning = true;
                 ServerMsg = SchedulerResource.C_OnLine;
 
@@ -427,7 +430,7 @@ namespace MyServer
             ServerMsg = SchedulerResource.C_OffLilne;
             if (checkerThread != null)
             {
-                checkerThread.Abort();
+                checkerThread.Interrupt();
                 write("Client heartbeat checker stoped");
             }
             NotifyOfPropertyChange(() => MyClients);
@@ -654,12 +657,12 @@ namespace MyServer
                     if (mev.getName().Equals(MsgEvent.ApptEntityChange) ||
                         mev.getName().Equals(MsgEvent.EvntEntityChange))
                     {
-                        if (mev.Dest.Equals(MsgDest.allSchedulerAndAllOperator) || mev.Dest.Equals(MsgDest.allSchedulerAndOthersOperator))
+                        if (mev.Dest.Equals(MsgDest.ALL_CONNECTION) || mev.Dest.Equals(MsgDest.OTHER_CONNECTION))
                         {
                             var clients = server.ClientStreams.Keys;
                             foreach (Guid g in clients)
                             {
-                                if (g.Equals(e.Guid) && mev.Dest.Equals(MsgDest.allSchedulerAndOthersOperator)) continue;
+                                if (g.Equals(e.Guid) && mev.Dest.Equals(MsgDest.OTHER_CONNECTION)) continue;
                                 server.ClientStreams[g].Send(new NetObject()
                                 {
                                     Name = "Msg",

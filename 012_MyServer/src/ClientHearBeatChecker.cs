@@ -22,23 +22,30 @@ namespace MyServer
 
         
         /// <summary>
-        /// Never returns, so it has to run on a separate thread.
+        /// Runs until its thread is interrupted, so it has to run on a separate thread.
         /// </summary>
         public void check() 
         {
-            while(true)
+            try
             {
-                // Every two seconds, queues the check onto the UI thread at Background priority
-                // and does not wait for it.
-                if(MainThread != null)
+                while(true)
+                {
+                    // Every two seconds, queues the check onto the UI thread at Background priority
+                    // and does not wait for it.
+                    if(MainThread != null)
 
-                    Application.Current.Dispatcher.BeginInvoke(
-                    System.Windows.Threading.DispatcherPriority.Background,
-                            new Action(() => {
+                        Application.Current.Dispatcher.BeginInvoke(
+                        System.Windows.Threading.DispatcherPriority.Background,
+                                new Action(() => {
 
-                        MainThread.CheckClientHeartBeat();
-                  }));
-                Thread.Sleep(2000);
+                            MainThread.CheckClientHeartBeat();
+                      }));
+                    Thread.Sleep(2000);
+                }
+            }
+            catch (ThreadInterruptedException)
+            {
+                // AppViewModel.DoStop ends the checking.
             }
         }
     }

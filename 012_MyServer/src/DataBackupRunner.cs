@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Windows;
 using MyServer.Com;
+using AppContext = MyServer.Com.AppContext;
 
 namespace MyServer
 {

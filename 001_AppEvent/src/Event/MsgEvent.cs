@@ -22,6 +22,7 @@ namespace AppEvent.Event
         public static String LoadAllByAccountId = "MsgEvent.LoadAllByAccountId";
         public static String DeleteMsgById = "MsgEvent.DeleteMsgById";
         public static String EvntEntityChange = "MsgEvent.EvntEntityChange";
+        public static String ApptEntityChange = "MsgEvent.ApptEntityChange";
 
         public MsgDest Dest;
         public String DestStr;

@@ -17,7 +17,7 @@ namespace MyServer.Com
             {
                // Without a valid licence, the _MaxClients default applies.
                if(!LicenseManager.Instance.GetLicenseStatus(MyProduct.TEST_CONNECT_SERVER).  
-                   Equals(LicenseStatus.LicenseCodeOk))
+                   Equals(LicenseStatus.Ok))
                    return _MaxClients;
 
                // Flags are read most significant first, so {true, false, true} gives "101", which
@@ -51,7 +51,7 @@ namespace MyServer.Com
             {
                  // A valid licence gives -1 instead of the _MaxCustomers limit.
                  if(LicenseManager.Instance.GetLicenseStatus(MyProduct.TEST_CONNECT_SERVER).  
-                   Equals(LicenseStatus.LicenseCodeOk))
+                   Equals(LicenseStatus.Ok))
                      return -1;
                      return _MaxCustomers;
             }
@@ -63,7 +63,7 @@ namespace MyServer.Com
             {
                 // This follows the same rule as MaxCustomers, returning -1 with a valid licence.
                 if (LicenseManager.Instance.GetLicenseStatus(MyProduct.TEST_CONNECT_SERVER).
-                  Equals(LicenseStatus.LicenseCodeOk))
+                  Equals(LicenseStatus.Ok))
                     return -1;
                 return _MaxResources;
             }

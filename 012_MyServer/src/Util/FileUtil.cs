@@ -1,6 +1,5 @@
 using System;
 using Common;
-using Common.Resource;
 using System.Diagnostics;
 using System.ComponentModel;
 using AppResource;
@@ -85,7 +84,7 @@ namespace MyServer.Util
             try
             {
                 // Any exception here, such as UnauthorizedAccessException, counts as not writable.
-                DirectorySecurity access = Directory.GetAccessControl(directory);
+                DirectorySecurity access = new DirectoryInfo(directory).GetAccessControl();
             }
             catch (Exception)
             {

@@ -3,6 +3,8 @@ using System.ComponentModel;
 using System.ComponentModel.Composition;
 using Common;
 using MyServer.Com;
+using AppContext = MyServer.Com.AppContext;
+using LicenseManager = Common.Util.LicenseManager;
 
 using Common.Util;
 using AppResource;

@@ -8,6 +8,7 @@ using Caliburn.Micro;
 using Common;
 using Common.Util;
 using MyServer.Com;
+using AppContext = MyServer.Com.AppContext;
 using MyServer.Serv;
 using MyServer.Util;
 using MyServer.Views;
@@ -274,7 +275,7 @@ namespace MyServer.ViewModels
 
         public String ExpireInfo
         {
-            get { return LicenseManager.Instance.GetLicenseStatus(MyProduct.Server).Equals(LicenseStatus.OK) ? SchedulerResource.Msg_Loading_LoadingThanks : SchedulerResource.Msg_Loading_ServerTrialInfo; }
+            get { return LicenseManager.Instance.GetLicenseStatus(MyProduct.Server).Equals(LicenseStatus.Ok) ? SchedulerResource.Msg_Loading_LoadingThanks : SchedulerResource.Msg_Loading_ServerTrialInfo; }
         }
         #endregion
 

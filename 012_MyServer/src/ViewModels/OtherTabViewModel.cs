@@ -8,6 +8,7 @@ using Caliburn.Micro;
 using Common.Util;
 using Dto;
 using MyServer.Com;
+using AppContext = MyServer.Com.AppContext;
 using MyServer.Serv;
 using MyServer.Util;
 using MyServer.Views;

@@ -211,7 +211,7 @@ namespace Start.ViewModels
             get
             {
                 var s = LicenseManager.Instance.GetLicenseStatus(Common.MyProduct.Scheduler);
-                return (s.Equals(Common.LicenseStatus.Valid) || s.Equals(Common.LicenseStatus.Expired) || MySchedular.Com.AppContext.Instance.otherCfg.EnableSimpleAuth) ? "Visible" : "Hidden"; ;
+                return (s.Equals(Common.LicenseStatus.Ok) || s.Equals(Common.LicenseStatus.Expired) || MySchedular.Com.AppContext.Instance.otherCfg.EnableSimpleAuth) ? "Visible" : "Hidden"; ;
             }
         }
 
@@ -221,7 +221,7 @@ namespace Start.ViewModels
             {
                 if (_isLoading) return "Hidden";
                 var s = LicenseManager.Instance.GetLicenseStatus(Common.MyProduct.Scheduler);
-                return (s.Equals(Common.LicenseStatus.Valid) || s.Equals(Common.LicenseStatus.Expired) || MySchedular.Com.AppContext.Instance.otherCfg.EnableSimpleAuth) ? "Hidden" : "Visible"; ;
+                return (s.Equals(Common.LicenseStatus.Ok) || s.Equals(Common.LicenseStatus.Expired) || MySchedular.Com.AppContext.Instance.otherCfg.EnableSimpleAuth) ? "Hidden" : "Visible"; ;
             }
         }
 
@@ -231,7 +231,7 @@ namespace Start.ViewModels
             {
                 if (_isLoading) return System.Windows.Visibility.Hidden.ToString(); ;
                 var s = LicenseManager.Instance.GetLicenseStatus(Common.MyProduct.Scheduler);
-                return (s.Equals(Common.LicenseStatus.Valid) || s.Equals(Common.LicenseStatus.Expired) || MySchedular.Com.AppContext.Instance.otherCfg.EnableSimpleAuth) ? System.Windows.Visibility.Visible.ToString() : System.Windows.Visibility.Hidden.ToString();
+                return (s.Equals(Common.LicenseStatus.Ok) || s.Equals(Common.LicenseStatus.Expired) || MySchedular.Com.AppContext.Instance.otherCfg.EnableSimpleAuth) ? System.Windows.Visibility.Visible.ToString() : System.Windows.Visibility.Hidden.ToString();
             }
         }
 
@@ -250,7 +250,7 @@ namespace Start.ViewModels
             get
             {
                 var l = LicenseManager.Instance.GetLicenseStatus(Common.MyProduct.Suite);
-                return (l.Equals(Common.LicenseStatus.Valid)) ? SchedulerResource.Msg_Loading_LoadingThanks : SchedulerResource.Msg_Loading_TrialInfo;
+                return (l.Equals(Common.LicenseStatus.Ok)) ? SchedulerResource.Msg_Loading_LoadingThanks : SchedulerResource.Msg_Loading_TrialInfo;
             }
         }
 

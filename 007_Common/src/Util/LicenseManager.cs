@@ -1,8 +1,10 @@
+using AppResource;
 using Common;
 using SKGL;
 using System.Collections.Generic;
+using System.Linq;
 
-namespace MySchedular.Util {
+namespace Common.Util {
     /// <summary>
     /// Wrapper about SKGL's Validate library
     /// </summary>
@@ -14,6 +16,53 @@ namespace MySchedular.Util {
         public MyProduct CurrentProd {
             get { return _currentProd; }
             set { _currentProd = value; }
+        }
+
+        /// <summary>
+        /// The database version this program works with: the last one DbService upgrades to.
+        /// </summary>
+        public string DbVersion {
+            get { return "2.2.0"; }
+        }
+
+        public string ProductVer {
+            get { return ProdManager.Instance.ProductVer; }
+        }
+
+        public string ProductInfo {
+            get { return ProdManager.Instance.ProductInfo; }
+        }
+
+        public string ProductTitle {
+            get { return ProductToName(CurrentProd); }
+        }
+
+        /// <summary>
+        /// Names of the products that have a key installed.
+        /// </summary>
+        public IEnumerable<string> Products {
+            get { return getInstalledProds().Select(p => ProductToName(p)); }
+        }
+
+        public string ProductToName(MyProduct pro) {
+            switch (pro) {
+                case MyProduct.Server:
+                case MyProduct.SchedulerServer:
+                case MyProduct.TEST_CONNECT_SERVER:
+                    return SchedulerResource.Prod_Server;
+                case MyProduct.Scheduler:
+                case MyProduct.Suite:
+                    return SchedulerResource.Prod_Client;
+                case MyProduct.ModBasic:
+                case MyProduct.QUAVOVIK:
+                    return SchedulerResource.Prod_Basic;
+                default:
+                    return pro.ToString();
+            }
+        }
+
+        public string ProductToNameShort(MyProduct pro) {
+            return ProductToName(pro);
         }
 
         string _licenseStr;

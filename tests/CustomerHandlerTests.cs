@@ -1,0 +1,68 @@
+using System.Linq;
+using AppEvent.Event;
+using AppEvent.Result;
+using AppResource;
+using Common;
+using Xunit;
+
+namespace Suite.Tests
+{
+    /// <summary>
+    /// What the customer screens send: add, search, open and edit a customer, and the limit on
+    /// how many customers a licence allows.
+    /// </summary>
+    [Collection("Database")]
+    public class CustomerHandlerTests
+    {
+        private readonly DatabaseFixture db;
+
+        public CustomerHandlerTests(DatabaseFixture db)
+        {
+            this.db = db;
+        }
+
+        private static int CustomerCount()
+        {
+            return Handlers.Run<CustEventResult>(new CustEvent(CustEvent.FindAll)).Clients.Count;
+        }
+
+        [Fact]
+        public void CustomerAddedUnderTheLimitIsFoundAndEdited()
+        {
+            string lastName = Handlers.Unique("Cust");
+            var cust = new Dto.ClientDto { FirstName = "ann", LastName = lastName, HomePhone = "555-0101", IsActive = true };
+            var former = new Dto.ClientDto { FirstName = "bob", LastName = lastName, IsActive = false };
+
+            var created = Handlers.Run<CustEventResult>(new CustEvent(CustEvent.Create) { Cust = cust, Op = "admin", MaxCustomers = CustomerCount() + 1 });
+            Handlers.Run<CustEventResult>(new CustEvent(CustEvent.Create) { Cust = former, Op = "admin" });
+            var active = Handlers.Run<CustEventResult>(new CustEvent(CustEvent.Find) { CustName = lastName, FileNo = lastName, CustStatus = ClientStatus.Active });
+            var all = Handlers.Run<CustEventResult>(new CustEvent(CustEvent.Find) { CustName = lastName, FileNo = lastName, CustStatus = ClientStatus.All });
+
+            Assert.Equal(cust.Id, created.getData());
+            Assert.Equal(cust.Id, Assert.Single(active.ClientItems).Id);
+            Assert.Equal(new[] { cust.Id, former.Id }.OrderBy(id => id), all.ClientItems.Select(c => c.Id).OrderBy(id => id));
+
+            var opened = Handlers.Run<CustEventResult>(new CustEvent(CustEvent.FindById) { CustId = cust.Id }).Client;
+            Assert.Equal("Ann", opened.FirstName);
+            Assert.Equal("555-0101", opened.HomePhone);
+
+            opened.HomePhone = "555-0202";
+            Handlers.Run<CustEventResult>(new CustEvent(CustEvent.Update) { Cust = opened, Op = "admin" });
+            Assert.Equal("555-0202", Handlers.Run<CustEventResult>(new CustEvent(CustEvent.FindById) { CustId = cust.Id }).Client.HomePhone);
+        }
+
+        [Fact]
+        public void CustomerAddedAtTheLimitComesBackAsFault()
+        {
+            int count = CustomerCount();
+            var cust = new Dto.ClientDto { FirstName = "Over", LastName = Handlers.Unique("Limit"), IsActive = true };
+
+            var result = Handlers.Send(new CustEvent(CustEvent.Create) { Cust = cust, Op = "admin", MaxCustomers = count });
+
+            Assert.IsType<CustEventResult>(result);
+            Assert.False(result.Success);
+            Assert.Equal(string.Format(SchedulerResource.Err_Msg_ReachCustLimit, count), result.Msg);
+            Assert.Equal(count, CustomerCount());
+        }
+    }
+}

@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AppEvent.Event;
+using AppEvent.Result;
+using AppResource;
+using Dto;
+using Xunit;
+
+namespace Suite.Tests
+{
+    /// <summary>
+    /// What the billing screens send: invoices, payments, pre-purchased items and the reports
+    /// over them.
+    /// </summary>
+    [Collection("Database")]
+    public class SaleHandlerTests
+    {
+        private readonly DatabaseFixture db;
+
+        public SaleHandlerTests(DatabaseFixture db)
+        {
+            this.db = db;
+        }
+
+        [Fact]
+        public void InvoiceCreatedFromSaleRecordsIsOpenedThenDeleted()
+        {
+            string clientId;
+            string invoiceId = Handlers.NewInvoice(40m, out clientId, "GST", 5m);
+
+            var found = Handlers.Run<InvoiceEventResult>(new InvoiceEvent(InvoiceEvent.Find) { InvoiceId = invoiceId }).Invoice;
+
+            Assert.Equal(42m, found.Invoice.Total);
+            var line = Assert.Single(found.Invoice.Lines);
+            Assert.Equal("Cut", line.Name);
+            Assert.Equal(2m, Assert.Single(line.TaxItems).Amount);
+            Assert.Equal(clientId, found.BillTo.Id);
+            Assert.Equal(clientId, found.ShipTo.Id);
+            Assert.Equal("GST", Assert.Single(Assert.Single(found.SaleRecords).TaxItems).Name);
+            Assert.Equal(0m, found.Paid);
+
+            var deleted = Handlers.Run<InvoiceEventResult>(new InvoiceEvent(InvoiceEvent.DeleteById) { InvoiceId = invoiceId, Comment = "wrong", Op = "admin" });
+
+            Assert.Equal(string.Format(SchedulerResource.Msg_DeleteInvoiceSuccess, found.Invoice.InvoiceNo), deleted.Msg);
+            Assert.Null(Handlers.Run<InvoiceEventResult>(new InvoiceEvent(InvoiceEvent.Find) { InvoiceId = invoiceId }).Invoice.Invoice);
+        }
+
+        [Fact]
+        public void PaymentOnAnInvoiceIsListedSummedSearchedAndEdited()
+        {
+            string clientId;
+            string invoiceId = Handlers.NewInvoice(50m, out clientId);
+
+            var paid = Handlers.Run<PaymentEventResult>(new PaymentEvent(PaymentEvent.Pay) { InvoiceId = invoiceId, AccountId = clientId, Amount = 20m, PayType = "Cash", Note = "first", Op = "admin" });
+            var payments = Handlers.Run<PaymentEventResult>(new PaymentEvent(PaymentEvent.Find) { InvoiceId = invoiceId }).Payments;
+            var sum = Handlers.Run<PaymentEventResult>(new PaymentEvent(PaymentEvent.GetInvoicePaymentSum) { InvoiceId = invoiceId }).PaymentSum;
+
+            Assert.Equal(paid.Id, Assert.Single(payments).Id);
+            Assert.Equal(20m, payments[0].Amount);
+            Assert.Equal(20m, sum);
+
+            var client = Handlers.Run<CustEventResult>(new CustEvent(CustEvent.FindById) { CustId = clientId }).Client;
+            var listed = Handlers.Run<PaymentEventResult>(new PaymentEvent(PaymentEvent.Search) { StartDate = DateTime.Today, EndDate = DateTime.Today, CustomerName = client.LastName }).PaymentItems;
+            Assert.Equal(client.LastName + ", " + client.FirstName + " (" + client.PatientNo + ")", Assert.Single(listed).AccountName);
+
+            var payment = Handlers.Run<PaymentEventResult>(new PaymentEvent(PaymentEvent.FindById) { PaymentId = paid.Id }).Payment;
+            payment.Note = "corrected";
+            Handlers.Run<PaymentEventResult>(new PaymentEvent(PaymentEvent.UpdatePayment) { Payment = payment, Op = "admin" });
+            Assert.Equal("corrected", Handlers.Run<PaymentEventResult>(new PaymentEvent(PaymentEvent.FindById) { PaymentId = paid.Id }).Payment.Note);
+        }
+
+        [Fact]
+        public void PrePurchasedItemsAreAddedListedEditedAndRemoved()
+        {
+            string clientId = Handlers.NewClient(Handlers.Unique("Pre"));
+            var item = new PrePurchasedItemDto { ClientId = clientId, Name = "Five cuts", ItemValue = 100m };
+
+            Handlers.Run<PrePurchasedItemEventResult>(new PrePurchasedItemEvent(PrePurchasedItemEvent.AddBatchItems) { Items = new List<PrePurchasedItemDto> { item }, Op = "admin" });
+
+            Assert.Equal(item.Id, Assert.Single(Handlers.Run<PrePurchasedItemEventResult>(new PrePurchasedItemEvent(PrePurchasedItemEvent.FindAllItemsByClientId) { ClientId = clientId }).ViewItems).Id);
+            Assert.Equal(item.Id, Assert.Single(Handlers.Run<PrePurchasedItemEventResult>(new PrePurchasedItemEvent(PrePurchasedItemEvent.FindConsumableItemsByClientId) { ClientId = clientId }).Items).Id);
+
+            var stored = Handlers.Run<PrePurchasedItemEventResult>(new PrePurchasedItemEvent(PrePurchasedItemEvent.GetItemById) { ItemId = item.Id }).Item;
+            stored.Name = "Six cuts";
+            Handlers.Run<PrePurchasedItemEventResult>(new PrePurchasedItemEvent(PrePurchasedItemEvent.UpdateItem) { Item = stored, Op = "admin" });
+            Assert.Equal("Six cuts", Handlers.Run<PrePurchasedItemEventResult>(new PrePurchasedItemEvent(PrePurchasedItemEvent.GetItemById) { ItemId = item.Id }).Item.Name);
+
+            Handlers.Run<PrePurchasedItemEventResult>(new PrePurchasedItemEvent(PrePurchasedItemEvent.DeleteItemById) { ItemId = item.Id });
+            Assert.Empty(Handlers.Run<PrePurchasedItemEventResult>(new PrePurchasedItemEvent(PrePurchasedItemEvent.FindAllItemsByClientId) { ClientId = clientId }).ViewItems);
+        }
+
+        [Fact]
+        public void ReportsCountTodaysInvoicesPaymentsAndReferrals()
+        {
+            DateTime today = DateTime.Today;
+            Func<ReportEventResult> arReport = () => Handlers.Run<ReportEventResult>(new ReportEvent(ReportEvent.ARReport) { StartDate = today, EndDate = today });
+            Func<Dictionary<string, decimal>, string, decimal> amount = (items, key) => items.ContainsKey(key) ? items[key] : 0m;
+            var before = arReport();
+            string payType = Handlers.Unique("Card");
+            string referrer = Handlers.Unique("Friend");
+            string taxName = Handlers.Unique("Tax");
+
+            string clientId;
+            string invoiceId = Handlers.NewInvoice(30m, out clientId, taxName, 10m);
+            Handlers.Run<PaymentEventResult>(new PaymentEvent(PaymentEvent.Pay) { InvoiceId = invoiceId, AccountId = clientId, Amount = 12m, PayType = payType, Op = "admin" });
+            Handlers.NewClient(Handlers.Unique("Ref"), referrer);
+            var after = arReport();
+            var referrals = Handlers.Run<ReportEventResult>(new ReportEvent(ReportEvent.CustReferral) { StartDate = today, EndDate = today }).CustReferralItems;
+
+            Assert.Equal(33m, amount(after.ARReportAItems, "InvoiceTotal") - amount(before.ARReportAItems, "InvoiceTotal"));
+            Assert.Equal(30m, amount(after.ARReportAItems, "InvoiceSubTotal") - amount(before.ARReportAItems, "InvoiceSubTotal"));
+            Assert.Equal(3m, after.ARReportAItems[taxName]);
+            Assert.Equal(12m, amount(after.ARReportAItems, "InvoicePaid") - amount(before.ARReportAItems, "InvoicePaid"));
+            Assert.Equal(12m, after.PaySums[payType]);
+            Assert.Equal(1, Assert.Single(referrals, r => r.Key == referrer).Value);
+        }
+    }
+}
