@@ -31,6 +31,11 @@ namespace Dto {
     public string SourceIp { get; set; }
 
     /// <summary>
+    /// Time zone id (Windows or IANA) the account's times are shown in
+    /// </summary>
+    public string TimeZone { get; set; }
+
+    /// <summary>
     /// Vender for login
     /// </summary>
     public VenderCfgDto Vender { get; set; }

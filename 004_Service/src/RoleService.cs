@@ -96,27 +96,24 @@ namespace Service
 
         public void enableRole(string roleId, string op)
         {
-            AppRole r = roleDao.Get(roleId);
-            if (r != null)
-            {
-                r.IsActive = true;
-                r.UpdatedAt = DateTime.Now;
-                r.UpdatedBy = op;
-                roleDao.Update(r);
-                logger.Info("Role " + r.Name + " is enabled.", r.Id, op);
-            }
+            setActive(roleId, true, op);
         }
 
         public void disableRole(string roleId, string op)
         {
+            setActive(roleId, false, op);
+        }
+
+        private void setActive(string roleId, bool isActive, string op)
+        {
             AppRole r = roleDao.Get(roleId);
             if (r != null)
             {
-                r.IsActive = false;
+                r.IsActive = isActive;
                 r.UpdatedAt = DateTime.Now;
                 r.UpdatedBy = op;
                 roleDao.Update(r);
-                logger.Info("Role " + r.Name + " is disabled.", r.Id, op);
+                logger.Info("Role " + r.Name + (isActive ? " is enabled." : " is disabled."), r.Id, op);
             }
         }
 

@@ -8,17 +8,40 @@ using System.Collections.Generic;
 namespace RemoteDto
 {
     /// <summary>
-    /// An appointment bundled with its client, resources and invoice link.
+    /// An appointment bundled with its client, resources and invoice link; its Id mirrors the
+    /// appointment's Id.
     /// </summary>
     [Serializable]
-    public class ApptComplex
+    public class ApptComplex : IdentifiableDto
     {
         #region required
-        public ApptDto Appt { get; set; }
+        private ApptDto _appt;
+        /// <summary>
+        /// Setting the appointment also sets Id to its Id; setting null keeps the previous Id.
+        /// </summary>
+        public ApptDto Appt
+        {
+            get
+            {
+                return this._appt;
+            }
+            set
+            {
+                this._appt = value;
+                if (this._appt != null)
+                {
+                    this.Id = this._appt.Id;
+                }
+            }
+        }
         public ClientDto Client { get; set; }
         public ResourceInfoDto PriResource { get; set; }
         public List<ResourceInfoDto> SecResource { get; set; }
         public ApptToInvoiceDto InvoiceInfo { get; set; }
+        /// <summary>
+        /// The location (vender) the appointment is at, the one named by Appt.VenderId.
+        /// </summary>
+        public VenderCfgDto Location { get; set; }
         #endregion
 
         #region Json Ignore

@@ -18,5 +18,10 @@ namespace RemoteDto
         public ResourceInfoDto Provider { get; set; }
         public decimal Paid { get; set; }
         #endregion
+
+        /// <summary>
+        /// The lines being put on the invoice while it is built, each wrapping an invoice line.
+        /// </summary>
+        public IList<InvoiceLineModel> Lines { get; set; }
     }
 }

@@ -22,6 +22,11 @@ namespace RemoteDto
         public Boolean IsValid { get; set; }
         public String Comments { set; get; }
         public String VenderId { set; get; }
+        /// <summary>
+        /// For a refund invoice, the Id and number of the invoice it refunds; unset otherwise.
+        /// </summary>
+        public String OriInvoice { get; set; }
+        public int OriInvoiceNo { get; set; }
         #endregion
 
         #region non-json

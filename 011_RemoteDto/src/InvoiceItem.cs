@@ -24,5 +24,12 @@ namespace RemoteDto
         public String VenderId { set;get; }
         public String VenderName { set; get; }
         #endregion
+
+        /// <summary>
+        /// The billed customer's number and name parts, shown beside BillTo.
+        /// </summary>
+        public int CustNo { get; set; }
+        public String CustFirstName { get; set; }
+        public String CustLastName { get; set; }
     }
 }

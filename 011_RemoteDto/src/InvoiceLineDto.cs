@@ -25,6 +25,10 @@ namespace RemoteDto
         public decimal UnitCost { get; set; }
         public string ReturnFromInvoice { get; set; }
         public string ReturnFromInvoiceLine { get; set; }
+        /// <summary>
+        /// Number of the invoice named by ReturnFromInvoice.
+        /// </summary>
+        public int ReturnFromInvoiceNo { get; set; }
 
         /// <summary>
         /// Adds a tax of taxRate percent on this line's amount, rounded to cents.

@@ -30,6 +30,10 @@ namespace RemoteDto
 		public DateTime? EventRangeEnd { get; set; }
 		public string AttendeesDisplay { get; set; }
 		public string Color { get; set; }
+		/// <summary>
+		/// Time zone id (Windows or IANA) the event's times are meant in.
+		/// </summary>
+		public string TimeZone { get; set; }
 
         /// <summary>
         /// Single-line summary with parts joined by spaces. The last-update stamp always ends the

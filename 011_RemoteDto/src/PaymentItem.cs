@@ -22,5 +22,15 @@ namespace RemoteDto
 
         public string VenderId { get; set; }
         public string VenderName { get; set; }
+
+        public int RecordNo { get; set; }
+
+        /// <summary>
+        /// The customer who paid; an empty CustId means the payment has no customer.
+        /// </summary>
+        public string CustId { get; set; }
+        public int CustNo { get; set; }
+        public string CustFirstName { get; set; }
+        public string CustLastName { get; set; }
     }
 }

@@ -28,6 +28,10 @@ namespace RemoteDto
 
 
         public string InvoiceWaterMark { get; set; }
+        /// <summary>
+        /// Font size of the invoice watermark, in points.
+        /// </summary>
+        public int InvoiceWaterMarkFontSize { get; set; }
 
 
         [Newtonsoft.Json.JsonIgnore]
