@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using AppResource;
 using Common;
 using Dto;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.Rendering;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.Rendering;
 using MySchedular.Util;
 using Common.Util;
-using PdfSharp.Pdf;
+using PdfSharpCore.Pdf;
 using AppEvent.Event;
 using AppEvent.Result;
 using MySchedular.Models;
@@ -50,7 +50,7 @@ namespace MySchedular.Report
             s.Font.Name = DocFontName;
             s.Font.Size = ContentFontSize;
 
-            doc.DefaultPageSetup.Orientation = MigraDoc.DocumentObjectModel.Orientation.Landscape;
+            doc.DefaultPageSetup.Orientation = MigraDocCore.DocumentObjectModel.Orientation.Landscape;
 
             Section section = doc.AddSection();
             section.PageSetup.OddAndEvenPagesHeaderFooter = false;

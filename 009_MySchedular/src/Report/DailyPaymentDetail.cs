@@ -1,5 +1,5 @@
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using AppResource;
 
 using System;
@@ -140,7 +140,7 @@ namespace MySchedular.Report
             row.Cells[1].Format.Alignment = ParagraphAlignment.Right;
             row.Cells[1].VerticalAlignment = VerticalAlignment.Bottom;
 
-            table.SetEdge(0, 0, 2, 1, Edge.Bottom, BorderStyle.Single, 0.5, MigraDoc.DocumentObjectModel.Color.Empty);
+            table.SetEdge(0, 0, 2, 1, Edge.Bottom, BorderStyle.Single, 0.5, MigraDocCore.DocumentObjectModel.Color.Empty);
         }
 
         /// <summary>

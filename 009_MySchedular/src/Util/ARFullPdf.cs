@@ -1,6 +1,6 @@
 using System;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using System.Collections.Generic;
 using AppResource;
 using Common.Util;
@@ -29,7 +29,7 @@ namespace MySchedular.Util
 		/// </summary>
 		protected override Document CreateDocument(){
 			this.document = new Document();
-			document.DefaultPageSetup.Orientation = MigraDoc.DocumentObjectModel.Orientation.Portrait;
+			document.DefaultPageSetup.Orientation = MigraDocCore.DocumentObjectModel.Orientation.Portrait;
 			DefineStyles();
 			CreatePage ();
 			FillContent ();

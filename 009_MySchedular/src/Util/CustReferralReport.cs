@@ -1,5 +1,5 @@
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using System;
 using System.Collections.Generic;
 using Common.Util;
@@ -59,7 +59,7 @@ namespace MySchedular.Util
 		/// </summary>
 		protected override Document CreateDocument(){
 			this.document = new Document();
-			document.DefaultPageSetup.Orientation = MigraDoc.DocumentObjectModel.Orientation.Portrait;
+			document.DefaultPageSetup.Orientation = MigraDocCore.DocumentObjectModel.Orientation.Portrait;
 			DefineStyles();
 			CreatePage ();
 			CreateHeadSec ();

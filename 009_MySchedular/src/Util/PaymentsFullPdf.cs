@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using Dto;
 using Common.Util;
 using Common;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.Rendering;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.Rendering;
 
 namespace MySchedular.Util
 {
@@ -27,10 +27,10 @@ namespace MySchedular.Util
             return "payments_" + DateTime.Now.ToString("HHmmss") + ".pdf";
         }
 
-        protected override MigraDoc.DocumentObjectModel.Document CreateDocument()
+        protected override MigraDocCore.DocumentObjectModel.Document CreateDocument()
         {
             this.document = new Document();
-            this.document.DefaultPageSetup.Orientation = MigraDoc.DocumentObjectModel.Orientation.Portrait;
+            this.document.DefaultPageSetup.Orientation = MigraDocCore.DocumentObjectModel.Orientation.Portrait;
             DefineStyles();
             this.CreatePage();
             this.FillContent();

@@ -1,13 +1,13 @@
 using System;
 using System.Linq;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using Common.Util;
 using Common;
 using System.IO;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.Rendering;
-using PdfSharp.Pdf;
-using PdfSharp.Drawing;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.Rendering;
+using PdfSharpCore.Pdf;
+using PdfSharpCore.Drawing;
 using System.Threading;
 
 namespace MySchedular.Util
@@ -20,7 +20,7 @@ namespace MySchedular.Util
     {
         private string _title;
         protected abstract string getFileName();
-        protected abstract MigraDoc.DocumentObjectModel.Document CreateDocument();
+        protected abstract MigraDocCore.DocumentObjectModel.Document CreateDocument();
         public string CompanyName { get; set;  }
         public string ReportName { get; set; }
         public DateTime? StartDate { get; set; }
@@ -73,7 +73,7 @@ namespace MySchedular.Util
             Document doc = CreateDocument();
 
             //Create a renderer for the MigraDoc document.
-            PdfDocumentRenderer renderer = new PdfDocumentRenderer(true, PdfFontEmbedding.None);
+            PdfDocumentRenderer renderer = new PdfDocumentRenderer(true);
             renderer.Document = doc;
 
             // Layout and render document to PDF

@@ -1,5 +1,5 @@
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using AppResource;
 
 using System;
@@ -120,7 +120,7 @@ namespace MySchedular.Util
 
             // A blank row spaces this table from the grid. The edge line applies to row 0 only.
             table.AddRow().Borders.Visible = false;
-            table.SetEdge(0, 0, 2, 1, Edge.Bottom, BorderStyle.Single, 0.5, MigraDoc.DocumentObjectModel.Color.Empty);
+            table.SetEdge(0, 0, 2, 1, Edge.Bottom, BorderStyle.Single, 0.5, MigraDocCore.DocumentObjectModel.Color.Empty);
         }
         
         private void AddContentCell(Row row, int cellIndex, string str, ParagraphAlignment alignment)

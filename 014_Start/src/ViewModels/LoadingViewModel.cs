@@ -169,8 +169,7 @@ namespace Start.ViewModels
             LoadingMsg = SchedulerResource.Msg_Loading_LoadingResource + "...";
             LoadingProgress = 65;
             LoadingMsg = SchedulerResource.Msg_Loading_Loadfonts + "...";
-            PdfSharp.Drawing.XPrivateFontCollection globalFonts = PdfSharp.Drawing.XPrivateFontCollection.Global;
-            globalFonts.Add(new Uri(AppUtil.AppFontFileForBabelStoneHan), "./#BabelStone Han");
+            PdfSharpCore.Utils.FontResolver.SetupFontsFiles(new[] { AppUtil.AppFontFileForBabelStoneHan });
             Thread.Sleep(200);
             LoadingProgress = 75;
             LoadingMsg = SchedulerResource.Msg_Loading_LoadingService + "...";

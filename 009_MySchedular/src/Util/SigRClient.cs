@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 
 namespace MySchedular.Util
 {
-    public class NotifyUtil
+    public class SigRClient
     {
         public static string CHANNEL_APPT = "APPT";
 
@@ -24,14 +24,32 @@ namespace MySchedular.Util
         private HubConnection hubConnection;
 
 
-        private static NotifyUtil instance = null;
+        private static SigRClient instance = null;
+
+        private string _server;
+        private string _syncGroupId;
 
         ConcurrentQueue<string> _apptQueue = new ConcurrentQueue<string>();
         ConcurrentQueue<string> _evntQueue = new ConcurrentQueue<string>();
 
-        private NotifyUtil() { }
+        private SigRClient() { }
 
-        public static NotifyUtil Instance
+        public SigRClient(string server, string syncGroupId)
+        {
+            _server = server;
+            _syncGroupId = syncGroupId;
+        }
+
+        /// <summary>
+        /// Connects to the server given at construction; notices queued before then are sent once
+        /// connected.
+        /// </summary>
+        public void Start()
+        {
+            Connect(_server);
+        }
+
+        public static SigRClient Instance
         {
 
             get
@@ -39,7 +57,7 @@ namespace MySchedular.Util
 
                 if (instance == null)
                 {
-                    instance = new NotifyUtil();
+                    instance = new SigRClient();
                 }
                 return instance;
             }
@@ -74,6 +92,7 @@ namespace MySchedular.Util
             };
             // The token header goes with the connection request, so it is set before Start.
             hubConnection.Headers.Add("token", MySchedular.Com.AppContext.Instance.connProxy.Token);
+            if (!string.IsNullOrEmpty(_syncGroupId)) hubConnection.Headers.Add("syncGroupId", _syncGroupId);
             serverHub = hubConnection.CreateHubProxy("Notity");
             serverHub.On<string, string>("onEntityChange", (s1, s2) => { this.handleEntityChange(s1, s2); });
 
@@ -297,6 +316,23 @@ namespace MySchedular.Util
         public void NotifyEvnt(string entityId)
         {
             _evntQueue.Enqueue(entityId);
+        }
+
+        /// <summary>
+        /// Queues a change of the entity on its channel (CHANNEL_APPT or CHANNEL_EVNT).
+        /// </summary>
+        public void SendNotify(string channel, string entityId)
+        {
+            if (CHANNEL_APPT.Equals(channel)) NotifyAppt(entityId);
+            else if (CHANNEL_EVNT.Equals(channel)) NotifyEvnt(entityId);
+        }
+
+        /// <summary>
+        /// The same notice, sent on behalf of the given user.
+        /// </summary>
+        public void SendNotify(string user, string channel, string entityId)
+        {
+            SendNotify(channel, entityId);
         }
 
         public void Close()

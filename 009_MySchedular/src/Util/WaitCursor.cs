@@ -1,0 +1,45 @@
+using System;
+using System.Windows;
+using System.Windows.Input;
+using System.Windows.Threading;
+
+namespace MySchedular.Util
+{
+    /// <summary>
+    /// Shows the wait cursor until the dispatcher reaches application-idle priority, then clears
+    /// the override.
+    /// </summary>
+    public static class WaitCursor
+    {
+        static bool IsBusy;
+
+        public static void Show()
+        {
+            SetBusyState(true);
+        }
+
+        private static void SetBusyState(bool busy)
+        {
+            // Calls while already busy do nothing, so only one idle timer is pending at a time.
+            if (busy != IsBusy)
+            {
+                IsBusy = busy;
+                Mouse.OverrideCursor = busy ? Cursors.Wait : null;
+                if (IsBusy)
+                {
+                    new DispatcherTimer(TimeSpan.FromSeconds(0), DispatcherPriority.ApplicationIdle, dispatcherTimer_Tick, Application.Current.Dispatcher);
+                }
+            }
+        }
+
+        static void dispatcherTimer_Tick(object sender, EventArgs e)
+        {
+            var dispatcherTimer = sender as DispatcherTimer;
+            if (dispatcherTimer != null)
+            {
+                SetBusyState(false);
+                dispatcherTimer.Stop();
+            }
+        }
+    }
+}
