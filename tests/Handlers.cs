@@ -44,13 +44,14 @@ namespace Suite.Tests
         }
 
         /// <summary>
-        /// Creates an invoice for a new customer with one sale record of the given price, taxed
-        /// when a tax name is given, as the return screen does, and returns the invoice id.
+        /// Creates an invoice for a new customer with one sale record of the given price and
+        /// quantity, taxed when a tax name is given, as the return screen does, and returns the
+        /// invoice id.
         /// </summary>
-        public static string NewInvoice(decimal price, out string clientId, string taxName = null, decimal taxRate = 0)
+        public static string NewInvoice(decimal price, out string clientId, string taxName = null, decimal taxRate = 0, int qty = 1)
         {
             clientId = NewClient(Unique("Inv"));
-            var sale = new SaleRecordDto { ProductName = "Cut", UnitPrice = price, Qty = 1, ClientId = clientId };
+            var sale = new SaleRecordDto { ProductName = "Cut", UnitPrice = price, Qty = qty, ClientId = clientId };
             if (taxName != null) sale.AddTax(taxName, taxRate);
             var result = Run<InvoiceEventResult>(new InvoiceEvent(InvoiceEvent.Create)
             {

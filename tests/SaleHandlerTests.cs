@@ -27,14 +27,15 @@ namespace Suite.Tests
         public void InvoiceCreatedFromSaleRecordsIsOpenedThenDeleted()
         {
             string clientId;
-            string invoiceId = Handlers.NewInvoice(40m, out clientId, "GST", 5m);
+            string invoiceId = Handlers.NewInvoice(40m, out clientId, "GST", 5m, 2);
 
             var found = Handlers.Run<InvoiceEventResult>(new InvoiceEvent(InvoiceEvent.Find) { InvoiceId = invoiceId }).Invoice;
 
-            Assert.Equal(42m, found.Invoice.Total);
+            Assert.Equal(84m, found.Invoice.Total);
             var line = Assert.Single(found.Invoice.Lines);
             Assert.Equal("Cut", line.Name);
-            Assert.Equal(2m, Assert.Single(line.TaxItems).Amount);
+            Assert.Equal(2, line.Qty);
+            Assert.Equal(4m, Assert.Single(line.TaxItems).Amount);
             Assert.Equal(clientId, found.BillTo.Id);
             Assert.Equal(clientId, found.ShipTo.Id);
             Assert.Equal("GST", Assert.Single(Assert.Single(found.SaleRecords).TaxItems).Name);

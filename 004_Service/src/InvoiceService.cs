@@ -192,9 +192,9 @@ namespace Service
                 }
                     InvoiceLineDto line = new InvoiceLineDto();
                     line.RefId = itemId;
-                    // Each sale record becomes exactly one line with quantity 1, priced at the
-                    // record's unit price.
-                    line.Qty = 1;
+                    // Each sale record becomes exactly one line with the record's quantity, priced
+                    // at the record's unit price.
+                    line.Qty = item.Qty;
                     line.Unit = item.UnitPrice;
                     line.Name = item.ProductName;
                     line.Description = item.ProductInfo;
