@@ -3,7 +3,6 @@ using System.Linq;
 using AppEvent.Event;
 using AppEvent.Result;
 using Common.Util;
-using Dao;
 using Dto;
 using Xunit;
 
@@ -24,15 +23,10 @@ namespace Suite.Tests
         }
 
         /// <summary>
-        /// The service root category. No start-up step creates it, so on a new database it is
-        /// stored here first.
+        /// The service root category, which a new database holds from the start.
         /// </summary>
         private static CatItemDto ServiceRoot()
         {
-            if (!Handlers.Send(new ProdCatEvent(ProdCatEvent.GetServiceRootCat)).Success)
-            {
-                DatabaseFixture.InUnitOfWork(() => new CatItemDao().Save(new CatItem { Name = ConstantUtil.SERVICE_ROOT_NAME }));
-            }
             return Handlers.Run<ProdCatEventResult>(new ProdCatEvent(ProdCatEvent.GetServiceRootCat)).ProdCat;
         }
 
@@ -75,6 +69,15 @@ namespace Suite.Tests
 
             Handlers.Run<ProdCatEventResult>(new ProdCatEvent(ProdCatEvent.RemoveCatById) { CatId = catId });
             Assert.Null(Handlers.Run<ProdCatEventResult>(new ProdCatEvent(ProdCatEvent.GetCatById) { CatId = catId }).ProdCat);
+        }
+
+        [Fact]
+        public void ProductRootCategoryComesWithANewDatabase()
+        {
+            var root = Handlers.Run<ProdCatEventResult>(new ProdCatEvent(ProdCatEvent.GetProdRootCat)).ProdCat;
+
+            Assert.Equal(ConstantUtil.REGULAR_ROOT_NAME, root.Name);
+            Assert.Null(root.ParentId);
         }
 
         [Fact]
