@@ -23,6 +23,7 @@ namespace Service
         public IClientService clientService { get; set; }
         public IResourceService resourceService { get; set; }
         public IMyServService myServService { get; set; }
+        public ICatItemDao catDao { get; set; }
         
         public void InitDbFactory()
         {
@@ -31,7 +32,7 @@ namespace Service
             var temp = Dao.Generic.SessionProvider.SessionFactory;
         }
         /// <summary>
-        /// Seeds a first-run database: a fresh vendor id, sample vendor details, sample clients,
+        /// Seeds a first-run database: a fresh vendor id, sample vendor details, the category roots, sample clients,
         /// resources and services, three roles and a default admin account. Each call writes a new
         /// vendor id.
         /// </summary>
@@ -48,6 +49,11 @@ namespace Service
             settingDao.UpdateValue(Common.SettingKey.Vendor_Name.ToString(), AppResource.SchedulerResource.Msg_Sample_CompanyName);
             settingDao.UpdateValue(Common.SettingKey.Vendor_Other.ToString(), AppResource.SchedulerResource.Msg_Sample_CompanyOther);
 
+
+            // The roots that product and service categories are made under; ProdCatService
+            // finds them by name.
+            catDao.Save(new CatItem { Name = ConstantUtil.SERVICE_ROOT_NAME });
+            catDao.Save(new CatItem { Name = ConstantUtil.REGULAR_ROOT_NAME });
 
             //create sample data
             clientService.CreateSampleClient();

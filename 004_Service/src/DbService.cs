@@ -81,10 +81,6 @@ namespace Service {
             dt_2_1_8.AddQuery("ALTER TABLE MYPRODUCT ADD PRIMARY KEY (ID)"); 
             dt_2_1_8.AddQuery("CREATE TABLE CATITEM ( ID        VARCHAR(255) NOT NULL, NAME      VARCHAR(255) NOT NULL, CODE      VARCHAR(255), PARENTID  VARCHAR(255), ISLOCKED  SMALLINT DEFAULT 0 NOT NULL) ");
             dt_2_1_8.AddQuery("ALTER TABLE CATITEM ADD PRIMARY KEY (ID)");
-            // The two category roots, found by NAME with no parent (CatItemDao.getRootNode);
-            // services and products are filed in categories under them.
-            dt_2_1_8.AddQuery("INSERT INTO CATITEM (ID, NAME, PARENTID, ISLOCKED) VALUES ('" + (string)ShortGuid.NewGuid() + "', '" + ConstantUtil.SERVICE_ROOT_NAME + "', NULL, 0)");
-            dt_2_1_8.AddQuery("INSERT INTO CATITEM (ID, NAME, PARENTID, ISLOCKED) VALUES ('" + (string)ShortGuid.NewGuid() + "', '" + ConstantUtil.REGULAR_ROOT_NAME + "', NULL, 0)");
             dt_2_1_8.AddQuery("CREATE TABLE CATPRODITEM ( ID      VARCHAR(255) NOT NULL, CATID   VARCHAR(255) NOT NULL, PRODID  VARCHAR(255) NOT NULL) ");
             dt_2_1_8.AddQuery("ALTER TABLE CATPRODITEM ADD PRIMARY KEY (ID) ");
             dt_2_1_8.AddQuery("CREATE OR ALTER VIEW PRODUCT_CAT_VIEW( ID, NAME, ISACTIVE, CATID) AS select p.Id, p.name, p.isactive, cpi.catid from myproduct p left join catproditem cpi on cpi.prodid = p.id ");
