@@ -1,3 +1,5 @@
+// The screens import both System and MySchedular.Com; AppContext means this one.
+global using AppContext = MySchedular.Com.AppContext;
 using System;
 using System.Threading;
 using Caliburn.Micro;

@@ -67,6 +67,15 @@ namespace Common
             return R.ToString() + "," + G.ToString() + "," + B.ToString() + "," + A.ToString();
 
         }
+
+        /// <summary>
+        /// Writes the colour as "#AARRGGBB", the form WPF colours and the stored colour settings
+        /// take, so opaque red gives "#FFFF0000".
+        /// </summary>
+        public string ToHtmlStr()
+        {
+            return "#" + A.ToString("X2") + R.ToString("X2") + G.ToString("X2") + B.ToString("X2");
+        }
     }
 
 

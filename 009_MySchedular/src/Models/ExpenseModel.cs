@@ -1,9 +1,9 @@
 using MySchedular.Com;
+using Common.Util;
 using MySchedular.Util;
 using RemoteDto;
 using System;
 using System.Globalization;
-using AppContext = MySchedular.Com.AppContext;
 
 namespace MySchedular.Models
 {

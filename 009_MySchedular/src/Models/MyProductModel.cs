@@ -1,4 +1,5 @@
 using AppResource;
+using Common.Util;
 using MySchedular.Util;
 using System;
 

@@ -1,3 +1,4 @@
+using Common.Util;
 using MySchedular.Util;
 using RemoteDto;
 using System;

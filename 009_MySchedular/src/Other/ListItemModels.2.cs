@@ -1,5 +1,6 @@
 using AppResource;
 using MySchedular.Com;
+using Common.Util;
 using MySchedular.Util;
 using System;
 using System.Collections.Generic;
@@ -7,7 +8,6 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using Caliburn.Micro;
-using AppContext = MySchedular.Com.AppContext;
 
 namespace MySchedular.Other
 {

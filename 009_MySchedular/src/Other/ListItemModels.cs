@@ -12,7 +12,6 @@ using System.Windows;
 using AppResource;
 using MySchedular.Util;
 using System.Windows.Controls;
-using MySchedular.Common;
 using System.ComponentModel.Composition;
 using Common.Util;
 

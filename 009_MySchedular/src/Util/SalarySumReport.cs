@@ -12,7 +12,6 @@ namespace MySchedular.Util
 {
     using Dto;
     using MySchedular.Util;
-    using MySchedularFactory;
     using PayType = Common.PayType;
 
     /// <summary>

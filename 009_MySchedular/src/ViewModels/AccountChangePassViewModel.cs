@@ -58,7 +58,7 @@ namespace MySchedular.ViewModels
             EventDispatcher dispatcher = new EventDispatcher();
             // The operator recorded with the change is the name of the current thread principal,
             // not the account being changed.
-            IEvent @event = new AccountEvent(AccountEvent.ChangePass) { AccountId = this.AccountId, Pass = pass1, Op = System.Threading.Thread.CurrentPrincipal.Identity.Name };
+            IGenericEvent @event = new AccountEvent(AccountEvent.ChangePass) { AccountId = this.AccountId, Pass = pass1, Op = System.Threading.Thread.CurrentPrincipal.Identity.Name };
             var rs= dispatcher.Dispatch(@event);
             // On failure the dialog stays open so the user can retry; it closes only after a
             // successful dispatch.

@@ -7,10 +7,8 @@ using AppEvent.Event;
 using AppEvent.Result;
 using Dto;
 using MySchedular.Views;
-using MySchedular.Interfaces;
 using MySchedular.Com;
 
-using Common.Extensions;
 using Common.Util;
 using System.Windows;
 using System.Windows.Input;

@@ -5,7 +5,6 @@ using AppResource;
 using System.Windows.Input;
 using AppEvent;
 using AppEvent.Event;
-using Dto.Util;
 using AppEvent.Result;
 using Common.Util;
 using System.Web;

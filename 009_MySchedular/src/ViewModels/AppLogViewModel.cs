@@ -1,16 +1,12 @@
 using System;
 using System.ComponentModel.Composition;
 using Caliburn.Micro;
-using Common.Enums;
 using AppEvent.Event;
 using AppEvent.Result;
 using Dto;
-using MySchedular.Interfaces;
 using MySchedular.Views;
 using Xceed.Wpf.DataGrid;
 
-using Common.Extensions;
-using Common.Security;
 using Common.Util;
 
 using System.Windows.Input;

@@ -1,6 +1,7 @@
 namespace MySchedular.ViewModels
 {
     using System;
+    using AppContext = MySchedular.Com.AppContext;
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading;

@@ -3,16 +3,15 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using AppDto = Dto;
-using AppResource = AppResource;
 using AppResult = AppEvent.Result;
-using AppEvent = AppEvent.Event;
 using AppService = LocalService;
 using AppHelper = MySchedular.Util;
-using AppType = MySchedular.Util.ParameterType;
 using Caliburn.Micro;
 
 namespace MySchedular.ViewModels
 {
+    using AppResource = AppResource;
+    using AppEvent = AppEvent.Event;
     /// <summary>
     /// Settings tab for custom client properties; DyFields is null until LoadData succeeds, so add,
     /// remove and save assume a load has run first.

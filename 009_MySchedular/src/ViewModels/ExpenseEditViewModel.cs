@@ -1,7 +1,6 @@
 using AppResource;
 using Common.Util;
 using MySchedular.Com;
-using MySchedular.Constraints;
 using MySchedular.Util;
 using MySchedular.Views;
 using RemoteAppEvent.Event;

@@ -2,17 +2,16 @@ using System;
 using System.ComponentModel.Composition;
 using System.Linq;
 using AppDto = Dto;
-using AppResource = AppResource;
 using AppResult = AppEvent.Result;
-using AppEvent = AppEvent.Event;
 using AppHelper = MySchedular.Util;
-using AppType = MySchedular.Util.ParameterType;
 using Caliburn.Micro;
 using System.ComponentModel;
 using System.Windows.Input;
 
 namespace MySchedular.ViewModels
 {
+    using AppResource = AppResource;
+    using AppEvent = AppEvent.Event;
     [Export(typeof(InStoreItemSelectViewModel))]
     public class InStoreItemSelectViewModel : Screen
     {

@@ -11,6 +11,7 @@ using System.Windows;
 using System.Windows.Input;
 using LicenseEvent = AppEvent.Event.LicenseEvent;
 using LicenseEventResult = AppEvent.Result.LicenseEventResult;
+using ProdManager = MySchedular.Util.ProdManager;
 using System.ComponentModel.Composition;
 
 namespace MySchedular.ViewModels

@@ -1,6 +1,8 @@
 namespace MySchedular.ViewModels
 {
     using System;
+    using AppContext = MySchedular.Com.AppContext;
+    using ProdManager = MySchedular.Util.ProdManager;
     using System.ComponentModel.Composition;
     using System.Dynamic;
     using System.Windows;

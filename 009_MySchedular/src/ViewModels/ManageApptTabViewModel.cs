@@ -1,13 +1,10 @@
 using Caliburn.Micro;
-using Common.Com;
 using Common.Util;
 using MySchedular.Com;
-using MySchedular.Controls;
 using MySchedular.Other;
 using MySchedular.Util;
 using MySchedular.Views;
 using RemoteAppEvent.Event;
-using RemoteAppEvent.Prompt;
 using RemoteAppEvent.Result;
 using RemoteDto;
 using System;
@@ -17,7 +14,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using AppContext = MySchedular.Com.AppContext;
 
 namespace MySchedular.ViewModels
 {

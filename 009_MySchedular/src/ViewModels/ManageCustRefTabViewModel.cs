@@ -11,7 +11,6 @@ using Dto;
 using AppEvent.Event;
 using AppEvent.Result;
 using Common;
-using Dto.Util;
 
 namespace MySchedular.ViewModels
 {

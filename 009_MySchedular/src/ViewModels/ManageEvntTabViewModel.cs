@@ -15,7 +15,6 @@ using System.Globalization;
 using System.Collections.Generic;
 using MySchedular.Other;
 using System.Linq;
-using AppContext = MySchedular.Com.AppContext;
 
 namespace MySchedular.ViewModels
 {

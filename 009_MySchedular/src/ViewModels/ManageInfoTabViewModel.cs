@@ -8,7 +8,6 @@ using AppEvent.Result;
 using AppResource;
 using Caliburn.Micro;
 using Dto;
-using MySchedular.Common;
 using MySchedular.Util;
 using MySchedular.Views;
 

@@ -16,13 +16,10 @@ using RemoteAppEvent.Result;
 using MySchedular.Com;
 using MySchedular.Util;
 using MySchedular.Views;
-using RemoteDto.App;
 using System.Windows;
 using System.Globalization;
 using static RemoteDto.Constants;
 using static MySchedular.Com.AppContext;
-using RemoteAppEvent.Event.Account;
-using AppContext = MySchedular.Com.AppContext;
 namespace MySchedular.ViewModels
 {
     [Export(typeof(ManageSettingTabViewModel))]

@@ -11,7 +11,6 @@ using AppResource;
 using RemoteAppEvent.Event;
 using RemoteAppEvent.Result;
 using RemoteDto;
-using MySchedular.Api;
 using MySchedular.Com;
 using MySchedular.Other;
 using MySchedular.Util;

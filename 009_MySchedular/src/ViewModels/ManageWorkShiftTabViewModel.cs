@@ -1,6 +1,5 @@
 using AppResource;
 using Caliburn.Micro;
-using Common.Constants;
 using MySchedular.Com;
 using MySchedular.Other;
 using MySchedular.Util;

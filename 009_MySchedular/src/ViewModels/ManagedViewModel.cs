@@ -142,9 +142,46 @@ namespace MySchedular.ViewModels
             }
         }
 
+        /// <summary>
+        /// The store worked in, as set at login (AppContext.Vender).
+        /// </summary>
+        protected VenderCfgDto CurrentVender
+        {
+            get { return AppContext.Instance.Vender; }
+        }
+
         protected String LoginId()
         {
             return CurrentUser.Id;
+        }
+
+        /// <summary>
+        /// The cloud screens' guard: true with a signed-in account holding a session on the
+        /// server; otherwise the user is told and it is false.
+        /// </summary>
+        protected bool CheckAccount()
+        {
+            MySchedular.Util.MyClientProxy proxy = AppContext.Instance.connProxy;
+            if (IsUserLogin() && proxy != null && !String.IsNullOrEmpty(proxy.Token))
+                return true;
+            MySchedular.Util.PopUpUtil.Error(SchedulerResource.ErrMsg_Account_FindAccount);
+            return false;
+        }
+
+        /// <summary>
+        /// True, after showing its Msg, when the result is a failure.
+        /// </summary>
+        protected bool HasErrorWithMsg(RemoteAppEvent.Event.IEventResult result)
+        {
+            if (result.Success)
+                return false;
+            MySchedular.Util.PopUpUtil.Error(result.Msg);
+            return true;
+        }
+
+        protected bool HasLicense(MyProduct prod)
+        {
+            return LicenseManager.Instance.GetLicenseStatus(prod).Equals(LicenseStatus.Ok);
         }
     }
 }

@@ -12,7 +12,6 @@ namespace MySchedular.ViewModels {
     using AppEvent.Event;
     using AppEvent.Result;
     using AppEvent;
-    using AppException;
 
     /// <summary>
     /// Message window that splits the loaded account messages into system messages and messages

@@ -1,6 +1,4 @@
 using MySchedular.Com;
-using MySchedular.Com.Exception;
-using MySchedular.Model;
 using MySchedular.Util;
 using System;
 using System.ComponentModel.Composition;

@@ -1,5 +1,4 @@
 using MySchedular.Com;
-using MySchedular.Com.Exception;
 using MySchedular.Util;
 using MySchedular.Views;
 using System;

@@ -4,7 +4,6 @@ using AppResource;
 using Caliburn.Micro;
 using Dto;
 using MySchedular.Com;
-using MySchedular.Service;
 using MySchedular.Util;
 using MySchedular.Views;
 using System;

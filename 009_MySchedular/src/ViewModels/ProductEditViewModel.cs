@@ -10,7 +10,6 @@ namespace MySchedular.ViewModels {
     using AppEvent.Event;
     using AppEvent.Result;
     using AppEvent;
-    using AppException;
     using MySchedular.Com;
 
     /// <summary>

@@ -3,6 +3,7 @@ namespace MySchedular.ViewModels {
     using Dto;
     using MySchedular.Util;
     using System;
+    using AppContext = MySchedular.Com.AppContext;
     using System.Collections.Generic;
     using System.ComponentModel.Composition;
     using System.Windows;
@@ -11,7 +12,6 @@ namespace MySchedular.ViewModels {
     using AppEvent.Event;
     using AppEvent.Result;
     using AppEvent;
-    using AppException;
     using MySchedular.Com;
 
     /// <summary>

@@ -4,7 +4,6 @@ using AppResource;
 using Dto;
 using Microsoft.Win32;
 using MySchedular.Com;
-using MySchedular.Com.Util;
 using MySchedular.Util;
 using MySchedular.Views;
 using System.Collections.Generic;

@@ -167,7 +167,7 @@ namespace MySchedular.ViewModels
         public void DoEnable()
         {
             EventDispatcher dispatcher = new EventDispatcher();
-            IEvent @event = new RoleEvent(RoleEvent.EnableRole) { RoleId = SelectedRole.Id, Op = System.Threading.Thread.CurrentPrincipal.Identity.Name };
+            IGenericEvent @event = new RoleEvent(RoleEvent.EnableRole) { RoleId = SelectedRole.Id, Op = System.Threading.Thread.CurrentPrincipal.Identity.Name };
             dispatcher.Dispatch(@event);
 
             // Remembered so refreshList can reselect the same role after the list is rebuilt.
@@ -201,7 +201,7 @@ namespace MySchedular.ViewModels
             // For a new role this Id is still unset, so after refresh nothing is reselected.
             previousSelectedId = SelectedRole.Id;
             EventDispatcher dispatcher = new EventDispatcher();
-            IEvent @event = new RoleEvent(RoleEvent.CreateOrUpdateRole) { Role = SelectedRole, Op = System.Threading.Thread.CurrentPrincipal.Identity.Name };
+            IGenericEvent @event = new RoleEvent(RoleEvent.CreateOrUpdateRole) { Role = SelectedRole, Op = System.Threading.Thread.CurrentPrincipal.Identity.Name };
             result=dispatcher.Dispatch(@event);
             if (!result.Success)
             {
@@ -217,7 +217,7 @@ namespace MySchedular.ViewModels
         public void DoDelete()
         {
            EventDispatcher dispatcher = new EventDispatcher();
-            IEvent @event = new RoleEvent(RoleEvent.DeleteRole) { RoleId = SelectedRole.Id, Op = System.Threading.Thread.CurrentPrincipal.Identity.Name };
+            IGenericEvent @event = new RoleEvent(RoleEvent.DeleteRole) { RoleId = SelectedRole.Id, Op = System.Threading.Thread.CurrentPrincipal.Identity.Name };
             dispatcher.Dispatch(@event);
 
             this.refreshList();
@@ -230,7 +230,7 @@ namespace MySchedular.ViewModels
             {
                 WaitCursor.Show();
                 EventDispatcher dispatcher = new EventDispatcher();
-                IEvent @event = new RoleEvent(RoleEvent.DisableRole) { RoleId = SelectedRole.Id, Op = System.Threading.Thread.CurrentPrincipal.Identity.Name };
+                IGenericEvent @event = new RoleEvent(RoleEvent.DisableRole) { RoleId = SelectedRole.Id, Op = System.Threading.Thread.CurrentPrincipal.Identity.Name };
                 dispatcher.Dispatch(@event);
 
                 this.previousSelectedId = SelectedRole.Id;

@@ -11,7 +11,6 @@ using Common;
 using Dto;
 using MySchedular.Other;
 using System.Collections.Generic;
-using ColumnConfig;
 using Common.Util;
 
 namespace MySchedular.ViewModels

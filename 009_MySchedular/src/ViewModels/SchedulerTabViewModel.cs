@@ -8,7 +8,6 @@ using Dto;
 using LocalService;
 using MySchedular.Com;
 using MySchedular.Other;
-using MySchedular.Properties;
 using MySchedular.Report;
 using MySchedular.Util;
 using MySchedular.Views;

@@ -11,7 +11,6 @@ using System;
 using System.Windows.Controls;
 using MySchedular.Util;
 using Common;
-using MySchedular.Usc;
 
 namespace MySchedular.ViewModels
 {

@@ -8,8 +8,6 @@ using AppEvent.Result;
 using AppResource;
 using Caliburn.Micro;
 using Dto;
-using MySchedular.Controls.Tab;
-using MySchedular.Controls.Wnd;
 using MySchedular.Com;
 using MySchedular.Util;
 using Other;

@@ -6,7 +6,6 @@ using Caliburn.Micro;
 using Common.Util;
 using Dto;
 using MySchedular.Com;
-using MySchedular.Controls.Tab;
 using MySchedular.Util;
 using MySchedular.Views;
 using Other;

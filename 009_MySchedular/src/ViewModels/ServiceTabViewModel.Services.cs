@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using Caliburn.Micro;
-using MySchedular.Controls.Tab;
 using MySchedular.Com;
 using AppEvent.Event;
 using AppEvent.Result;

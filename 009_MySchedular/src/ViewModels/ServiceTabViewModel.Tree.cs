@@ -6,7 +6,6 @@ using AppEvent.Result;
 using AppResource;
 using Dto;
 using MySchedular.Com;
-using MySchedular.Controls.Tab;
 using MySchedular.Util;
 using Other;
 using System.Windows;

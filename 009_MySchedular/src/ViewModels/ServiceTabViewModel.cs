@@ -8,7 +8,6 @@ using AppEvent.Result;
 using Caliburn.Micro;
 using Dto;
 using MySchedular.Com;
-using MySchedular.Controls.Tab;
 using MySchedular.Util;
 using MySchedular.Views;
 using Other;

@@ -10,7 +10,6 @@ namespace MySchedular.ViewModels {
     using AppEvent.Event;
     using AppEvent.Result;
     using AppEvent;
-    using AppException;
 
     /// <summary>
     /// Dialog for one tax; name and rate are edited in separate fields and copied into the item

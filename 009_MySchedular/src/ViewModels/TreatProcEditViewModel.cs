@@ -6,7 +6,6 @@ using Caliburn.Micro;
 
 using Dto;
 
-using MySchedular.Common;
 using MySchedular.Util;
 using MySchedular.Views;
 using MySchedular.Com;

@@ -6,7 +6,6 @@ using Caliburn.Micro;
 
 using Dto;
 using Dto.Treat;
-using MySchedular.Common;
 using MySchedular.Models;
 using MySchedular.Views;
 using MySchedular.Com;

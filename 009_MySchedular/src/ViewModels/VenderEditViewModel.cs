@@ -17,7 +17,6 @@ using Common.Util;
 using AppResource;
 using System.Threading.Tasks;
 using System.Windows;
-using Dto.Util;
 using System.Windows.Input;
 
 namespace MySchedular.ViewModels

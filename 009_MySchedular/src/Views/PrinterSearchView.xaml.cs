@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using Caliburn.Micro;
-using MySchedular.Hprose;
 
 namespace MySchedular.Views
 {

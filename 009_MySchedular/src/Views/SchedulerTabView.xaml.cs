@@ -6,8 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using MySchedular.ViewModels;
 using Dto;
-using MySchedular.Dto.JsonDto;
-using MySchedular.View;
 using AppResource;
 using System.Dynamic;
 using MySchedular.Util;

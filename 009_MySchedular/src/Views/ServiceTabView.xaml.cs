@@ -7,7 +7,6 @@ namespace MySchedular.Views
 
     using AppResource;
 
-    using MyScheduler.Services;
 
     public partial class ServiceTabView : UserControl
     {

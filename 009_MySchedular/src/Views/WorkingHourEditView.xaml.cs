@@ -2,7 +2,6 @@ namespace MySchedular.Views {
     using System.Windows;
     using System.Windows.Controls;
     using AppResource;
-    using MySchedular.Classes;
 
     public partial class WorkingHourEditView : Window {
 
