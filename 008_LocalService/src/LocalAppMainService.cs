@@ -101,6 +101,19 @@ namespace LocalService
                 this.localCfgDao.Update(local);
             }
         }
+        public bool getShowAllColumns()
+        {
+            return this.localCfgDao.Get().ShowAllColumns;
+        }
+        public void setShowAllColumns(bool p)
+        {
+            LocalCfg local = this.localCfgDao.Get();
+            if (local != null)
+            {
+                local.ShowAllColumns = p;
+                this.localCfgDao.Update(local);
+            }
+        }
         public void setShowPaid(bool p)
         {
             LocalCfg local = this.localCfgDao.Get();

@@ -13,6 +13,7 @@ namespace LocalService
         public bool HideBilled { get; set; }
         public bool HidePaid { get; set; }
         public bool ShowOffDuty { get; set; }
+        public bool ShowAllColumns { get; set; }
         public bool HideHasBalance { get; set; }
         public bool HideTipsAtStartup { get; set; }
 

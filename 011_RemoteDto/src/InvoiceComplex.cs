@@ -9,6 +9,11 @@ namespace RemoteDto
     [Serializable]
     public class InvoiceComplex
     {
+        public static implicit operator Dto.ComplexInvoice(InvoiceComplex item)
+        {
+            return DtoConvert.Copy<Dto.ComplexInvoice>(item);
+        }
+
         #region required
         public InvoiceDto Invoice { get; set; }
         public ClientDto BillTo { get; set; }

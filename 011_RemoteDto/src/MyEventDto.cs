@@ -12,6 +12,11 @@ namespace RemoteDto
     [Serializable]
     public class MyEventDto : TrackableDto
     {
+        public static implicit operator Dto.MyEvent(MyEventDto item)
+        {
+            return DtoConvert.Copy<Dto.MyEvent>(item);
+        }
+
 
 		public string LocationId { get; set; }
 		public string Subject { get; set; }

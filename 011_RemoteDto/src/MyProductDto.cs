@@ -11,6 +11,16 @@ namespace RemoteDto
     [Serializable]
     public class MyProductDto : TrackableDto
     {
+        public static implicit operator Dto.MyProductDto(MyProductDto item)
+        {
+            return DtoConvert.Copy<Dto.MyProductDto>(item);
+        }
+
+        public static implicit operator MyProductDto(Dto.MyProductDto item)
+        {
+            return DtoConvert.Copy<MyProductDto>(item);
+        }
+
 
 		public string Name { get; set; }
 		public string Code { get; set; }

@@ -6,6 +6,16 @@ namespace RemoteDto
     [Serializable]
     public class PaymentDto : TrackableDto
     {
+        public static implicit operator Dto.PaymentDto(PaymentDto item)
+        {
+            return DtoConvert.Copy<Dto.PaymentDto>(item);
+        }
+
+        public static implicit operator PaymentDto(Dto.PaymentDto item)
+        {
+            return DtoConvert.Copy<PaymentDto>(item);
+        }
+
         public int RecordNo { get; set; }
         public string InvoiceId { get; set; }
         public string PaidBy { get; set; }

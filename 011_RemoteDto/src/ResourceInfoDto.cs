@@ -9,6 +9,16 @@ namespace RemoteDto
     [Serializable]
     public class ResourceInfoDto : TrackableDto
     {
+        public static implicit operator Dto.ResourceInfoDto(ResourceInfoDto item)
+        {
+            return DtoConvert.Copy<Dto.ResourceInfoDto>(item);
+        }
+
+        public static implicit operator ResourceInfoDto(Dto.ResourceInfoDto item)
+        {
+            return DtoConvert.Copy<ResourceInfoDto>(item);
+        }
+
         public int ResourceNo { get; set; }
 
         public string Name { get; set; }

@@ -5,6 +5,16 @@ namespace RemoteDto
     [Serializable]
     public class ServiceDto : TrackableDto
     {
+        public static implicit operator Dto.ServiceDto(ServiceDto item)
+        {
+            return DtoConvert.Copy<Dto.ServiceDto>(item);
+        }
+
+        public static implicit operator ServiceDto(Dto.ServiceDto item)
+        {
+            return DtoConvert.Copy<ServiceDto>(item);
+        }
+
         public string Name { get; set; }
         public string Code { get; set; }
         public string Barcode { get; set; }

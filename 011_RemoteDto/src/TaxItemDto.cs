@@ -5,6 +5,16 @@ namespace RemoteDto
     [Serializable]
     public class TaxItemDto : IdentifiableDto
     {
+        public static implicit operator Dto.TaxItemDto(TaxItemDto item)
+        {
+            return DtoConvert.Copy<Dto.TaxItemDto>(item);
+        }
+
+        public static implicit operator TaxItemDto(Dto.TaxItemDto item)
+        {
+            return DtoConvert.Copy<TaxItemDto>(item);
+        }
+
         public string Name { get; set; }
         /// <summary>
         /// A percentage. ValueLabel shows 8.5 as "8.50%", using the current culture's decimal

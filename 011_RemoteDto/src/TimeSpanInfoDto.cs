@@ -5,6 +5,16 @@ namespace RemoteDto
     [Serializable]
     public class TimeSpanInfoDto : IdentifiableDto
     {                     
+        public static implicit operator Dto.TimeSpanInfoDto(TimeSpanInfoDto item)
+        {
+            return DtoConvert.Copy<Dto.TimeSpanInfoDto>(item);
+        }
+
+        public static implicit operator TimeSpanInfoDto(Dto.TimeSpanInfoDto item)
+        {
+            return DtoConvert.Copy<TimeSpanInfoDto>(item);
+        }
+
         public string ResourceId {get; set;}
 
 

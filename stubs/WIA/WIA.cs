@@ -22,11 +22,14 @@ namespace WIA
         Flatbed = 2
     }
 
+    /// <summary>
+    /// Value is dynamic as COM variants are read through embedded interop types.
+    /// </summary>
     public class Property
     {
         public int PropertyID { get; set; }
         public string Name { get; set; }
-        public object Value { get; set; }
+        public dynamic Value { get; set; }
     }
 
     public class Properties : IEnumerable

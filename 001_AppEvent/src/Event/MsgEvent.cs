@@ -13,7 +13,8 @@ namespace AppEvent.Event
         OTHER_CONNECTION,
         ALL_CONNECTION,
         RESOURCE,
-        CUST
+        CUST,
+        COMPONENT_IN_SHELL
     }
 
     [Serializable]

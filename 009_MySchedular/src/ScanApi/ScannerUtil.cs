@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Media.Imaging;
 using Dto;
 using MySchedular.Util;
+using AppEventHandler.Util;
 using WIA;
 
 namespace ScanApi

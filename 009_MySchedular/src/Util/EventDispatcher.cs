@@ -18,9 +18,9 @@ namespace MySchedular.Util
 
         EventResult Dispatch(AppEvent.Event.IGenericEvent ev, EventHandler<EventResult> handler);
 
-        RemoteAppEvent.Event.IEventResult Dispatch(RemoteAppEvent.Event.IGenericEvent ev);
+        dynamic Dispatch(RemoteAppEvent.Event.IGenericEvent ev);
 
-        RemoteAppEvent.Event.IEventResult Dispatch(RemoteAppEvent.Event.IGenericEvent ev, EventHandler<RemoteAppEvent.Event.IEventResult> handler);
+        dynamic Dispatch(RemoteAppEvent.Event.IGenericEvent ev, EventHandler<RemoteAppEvent.Event.IEventResult> handler);
 
         R Dispatch<E, R>(E ev) where E : AppEvent.Event.IGenericEvent where R : EventResult;
     }
@@ -86,7 +86,10 @@ namespace MySchedular.Util
             return null;
         }
 
-        public RemoteAppEvent.Event.IEventResult Dispatch(RemoteAppEvent.Event.IGenericEvent ev)
+        /// <summary>
+        /// The result is the event's own result type (its members read as the callers name them).
+        /// </summary>
+        public dynamic Dispatch(RemoteAppEvent.Event.IGenericEvent ev)
         {
             try
             {
@@ -101,7 +104,7 @@ namespace MySchedular.Util
             }
         }
 
-        public RemoteAppEvent.Event.IEventResult Dispatch(RemoteAppEvent.Event.IGenericEvent ev, EventHandler<RemoteAppEvent.Event.IEventResult> handler)
+        public dynamic Dispatch(RemoteAppEvent.Event.IGenericEvent ev, EventHandler<RemoteAppEvent.Event.IEventResult> handler)
         {
             if (handler == null)
             {
@@ -110,7 +113,7 @@ namespace MySchedular.Util
             SynchronizationContext caller = SynchronizationContext.Current;
             Task.Factory.StartNew(() =>
             {
-                RemoteAppEvent.Event.IEventResult result = Dispatch(ev);
+                RemoteAppEvent.Event.IEventResult result = (RemoteAppEvent.Event.IEventResult)Dispatch(ev);
                 Callback(caller, () => handler(this, result));
             });
             return null;

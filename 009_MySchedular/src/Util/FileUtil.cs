@@ -9,7 +9,7 @@ namespace MySchedular.Util {
     public static class FileUtil {
         public static void OpenPdfUsingSystem(string fileName) {
             try {
-                Process.Start(fileName);
+                Process.Start(new ProcessStartInfo(fileName) { UseShellExecute = true });
             } catch (Win32Exception) { 
                 PopUpUtil.Error(SchedulerResource.ErrMsg_App_OpenFile + ": " + fileName + "\r\n" + SchedulerResource.ErrMsg_App_PdfReader);
             } catch (FileNotFoundException) {
@@ -19,7 +19,7 @@ namespace MySchedular.Util {
 
         public static void OpenFileUsingSystem(string fileName) {
             try {
-                Process.Start(fileName);
+                Process.Start(new ProcessStartInfo(fileName) { UseShellExecute = true });
             } catch (Exception) {
                 PopUpUtil.Error(SchedulerResource.ErrMsg_App_OpenFile + ": " + fileName); 
 			}
@@ -43,7 +43,7 @@ namespace MySchedular.Util {
             }
 
             try {
-                DirectorySecurity ds = Directory.GetAccessControl(directory);
+                DirectorySecurity ds = new DirectoryInfo(directory).GetAccessControl();
             } catch (Exception) {
 	            return false;
             }

@@ -19,6 +19,14 @@ namespace MySchedular.Util{
 
         public string ProdVer;
 
+        /// <summary>
+        /// The largest file the server takes in an upload: 2 MB (Msg_File_Too_Large).
+        /// </summary>
+        public long MaxFileSize
+        {
+            get { return 2 * 1024 * 1024; }
+        }
+
         public MyClientProxy(string serverIp){
             _id = ShortGuid.NewGuid().ToString();
             _serverIp = serverIp;

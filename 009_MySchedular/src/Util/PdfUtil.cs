@@ -174,6 +174,6 @@ namespace MySchedular.Util
         /// <summary>
         /// Each call renders and saves a new file before opening it.
         /// </summary>
-        public void Open() { PdfFileUtil.OpenPdfUsingSystem(ToPdf()); }
+        public void Open() { FileUtil.OpenPdfUsingSystem(ToPdf()); }
     }
 }

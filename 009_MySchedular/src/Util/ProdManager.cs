@@ -1,3 +1,4 @@
+using Common.Util;
 using AppResource;
 using Common;
 
@@ -37,6 +38,20 @@ namespace MySchedular.Util
             }
 
             return type;
+        }
+
+        /// <summary>
+        /// A product's name with its licence state, and the days left while the licence is in
+        /// force, e.g. "Server (Ok, 20 Days)".
+        /// </summary>
+        public string ProductToName(MyProduct prod, LicenseStatus status, int daysLeft)
+        {
+            string name = LicenseManager.Instance.ProductToName(prod) + " (" + status;
+            if (status.Equals(LicenseStatus.Ok))
+            {
+                name += ", " + daysLeft + " " + SchedulerResource.C_Days;
+            }
+            return name + ")";
         }
 
         private ProdManager()

@@ -138,7 +138,7 @@ namespace MySchedular.ViewModels
             }
             report.Appts = result2.Items;
 
-            PdfFileUtil.OpenPdfUsingSystem(report.ToPdf());
+            FileUtil.OpenPdfUsingSystem(report.ToPdf());
         }
 
         public void DoCsv()
@@ -174,7 +174,7 @@ namespace MySchedular.ViewModels
                     }
                 }
             }
-            PdfFileUtil.OpenFileUsingSystem(path);
+            FileUtil.OpenFileUsingSystem(path);
         }
 
         protected override void RefreshView()

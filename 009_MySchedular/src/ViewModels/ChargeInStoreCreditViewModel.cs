@@ -396,7 +396,7 @@ namespace MySchedular.ViewModels
 
             }
 
-            PdfFileUtil.OpenPdfUsingSystem(pdf.ToPdf());
+            FileUtil.OpenPdfUsingSystem(pdf.ToPdf());
         }
      
     }

@@ -80,7 +80,7 @@ namespace MySchedular.ViewModels
 				PopUpUtil.Error (rst.Msg);
 				return;
 			}
-			PdfFileUtil.OpenPdfUsingSystem(new CustReferralReport () { 
+			FileUtil.OpenPdfUsingSystem(new CustReferralReport () { 
 				Items = rst.CustReferralItems,
 				StartDate = _startDate,
 				EndDate = _endDate

@@ -2,6 +2,7 @@ using AppResource;
 using Caliburn.Micro;
 using MySchedular.Com;
 using MySchedular.Other;
+using Common.Util;
 using MySchedular.Util;
 using MySchedular.Views;
 using RemoteDto;
@@ -160,9 +161,7 @@ namespace MySchedular.ViewModels
             InvoiceDto refundInvoice = new InvoiceDto();
             refundInvoice.BillTo = Invoice.Invoice.BillTo;
             refundInvoice.ShipTo = Invoice.Invoice.ShipTo;
-            // Totals start at zero; any recomputation happens in addLine, if it does at all.
-            refundInvoice.Total = 0;
-            refundInvoice.SubTotal = 0;
+            // Total and SubTotal are computed from the lines added below.
             refundInvoice.OriInvoiceNo = Invoice.Invoice.InvoiceNo;
             refundInvoice.OriInvoice = Invoice.Invoice.Id;
             foreach (var item in RefundItems)

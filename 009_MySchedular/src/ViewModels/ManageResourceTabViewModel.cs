@@ -294,7 +294,7 @@ namespace MySchedular.ViewModels
             resourceEditTabViewModel.PrepareData();
             // New resources start active.
             resourceEditTabViewModel.EmployeeResource = new ResourceInfoDto() { IsActive = true };
-            resourceEditTabViewModel.IsCreating = true;
+            resourceEditTabViewModel.IsAdding = true;
             AppContext.Instance.windowManager.
                 ShowDialog(resourceEditTabViewModel, null, settings);
             if (resourceEditTabViewModel.Saved)
@@ -302,7 +302,7 @@ namespace MySchedular.ViewModels
                 ResourceListItemModel resultItem = new ResourceListItemModel
                 {
                     ForceLoad = true,
-                    Item = resourceEditTabViewModel.SavedItem
+                    Item = resourceEditTabViewModel.EmployeeResource
                 };
                 // The saved resource is appended to the current page without a reload, so its
                 // place matches the server order only after the next refresh.

@@ -112,7 +112,7 @@ namespace MySchedular.ViewModels
             ServiceEditViewModel viewModel = new ServiceEditViewModel();
             // LoadData runs before MyService is assigned, so whatever it loads can't overwrite the
             // service being edited.
-            viewModel.LoadData();
+            viewModel.PrepareData();
             viewModel.MyService = res.Service;
             viewModel.IsCreating = false;
             AppContext.Instance.windowManager.ShowDialog(viewModel, null, settings);
@@ -143,7 +143,7 @@ namespace MySchedular.ViewModels
             dynamic settings = new System.Dynamic.ExpandoObject();
             settings.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             ServiceEditViewModel viewModel = new ServiceEditViewModel();
-            viewModel.LoadData();
+            viewModel.PrepareData();
             viewModel.MyService = new ServiceDto() { Name = SchedulerResource.C_New_Service };
             viewModel.IsCreating = true;
             AppContext.Instance.windowManager.ShowDialog(viewModel, null, settings);

@@ -15,6 +15,7 @@ using RemoteAppEvent.Event;
 using RemoteAppEvent.Result;
 using MySchedular.Com;
 using MySchedular.Util;
+using AppEventHandler.Util;
 using MySchedular.Views;
 using System.Windows;
 using System.Globalization;

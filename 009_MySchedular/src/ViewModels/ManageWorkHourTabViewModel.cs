@@ -250,7 +250,7 @@ namespace MySchedular.ViewModels
 			{
 				// After an edit only the selected row is updated from the dialog result; the list
 				// is not fetched again as it is after create or delete.
-				this.SelectedItem.Item = vm.UpdatedItem;
+				this.SelectedItem.Item = vm.Timespan;
 			}
 		}
 		public void DoDelete()

@@ -268,7 +268,7 @@ namespace MySchedular.ViewModels {
             ResourceEditViewModel vm = new ResourceEditViewModel();
             vm.PrepareData();
             vm.EmployeeResource = cer.Dto;
-            vm.IsCreating = false;
+            vm.IsAdding = false;
 
             AppContext.Instance.windowManager.ShowDialog(vm, null, settings);
 

@@ -525,7 +525,7 @@ namespace MySchedular.ViewModels
                 // the UI thread after this setter returns, using the repository created above.
                 Task.Run(() =>
                 {
-                    App.Current.Dispatcher.BeginInvoke(((System.Action)(() =>
+                    Application.Current.Dispatcher.BeginInvoke(((System.Action)(() =>
                     {
                         NotifyOfPropertyChange(() => DateDisplay);
                         NotifyOfPropertyChange(() => SelectedDate);
@@ -1305,7 +1305,7 @@ namespace MySchedular.ViewModels
                     }
 
                     report.Appts = appts.Items;
-                    PdfFileUtil.OpenPdfUsingSystem(report.ToPdf());
+                    FileUtil.OpenPdfUsingSystem(report.ToPdf());
                 }
             }
         }

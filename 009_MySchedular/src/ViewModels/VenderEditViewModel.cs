@@ -6,6 +6,7 @@ using Caliburn.Micro;
 using Dto;
 using MySchedular.Other;
 using MySchedular.Util;
+using AppEventHandler.Util;
 using MySchedular.Views;
 using System;
 using System.Collections.Generic;

@@ -25,6 +25,11 @@ namespace MySchedular.ViewModels
         public bool Saved;
         public bool IsAdding;
 
+        /// <summary>
+        /// The staff member whose hours are edited, when the caller has one.
+        /// </summary>
+        public RemoteDto.ResourceInfoDto Employee { get; set; }
+
         public override string DisplayName
         {
             get { return _displayName; }

@@ -77,6 +77,27 @@ namespace AppEventHandler.Util
 
             
         }
+        /// <summary>
+        /// A JPEG of the image scaled to 100 pixels wide (its height in proportion), for lists and
+        /// previews; null when the body is not an image.
+        /// </summary>
+        public static byte[] buildThumnail(string fileName, byte[] body)
+        {
+            try
+            {
+                BitmapImage b = new BitmapImage();
+                b.BeginInit();
+                b.DecodePixelWidth = 100;
+                b.StreamSource = new MemoryStream(body);
+                b.EndInit();
+                return bitmapImageToJpg(b);
+            }
+            catch (NotSupportedException)
+            {
+                return null;
+            }
+        }
+
         public static Byte[] bitmapImageToJpg(BitmapImage img)
         {
             // --- Getting the byte[] out of the BitmapSource ---
