@@ -209,6 +209,17 @@ namespace Service
             cfg.TimeScale = AppUtil.StrToInt(getValebyKey(SettingKey.TimeScale, setttings));
             cfg.ApptToolTip = getValebyKey(SettingKey.ApptToolTip, setttings);
 
+            // The screens read settings by key through Master and Vender. One store is kept, so
+            // every stored value is a master value and the store overrides none.
+            cfg.Master = new Dictionary<SettingKey, string>();
+            foreach (AppSetting setting in setttings)
+            {
+                SettingKey key;
+                if (setting.Value != null && Enum.TryParse(setting.Key, out key))
+                    cfg.Master[key] = setting.Value;
+            }
+            cfg.Vender = new Dictionary<SettingKey, string>();
+
             return cfg;
         }
         /// <summary>
@@ -325,6 +336,12 @@ namespace Service
             settingDao.UpdateValue(Common.SettingKey.ServerPort.ToString(), cfg.ServerPort);
             settingDao.UpdateValue(Common.SettingKey.TimeScale.ToString(), cfg.TimeScale.ToString());
             settingDao.UpdateValue(Common.SettingKey.ApptToolTip.ToString(), cfg.ApptToolTip);
+            // Values a screen changed by key (AppCfgDto.setValue) are written last.
+            if (cfg.Vender != null)
+            {
+                foreach (var kv in cfg.Vender)
+                    settingDao.UpdateValue(kv.Key.ToString(), kv.Value);
+            }
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace Service
         public IApptDao apptDao { get; set; }
 
         /// <summary>
-        /// Only completed appointments, billed or not. Dates are inclusive whole days: 2024-03-01
+        /// Only closed appointments, billed or not. Dates are inclusive whole days: 2024-03-01
         /// to 2024-03-05 becomes StartTime &gt;= 03-01 00:00 and &lt; 03-06 00:00.
         /// </summary>
         public IList<BillingItem> getAllBilllingItem(DateTime? startDate,DateTime? endDate)
@@ -33,7 +33,7 @@ namespace Service
                 qry += "and a.StartTime < :endDate ";
             }
 
-            var paras = new Dictionary<string, object> { { "para1", ApptStatus.COMPLETED.ToString() } };
+            var paras = new Dictionary<string, object> { { "para1", ApptStatus.CLOSED.ToString() } };
             if (startDate.HasValue)
             {
                 // The time of day is dropped so the range starts at midnight.
@@ -79,7 +79,7 @@ namespace Service
         }
 
         /// <summary>
-        /// Completed appointments with no invoice reached through their sale record.
+        /// Closed appointments with no invoice reached through their sale record.
         /// </summary>
         public IList<BillingItem> getUnBilledItem(DateTime? startDate, DateTime? endDate)
         {
@@ -94,7 +94,7 @@ namespace Service
                 qry += "and a.StartTime < :endDate ";
             }
 
-            var paras = new Dictionary<string, object> { { "para1", ApptStatus.COMPLETED.ToString() } };
+            var paras = new Dictionary<string, object> { { "para1", ApptStatus.CLOSED.ToString() } };
             if (startDate.HasValue)
             {
                 paras.Add("startDate", startDate.Value.Date);
