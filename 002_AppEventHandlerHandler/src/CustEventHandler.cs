@@ -3,8 +3,10 @@ using Service;
 using AppEvent.Event;
 using AppEvent.Result;
 using Dto;
+using Common;
 
 using System;
+using System.Collections.Generic;
 namespace AppEventHandler.Handler
 {
     /// <summary>
@@ -104,6 +106,21 @@ namespace AppEventHandler.Handler
             if (Event.getName().Equals(CustEvent.Delete))
             {
                 clientService.RemovePatientById(realEvent.CustId);
+            }
+
+            // Customers already holding the cell phone number. The screen reads the first row by
+            // position: 1 the name, 3 the referrer, 5 to 7 a doctor's name, department and
+            // hospital, which this version does not keep.
+            if (Event.getName().Equals(CustEvent.CheckCustInfo))
+            {
+                result.ClientObjects = new List<object[]>();
+                foreach (ClientItem c in clientService.Search(null, null, realEvent.Cellphone, ClientStatus.All))
+                {
+                    if (realEvent.Cellphone.Equals(c.CellPhone))
+                    {
+                        result.ClientObjects.Add(new object[] { c.Id, c.Name, null, clientService.FindPatientById(c.Id).ReferredBy, null, null, null, null });
+                    }
+                }
             }
 
             if (Event.getName().Equals(CustEvent.FindLabels)) {

@@ -44,6 +44,12 @@ namespace AppEventHandler.Handler
                 result.Products = myProductService.findAllActive();
             }
 
+            // The products to offer beside the services; the services come by their own event.
+            if (Event.getName().Equals(ProductEvent.FindProdAndService))
+            {
+                result.Products = myProductService.findAllActive();
+            }
+
             //---依id查找--//
             if (Event.getName().Equals(ProductEvent.FindById))
             {

@@ -1,0 +1,98 @@
+using AppEventHandler.Base;
+using AppEvent.Event;
+using AppEvent.Result;
+using Common;
+using Common.Util;
+using Dto;
+using Service;
+
+namespace AppEventHandler.Handler
+{
+    /// <summary>
+    /// Appointments of the calendar and the appointment screen: save, find and list, and the
+    /// status steps check-in, close, cancel and reopen. A step the appointment's status does not
+    /// allow comes back as a fault with the service's message.
+    /// </summary>
+    public class ApptEventHandler : IGenericEventHandler<IGenericEvent>
+    {
+        public IApptService apptService { get; set; }
+
+        public EventResult execute(IGenericEvent Event)
+        {
+            ApptEvent e = Event as ApptEvent;
+            ApptEventResult result = new ApptEventResult(EventResult.Result);
+
+            // Updates a stored appointment, otherwise books it. A new appointment comes from the
+            // screens as New (NEW when copied); the service's steps start from BOOKED, the same
+            // state under its own name. No conflict is checked, so FoundApptConflict stays false.
+            if (Event.getName().Equals(ApptEvent.Merge))
+            {
+                ApptItem item = e.Appt.TranslateTo<ApptItem>();
+                if (apptService.apptExist(item.Id))
+                {
+                    apptService.updateAppt(item, e.Op);
+                }
+                else
+                {
+                    item.Status = ApptStatus.BOOKED;
+                    apptService.createAppt(item, e.Op);
+                }
+            }
+
+            if (Event.getName().Equals(ApptEvent.FindDto))
+            {
+                result.Dto = apptService.getApptById(e.Id);
+            }
+
+            if (Event.getName().Equals(ApptEvent.Exist))
+            {
+                result.Exist = apptService.apptExist(e.Id);
+            }
+
+            // A missing appointment makes the Status read throw, so the caller gets a fault.
+            if (Event.getName().Equals(ApptEvent.GetStatus))
+            {
+                result.Status = apptService.getApptById(e.Id).Status;
+            }
+
+            if (Event.getName().Equals(ApptEvent.FindItems))
+            {
+                result.Items = apptService.findAppts(e.StartDate, e.EndDate, e.ColumnId, e.CustId, e.Status,
+                    e.IncludeSecResource, e.ServiceId, e.CustName, e.CustTelEmail);
+            }
+
+            if (Event.getName().Equals(ApptEvent.FindItemsInProcess))
+            {
+                result.Items = apptService.findApptsInProcessing(e.StartDate, e.EndDate, e.ColumnId, e.CustId);
+            }
+
+            if (Event.getName().Equals(ApptEvent.FindByInvoice))
+            {
+                result.Items = apptService.findApptsByInvoice(e.InvoiceId);
+            }
+
+            if (Event.getName().Equals(ApptEvent.CheckIn))
+            {
+                apptService.CheckInAppt(e.Id, e.Op);
+            }
+
+            // Closing also writes the appointment's sale record.
+            if (Event.getName().Equals(ApptEvent.Close))
+            {
+                apptService.CloseAppt(e.Id, e.Op);
+            }
+
+            if (Event.getName().Equals(ApptEvent.Cancel))
+            {
+                apptService.CancelAppt(e.Id, e.Op);
+            }
+
+            if (Event.getName().Equals(ApptEvent.Reopen))
+            {
+                apptService.ReopenAppt(e.Id, e.Op);
+            }
+
+            return result;
+        }
+    }
+}
