@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AppEvent.Event;
+using AppEvent.Result;
+using AppResource;
+using Common;
+using Dto;
+using Xunit;
+
+namespace Suite.Tests
+{
+    /// <summary>
+    /// What the calendar, the appointment screen, the staff tab and the billing tabs send.
+    /// </summary>
+    [Collection("Database")]
+    public class ApptHandlerTests
+    {
+        private readonly DatabaseFixture db;
+
+        public ApptHandlerTests(DatabaseFixture db)
+        {
+            this.db = db;
+        }
+
+        /// <summary>
+        /// Books a one-hour appointment of the sample service for a new customer in a staff
+        /// column, as the appointment screen saves a new one.
+        /// </summary>
+        private static ApptDto Book(DateTime start)
+        {
+            var staff = Handlers.Run<ColumnEventResult>(new ColumnEvent(ColumnEvent.FindAllByVenderId)).Dtos.First();
+            var service = Handlers.Run<MyServEventResult>(new MyServEvent(MyServEvent.FindAll)).Services.First();
+            var appt = new ApptDto
+            {
+                ClientId = Handlers.NewClient(Handlers.Unique("Appt")), ResourceId = staff.Id,
+                ServiceId = service.Id, ServiceName = service.Name, Fee = 30m, StartTime = start, EndTime = start.AddHours(1)
+            };
+            Handlers.Run<ApptEventResult>(new ApptEvent(ApptEvent.Merge) { Appt = appt, Op = "admin" });
+            return appt;
+        }
+
+        private static EventResult Step(string op, string apptId)
+        {
+            return Handlers.Send(new ApptEvent(op) { Id = apptId, Op = "admin" });
+        }
+
+        [Fact]
+        public void AppointmentIsBookedCheckedInAndClosed()
+        {
+            DateTime start = new DateTime(2026, 8, 3, 10, 0, 0);
+            var appt = Book(start);
+
+            Assert.True(Handlers.Run<ApptEventResult>(new ApptEvent(ApptEvent.Exist) { Id = appt.Id }).Exist);
+            Assert.Equal(ApptStatus.BOOKED, Handlers.Run<ApptEventResult>(new ApptEvent(ApptEvent.GetStatus) { Id = appt.Id }).Status);
+            var found = Handlers.Run<ApptEventResult>(new ApptEvent(ApptEvent.FindItems) { StartDate = start, EndDate = start, ColumnId = appt.ResourceId, IncludeSecResource = true }).Items;
+            Assert.Equal(appt.ClientId, Assert.Single(found, a => a.Id == appt.Id).ClientId);
+
+            Assert.True(Step(ApptEvent.CheckIn, appt.Id).Success);
+            var inProcess = Handlers.Run<ApptEventResult>(new ApptEvent(ApptEvent.FindItemsInProcess) { StartDate = start, EndDate = start }).Items;
+            Assert.Contains(inProcess, a => a.Id == appt.Id);
+
+            Assert.True(Step(ApptEvent.Close, appt.Id).Success);
+            var dto = Handlers.Run<ApptEventResult>(new ApptEvent(ApptEvent.FindDto) { Id = appt.Id }).Dto;
+            Assert.Equal(ApptStatus.CLOSED, dto.Status);
+            Assert.NotNull(dto.CloseAt);
+            var sale = Handlers.Run<SaleEventResult>(new SaleEvent(SaleEvent.FindByOrderId) { OrderId = appt.Id }).SaleRecord;
+            Assert.Equal(30m, sale.UnitPrice);
+            Assert.Equal(appt.ResourceId, sale.SoldBy);
+        }
+
+        [Fact]
+        public void StatusStepsAreRefusedOutOfTheirStatus()
+        {
+            var appt = Book(new DateTime(2026, 8, 4, 10, 0, 0));
+
+            var close = Step(ApptEvent.Close, appt.Id);
+            Assert.False(close.Success);
+            Assert.StartsWith(SchedulerResource.ErrMsg_Appt_CloseAppt, close.Msg);
+
+            Assert.True(Step(ApptEvent.Cancel, appt.Id).Success);
+            var checkIn = Step(ApptEvent.CheckIn, appt.Id);
+            Assert.False(checkIn.Success);
+            Assert.StartsWith(SchedulerResource.ErrMsg_Appt_CheckInAppt, checkIn.Msg);
+
+            Assert.True(Step(ApptEvent.Reopen, appt.Id).Success);
+            Assert.True(Step(ApptEvent.CheckIn, appt.Id).Success);
+            Assert.False(Step(ApptEvent.CheckIn, appt.Id).Success);
+        }
+
+        [Fact]
+        public void StaffColumnIsSavedWithHoursListedAndReordered()
+        {
+            var staff = new ResourceInfoDto { LastName = Handlers.Unique("Staff"), Title = Handlers.Unique("Title"), IsActive = true };
+            var monday = new TimeSpanInfoDto(null, DayOfWeek.Monday, 9, 0, 12, 0);
+            Handlers.Run<ColumnEventResult>(new ColumnEvent(ColumnEvent.Merge) { Item = staff, TimeSpans = new List<TimeSpanInfoDto> { monday } });
+
+            var all = Handlers.Run<ColumnEventResult>(new ColumnEvent(ColumnEvent.FindAllByVenderId));
+            Assert.Equal(staff.Id, all.Items.Last().Id);
+            Assert.Equal(all.Dtos.Select(d => d.Id), all.Items.Select(i => i.Id));
+            string above = all.Items[all.Items.Count - 2].Id;
+
+            Handlers.Run<ColumnEventResult>(new ColumnEvent(ColumnEvent.MoveUp) { Id = staff.Id });
+            var moved = Handlers.Run<ColumnEventResult>(new ColumnEvent(ColumnEvent.FindAllByVenderId)).Items;
+            Assert.Equal(new[] { staff.Id, above }, moved.Skip(moved.Count - 2).Select(i => i.Id));
+            Handlers.Run<ColumnEventResult>(new ColumnEvent(ColumnEvent.MoveDown) { Id = staff.Id });
+            Assert.Equal(staff.Id, Handlers.Run<ColumnEventResult>(new ColumnEvent(ColumnEvent.FindAllByVenderId)).Items.Last().Id);
+
+            var hours = Handlers.Run<ColumnEventResult>(new ColumnEvent(ColumnEvent.Find) { Id = staff.Id }).Dto.WorkingHours;
+            Assert.Equal(12, Assert.Single(hours).EndHour);
+            Assert.Equal(new[] { staff.Id, above }, Handlers.Run<ColumnEventResult>(new ColumnEvent(ColumnEvent.FindItemsByIds) { ItemIds = staff.Id + "," + above }).Dtos.Select(d => d.Id));
+            Assert.Contains(staff.Title, Handlers.Run<ColumnEventResult>(new ColumnEvent(ColumnEvent.FindTitles)).Titles);
+            Assert.True(Handlers.Run<ColumnEventResult>(new ColumnEvent(ColumnEvent.FindUsingAppt)).ResourceDic.ContainsKey(staff.Id));
+
+            DateTime monday10 = new DateTime(2026, 8, 10, 10, 0, 0);
+            Func<DateTime, ResourceInfoDto> avail = start => Handlers.Run<ColumnEventResult>(
+                new ColumnEvent(ColumnEvent.FindAvailForAppt) { ApptStart = start, ApptEnd = start.AddHours(1) }).Dtos.Single(d => d.Id == staff.Id);
+            Assert.False(avail(monday10).WorkingHourConflict);
+            Assert.True(avail(monday10.AddHours(3)).WorkingHourConflict);
+        }
+
+        [Fact]
+        public void ClosedAppointmentIsUnbilledThenBilledByItsInvoice()
+        {
+            DateTime start = new DateTime(2026, 8, 5, 10, 0, 0);
+            var appt = Book(start);
+            Step(ApptEvent.CheckIn, appt.Id);
+            Step(ApptEvent.Close, appt.Id);
+            Func<string, IList<BillingItem>> list = op => Handlers.Run<BillingEventResult>(new BillingEvent(op) { StartDate = start, EndDate = start }).Items;
+
+            Assert.Contains(list(BillingEvent.GetUnBilledItem), i => i.Id == appt.Id);
+            Assert.Contains(list(BillingEvent.GetAllBilllingItem), i => i.Id == appt.Id);
+            Assert.DoesNotContain(list(BillingEvent.GetBilledItem), i => i.Id == appt.Id);
+            var billable = Handlers.Run<SaleEventResult>(new SaleEvent(SaleEvent.FindBillableItemByClientId) { ClientId = appt.ClientId }).SaleRecords;
+            Assert.Equal(appt.Id, Assert.Single(billable).OrderId);
+
+            var invoice = Handlers.Run<InvoiceEventResult>(new InvoiceEvent(InvoiceEvent.CreateInvoceFromOrderIds)
+            { OrderIds = new List<string> { appt.Id }, ShipTo = appt.ClientId, BillTo = appt.ClientId, Op = "admin" }).Invoice.Invoice;
+
+            Assert.DoesNotContain(list(BillingEvent.GetUnBilledItem), i => i.Id == appt.Id);
+            Assert.Contains(list(BillingEvent.GetBilledItem), i => i.Id == appt.Id);
+            Assert.Equal(invoice.Id, Handlers.Run<BillingEventResult>(new BillingEvent(BillingEvent.GetBillingItemByApptId) { ApptId = appt.Id }).Item.InvoiceId);
+            Assert.Equal(appt.Id, Assert.Single(Handlers.Run<ApptEventResult>(new ApptEvent(ApptEvent.FindByInvoice) { InvoiceId = invoice.Id }).Items).Id);
+            Assert.Single(Handlers.Run<SaleEventResult>(new SaleEvent(SaleEvent.GetSaleItemsByOrderIds) { OrderIds = new List<string> { appt.Id, "none" } }).SaleRecords);
+            Assert.Empty(Handlers.Run<SaleEventResult>(new SaleEvent(SaleEvent.FindBillableItemByClientId) { ClientId = appt.ClientId }).SaleRecords);
+        }
+
+        [Fact]
+        public void SaleRecordsOfAPaidInvoiceAreListed()
+        {
+            string clientId;
+            string invoiceId = Handlers.NewInvoice(25m, out clientId);
+            Handlers.Run<PaymentEventResult>(new PaymentEvent(PaymentEvent.Pay) { InvoiceId = invoiceId, AccountId = clientId, Amount = 25m, PayType = "Cash", Op = "admin" });
+            var record = Assert.Single(Handlers.Run<InvoiceEventResult>(new InvoiceEvent(InvoiceEvent.Find) { InvoiceId = invoiceId }).Invoice.SaleRecords);
+
+            var items = Handlers.Run<SaleEventResult>(new SaleEvent(SaleEvent.Search) { StartDate = DateTime.Today, EndDate = DateTime.Today }).SaleItems;
+
+            Assert.Equal(25m, Assert.Single(items, i => i.Id == record.Id).UnitPrice);
+        }
+
+        [Fact]
+        public void ReaderJoinsAnAppointmentWithItsCustomerStaffAndInvoice()
+        {
+            var appt = Book(new DateTime(2026, 8, 6, 10, 0, 0));
+            var second = Handlers.Run<ColumnEventResult>(new ColumnEvent(ColumnEvent.FindAllByVenderId)).Dtos.Last();
+            appt.SecResourceId = second.Id;
+            Handlers.Run<ApptEventResult>(new ApptEvent(ApptEvent.Merge) { Appt = appt, Op = "admin" });
+            Func<ApptComplex> complex = () => Handlers.Run<ReaderEventResult>(new ReaderEvent(ReaderEvent.GetApptComplex) { Id = appt.Id }).ApptComplexItem;
+
+            var before = complex();
+            Assert.Equal(appt.ClientId, before.Client.Id);
+            Assert.Equal(appt.ResourceId, before.PriResource.Id);
+            Assert.Equal(second.Id, Assert.Single(before.SecResource).Id);
+            Assert.Null(before.InvoiceInfo.InvoiceId);
+            Assert.Equal(ApptStatus.BOOKED, before.StatusForDisplay);
+
+            Step(ApptEvent.CheckIn, appt.Id);
+            Step(ApptEvent.Close, appt.Id);
+            string invoiceId = Handlers.Run<InvoiceEventResult>(new InvoiceEvent(InvoiceEvent.CreateInvoceFromOrderIds)
+            { OrderIds = new List<string> { appt.Id }, ShipTo = appt.ClientId, BillTo = appt.ClientId, Op = "admin" }).Invoice.Invoice.Id;
+
+            var after = complex();
+            Assert.Equal(invoiceId, after.InvoiceInfo.InvoiceId);
+            Assert.Equal(30m, after.InvoiceInfo.InvoiceTotal);
+            Assert.Equal(ApptStatus.Billed, after.StatusForDisplay);
+            var byAppt = Handlers.Run<ReaderEventResult>(new ReaderEvent(ReaderEvent.FindInvoiceByAppt) { ApptId = appt.Id }).Invoice;
+            Assert.Equal(invoiceId, byAppt.Invoice.Id);
+            Assert.Equal(appt.ClientId, byAppt.BillTo.Id);
+            Assert.Equal(appt.Id, Assert.Single(byAppt.SaleRecords).OrderId);
+            Assert.NotNull(byAppt.Vender);
+            Assert.Equal(appt.ClientId, Handlers.Run<ReaderEventResult>(new ReaderEvent(ReaderEvent.FindInvoiceComplex) { InvoiceId = invoiceId }).Invoice.ShipTo.Id);
+            Assert.Equal(30m, Handlers.Run<ReaderEventResult>(new ReaderEvent(ReaderEvent.FindInvoiceDto) { InvoiceId = invoiceId }).InvoiceDto.Total);
+            Assert.Equal(appt.Id, Handlers.Run<ReaderEventResult>(new ReaderEvent(ReaderEvent.FindApptDto) { ApptId = appt.Id }).Appt.Id);
+            Assert.Equal(appt.ClientId, Handlers.Run<ReaderEventResult>(new ReaderEvent(ReaderEvent.FindClientDto) { CustId = appt.ClientId }).Client.Id);
+            Assert.Null(Handlers.Run<ReaderEventResult>(new ReaderEvent(ReaderEvent.FindInvoiceByAppt) { ApptId = "none" }).Invoice.Invoice);
+        }
+    }
+}
