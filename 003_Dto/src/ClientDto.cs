@@ -3,6 +3,7 @@ using Common;
 using Common.Util;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Dto
 {
@@ -50,6 +51,14 @@ namespace Dto
     public MyCardDto MyCard { get; set; }
 
     public IList<DyProperty> DyPropertys { get; set; }
+
+    /// <summary>
+    /// One "label: value" line per dynamic property, as ClientCaseFileDto.DyPropertyStr; empty
+    /// when none are loaded.
+    /// </summary>
+    public string DyPropertyStr {
+      get { return DyPropertys == null ? "" : string.Concat(DyPropertys.Select(dp => dp.DisplayLabel + ": " + dp.FieldValue + "\r\n")); }
+    }
 
     /// <summary>
     /// Ids of the client's sale records not yet invoiced, comma separated.

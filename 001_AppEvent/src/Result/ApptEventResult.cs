@@ -17,6 +17,7 @@ namespace AppEvent.Result {
       public bool Exist { get; set; }
       public bool FoundApptConflict { get; set; }
       public ApptHistoryItem HistoryItem { get; set; }
+      public System.Collections.Generic.IList<ApptHistoryItem> HistoryItems { get; set; }
       #endregion Properties
    }
 }

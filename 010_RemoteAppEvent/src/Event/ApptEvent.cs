@@ -9,6 +9,7 @@ namespace RemoteAppEvent.Event
     {
         public static String Merge = "ApptEvent.Merge";
         public static String FindItems = "ApptEvent.FindItems";
+        public static String FindItemsByCust = "ApptEvent.FindItemsByCust";
         public static String Search = "ApptEvent.Search";
         public static String FindDto = "ApptEvent.FindDto";
         public static String CheckIn = "ApptEvent.CheckIn";

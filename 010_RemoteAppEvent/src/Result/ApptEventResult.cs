@@ -18,6 +18,7 @@ namespace RemoteAppEvent.Result
         public ApptDto Dto { get; set; }
         public ApptStatus Status {get; set;}
         public List<ApptItem> Items { get; set; }
+        public List<string> Ids { get; set; }
         public Boolean Rescheduled { get; set; }
         public String ApptId { get; set; }
         public int Total { get; set; }
