@@ -19,7 +19,6 @@ namespace RemoteAppEvent.Event
         public static String Reopen = "ApptEvent.Repopen";
         public static String FindByInvoice = "ApptEvent.FindByInvoice";
         public static String SearchPagesItems = "ApptEvent.SearchPagesItems";
-        public static String FindItemsByCust = "ApptEvent.FindItemsByCust";
 
         public bool IgnoreConflict { get; set; }
         public String SearchStr { get; set; }

@@ -22,6 +22,5 @@ namespace RemoteAppEvent.Result
         public Boolean Rescheduled { get; set; }
         public String ApptId { get; set; }
         public int Total { get; set; }
-        public List<string> Ids { get; set; }
     }
 }
