@@ -9,6 +9,11 @@ namespace RemoteDto
     [Serializable]
     public class ComplexInvoice
     {
+        public static implicit operator Dto.ComplexInvoice(ComplexInvoice item)
+        {
+            return DtoConvert.Copy<Dto.ComplexInvoice>(item);
+        }
+
         #region required
         public InvoiceDto Invoice { get; set; }
         public ClientDto ShipTo { get; set; }
