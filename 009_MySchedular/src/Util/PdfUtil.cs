@@ -153,22 +153,17 @@ namespace MySchedular.Util
             gfx.RotateTransform(-Math.Atan(page.Height / page.Width) * 180 / Math.PI);
             gfx.TranslateTransform(-page.Width / 2, -page.Height / 2);
 
-            //add a graphics path
-            XGraphicsPath path = new XGraphicsPath();
-            path.AddString(
-                WaterMark,
-                font.FontFamily,
-                XFontStyle.BoldItalic,
-                _waterMarkFontSize,
-                new XPoint((page.Width - size.Width) / 2, (page.Height - size.Height) / 2),
-                XStringFormats.Default);
+            // Drawn as text: PdfSharpCore's XGraphicsPath.AddString adds no outlines, so a path
+            // would leave the page blank. TopLeft places the text's top-left corner at the point.
+            XFont markFont = new XFont(DocFontName, _waterMarkFontSize, XFontStyle.BoldItalic);
 
             // Alpha 50 of 255, about 20% opacity, keeps the page content readable under the
             // watermark.
-            XPen pen = new XPen(XColor.FromArgb(50, 75, 0, 130), 3);
             XBrush brush = new XSolidBrush(XColor.FromArgb(50, 106, 90, 205));
 
-            gfx.DrawPath(pen, brush, path);
+            gfx.DrawString(WaterMark, markFont, brush,
+                new XPoint((page.Width - size.Width) / 2, (page.Height - size.Height) / 2),
+                XStringFormats.TopLeft);
         }
 
         /// <summary>
