@@ -87,6 +87,9 @@ namespace Service
             int lastNo = saleRecordDao.getLastNo();
             foreach (SaleRecordDto dto in data)
             {
+                // A record that already has its number is stored: an invoice of stored and new
+                // records only links it.
+                if (dto.RecordNo > 0) continue;
                 lastNo++;
                 if (String.IsNullOrEmpty(dto.Id)) dto.NewId();
                 dto.RecordNo = lastNo;
