@@ -42,7 +42,11 @@ namespace Suite.Tests
 
             Assert.True(ok.Success, ok.Msg);
             Assert.Equal(true, ok.getData());
-            Assert.Equal("admin", ((AccessEventResult)ok).Account.Name);
+            var account = ((AccessEventResult)ok).Account;
+            Assert.Equal("admin", account.Name);
+            Assert.NotEmpty(account.PermissionListAsArray);
+            Assert.False(string.IsNullOrEmpty(account.Vender.Id));
+            Assert.Equal(account.Vender.Id, account.VenderId);
             Assert.False(wrong.Success);
             Assert.Equal(false, wrong.getData());
             Assert.False(string.IsNullOrEmpty(wrong.Msg));

@@ -7,12 +7,13 @@ using Service;
 namespace AppEventHandler.Handler
 {
     /// <summary>
-    /// Login answers with data true and the account for valid credentials; anything else is a
-    /// fault with data false. Logout and Ping only answer.
+    /// Login answers with data true and the account (its permissions and its store) for valid
+    /// credentials; anything else is a fault with data false. Logout and Ping only answer.
     /// </summary>
     public class AccessEventHandler : IGenericEventHandler<IGenericEvent>
     {
         public IAccountService accountService { get; set; }
+        public IAppMainService mainService { get; set; }
 
         public EventResult execute(IGenericEvent Event)
         {
@@ -30,6 +31,9 @@ namespace AppEventHandler.Handler
                 }
                 result.LoginOK = true;
                 result.Account = accountService.getAccountByName(e.UserName);
+                // The screens work in the store the account signs in at: this version keeps one.
+                result.Account.Vender = mainService.getVenderCfg();
+                result.Account.VenderId = result.Account.Vender.Id;
                 result.setData(true);
             }
             return result;

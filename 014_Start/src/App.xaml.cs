@@ -17,7 +17,7 @@ namespace Start
 
         private static void InitialiseCultures()
         {
-            if (Common.Util.FileUtil.FileExists(Common.Util.AppUtil.AppCnFlagFile))
+            if (MySchedular.Util.FileUtil.FileExists(Common.Util.AppUtil.AppCnFlagFile))
             {
                 SchedulerResource.Culture = CultureInfo.CreateSpecificCulture("zh-CN");
                 Thread.CurrentThread.CurrentCulture = new CultureInfo(Common.SupportedCulture.ChineseCHS);

@@ -15,6 +15,7 @@ using DTO = Dto;
 using Event = AppEvent.Event;
 using EventResult = AppEvent.Event.EventResult;
 using MySchedular.Com;
+using MySchedular.Util;
 
 namespace Start.ViewModels
 {
@@ -189,7 +190,7 @@ namespace Start.ViewModels
 
         public void Continue()
         {
-            Common.Util.WaitCursor.Show();
+            MySchedular.Util.WaitCursor.Show();
 
             dynamic x = new ExpandoObject();
             x.WindowStartupLocation = Xceed.Wpf.Toolkit.WindowStartupLocation.Center;
@@ -284,7 +285,7 @@ namespace Start.ViewModels
         {
             if (!MySchedular.Com.AppContext.Instance.otherCfg.EnableSimpleAuth && !HasLicense(MyProduct.Scheduler))
             {
-                Common.Util.PopUpUtil.InvalidLicense(Common.MyProduct.Scheduler);
+                MySchedular.Util.PopUpUtil.InvalidLicense(Common.MyProduct.Scheduler);
             }
             else
             {
@@ -292,7 +293,7 @@ namespace Start.ViewModels
                 var password = ((LoadingView)this.GetView()).Password.Password;
                 var ev = new Event.AccessEvent(Event.AccessEvent.Login);
                 ev.UserName = userName;
-                ev.Password = password;
+                ev.Pass = password;
                 MySchedular.Util.EventDispatcher.Instance.Dispatch(ev, LoginResultHandler);
             }
         }
@@ -305,8 +306,7 @@ namespace Start.ViewModels
                 CustomPrincipal customPrincipal = Thread.CurrentPrincipal as CustomPrincipal;
                 if (customPrincipal == null)
                     throw new ArgumentException(SchedulerResource.ErrMsg_C_Principal);
-                var a = (e as AppEvent.Result.LoginEventResult).Account;
-                customPrincipal.Identity = new CustomIdentity(a.Name, a.Id, string.Empty, a.PermissionListAsArray);
+                customPrincipal.Identity = new CustomIdentity((e as AppEvent.Result.AccessEventResult).Account);
             }
 
             if (Thread.CurrentPrincipal.Identity.IsAuthenticated)
