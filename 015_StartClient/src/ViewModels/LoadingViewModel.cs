@@ -26,6 +26,8 @@ using AutoUpdaterDotNET;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.IO;
+using AppContext = MySchedular.Com.AppContext;
+using ProdManager = MySchedular.Util.ProdManager;
 
 namespace StartClient.ViewModels
 {
