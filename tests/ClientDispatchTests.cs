@@ -2,6 +2,7 @@ using System.Threading;
 using AppEvent.Event;
 using AppEvent.Result;
 using AppEventHandler.Base;
+using MySchedular.Com;
 using MySchedular.Util;
 using Xunit;
 using AppContext = MySchedular.Com.AppContext;
@@ -40,6 +41,19 @@ namespace Suite.Tests
             Assert.Null(returned);
             Assert.True(done.Wait(30000));
             Assert.True(Assert.IsType<CustEventResult>(received).Success, received.Msg);
+        }
+
+        [Fact]
+        public void TheSignedInAccountHoldsTheScreenPermissionsItsRolesGrant()
+        {
+            var login = (AccessEventResult)new EventDispatcher().Dispatch(new AccessEvent(AccessEvent.Login) { UserName = "admin", Pass = "admin" });
+            var principal = new CustomPrincipal { Identity = new CustomIdentity(login.Account) };
+
+            Assert.True(principal.Identity.IsAuthenticated);
+            Assert.True(principal.IsInRole(Common.Permission.Appt_Edit.ToString()));
+            Assert.True(principal.IsInRole(Common.Permission.MANAGE_BILLING.ToString()));
+            Assert.False(principal.IsInRole(Common.Permission.SuperAdmin.ToString()));
+            Assert.False(new CustomPrincipal().IsInRole(Common.Permission.Appt_Edit.ToString()));
         }
 
         [Fact]

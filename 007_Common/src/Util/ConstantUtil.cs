@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using AppResource;
 
 namespace Common.Util
@@ -45,6 +48,49 @@ namespace Common.Util
                 default:
                     return status.ToString();
             }
+        }
+
+        /// <summary>
+        /// The screens check Permission names, while roles store PermisionName names: each stored
+        /// name grants the screen permissions of its area.
+        /// </summary>
+        private static readonly Dictionary<PermisionName, Permission[]> grantedPermissions = new Dictionary<PermisionName, Permission[]>
+        {
+            { PermisionName.ViewCalendar, new[] { Permission.ACCESS_SCHEDULE, Permission.R_36_ResourceTab, Permission.ColumnEvent } },
+            { PermisionName.CreateAppt, new[] { Permission.Appt_Create } },
+            { PermisionName.ModifyAppt, new[] { Permission.Appt_Edit, Permission.Appt_CheckIn, Permission.Appt_Close, Permission.Appt_AdjustHistorical,
+                Permission.Appt_TreatProc, Permission.TreatProc_Create, Permission.TreatProc_Query, Permission.CoachTreatProc_Create } },
+            { PermisionName.ViewInvoice, new[] { Permission.OpenInvoice, Permission.PrintView } },
+            { PermisionName.CreateInvoice, new[] { Permission.CreateInvoice, Permission.InvoiceCreate, Permission.Finance_Invoice } },
+            { PermisionName.DoPayment, new[] { Permission.Payment, Permission.PaymentCreate, Permission.InvoicePayment, Permission.PayFromAppt,
+                Permission.SALE_PAYMNET, Permission.Finance_DoSale, Permission.PerPaymtAdd, Permission.InstoreRecharge } },
+            { PermisionName.ModifyPayment, new[] { Permission.PaymentEdit, Permission.InvoiceEdit, Permission.InvoiceEditPayment, Permission.PerPaymtEdit, Permission.InstoreRefund } },
+            { PermisionName.BillingAndInvoice, new[] { Permission.ACCESS_BILL } },
+            { PermisionName.ManageBilling, new[] { Permission.MANAGE_BILLING } },
+            { PermisionName.ManageInvoice, new[] { Permission.MANAGE_INVOICE } },
+            { PermisionName.ManagePayment, new[] { Permission.MANAGE_PAYMENT, Permission.Payment_View } },
+            { PermisionName.ManageSaleRecord, new[] { Permission.MANAGE_SALE } },
+            { PermisionName.ManageCustomers, new[] { Permission.Patient_Create, Permission.Patient_Modify, Permission.ManageCustRef } },
+            { PermisionName.QuickReport, new[] { Permission.MANAGE_ASR } },
+            { PermisionName.Setting, new[] { Permission.VENDER_ADD, Permission.VENDER_VIEW, Permission.VenderCfg_Edit, Permission.AddWorkingHourNtoAnyMobile } }
+        };
+
+        /// <summary>
+        /// The stored names with the screen permissions they grant.
+        /// </summary>
+        public static string[] getGrantedPermissions(string[] permisionNames)
+        {
+            List<string> names = new List<string>(permisionNames);
+            foreach (string stored in permisionNames)
+            {
+                PermisionName name;
+                Permission[] granted;
+                if (Enum.TryParse(stored, out name) && grantedPermissions.TryGetValue(name, out granted))
+                {
+                    names.AddRange(granted.Select(p => p.ToString()));
+                }
+            }
+            return names.Distinct().ToArray();
         }
 
         public static string getResourceRateType(string rateType)

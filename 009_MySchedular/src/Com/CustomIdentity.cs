@@ -9,8 +9,11 @@ namespace MySchedular.Com
     /// </summary>
     public class CustomIdentity : IIdentity
     {
+        /// <summary>
+        /// The account's stored permissions, with the screen permissions they grant.
+        /// </summary>
         public CustomIdentity(AccountDto account)
-            : this(account.Name, account.Id, string.Empty, account.PermissionListAsArray)
+            : this(account.Name, account.Id, string.Empty, Common.Util.ConstantUtil.getGrantedPermissions(account.PermissionListAsArray))
         {
             Account = account;
         }

@@ -745,8 +745,8 @@ namespace MySchedular.ViewModels
         }
 
         /// <summary>
-        /// Tells the backend, forgets the signed-in user and closes this window, so the Deactivated
-        /// handler of the start screen that opened it runs.
+        /// Tells the backend, forgets the signed-in user and closes this window, then returns to
+        /// the start window by starting the edition again.
         /// </summary>
         public void DoLogOut()
         {
@@ -759,6 +759,8 @@ namespace MySchedular.ViewModels
                 principal.Identity = null;
             }
             TryClose();
+            // The edition starts again at its start window, where the next user signs in.
+            System.Diagnostics.Process.Start(Environment.ProcessPath);
         }
 
         #endregion Action
