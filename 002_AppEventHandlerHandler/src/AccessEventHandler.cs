@@ -1,4 +1,6 @@
+using System;
 using AppResource;
+using Common.Util;
 using AppEventHandler.Base;
 using AppEvent.Event;
 using AppEvent.Result;
@@ -30,6 +32,8 @@ namespace AppEventHandler.Handler
                     return result;
                 }
                 result.LoginOK = true;
+                // A client older than this backend's product version does not fit it.
+                result.VerMismatch = !string.IsNullOrEmpty(e.ProdVer) && new Version(e.ProdVer) < new Version(LicenseManager.Instance.ProductVer);
                 result.Account = accountService.getAccountByName(e.UserName);
                 // The screens work in the store the account signs in at: this version keeps one.
                 result.Account.Vender = mainService.getVenderCfg();
