@@ -18,6 +18,7 @@ namespace AppEventHandler.Handler
     {
 
         public IMyProductService myProductService { get; set; }
+        public InventoryService inventoryService { get; set; }
 
 
         public EventResult execute(IGenericEvent Event)
@@ -74,6 +75,13 @@ namespace AppEventHandler.Handler
             if (Event.getName().Equals(ProductEvent.FindByCatId))
             {
                 result.Products = myProductService.findAllProdsByCat(e.CatId);
+            }
+
+            // The products' stock comes from the posted stock slips.
+            inventoryService.FillStock(result.Products);
+            if (result.Product != null)
+            {
+                inventoryService.FillStock(new[] { result.Product });
             }
             return result;
             
