@@ -16,6 +16,7 @@ namespace AppEventHandler.Handler
     public class ApptEventHandler : IGenericEventHandler<IGenericEvent>
     {
         public IApptService apptService { get; set; }
+        public TreatService treatService { get; set; }
 
         public EventResult execute(IGenericEvent Event)
         {
@@ -37,6 +38,23 @@ namespace AppEventHandler.Handler
                     item.Status = ApptStatus.BOOKED;
                     apptService.createAppt(item, e.Op);
                 }
+                treatService.SetProcAndPresc(e.Appt, e.ProcId, e.PrescId);
+            }
+
+            // The appointment joined with its medical record; an unknown appointment is a fault.
+            if (Event.getName().Equals(ApptEvent.GetMedicalRecordByApptId))
+            {
+                result.HistoryItem = treatService.GetMedicalRecordByApptId(e.Id);
+            }
+
+            if (Event.getName().Equals(ApptEvent.MergeMedicalRecord))
+            {
+                treatService.MergeMedicalRecord(e.MedicalRecord, e.Op);
+            }
+
+            if (Event.getName().Equals(ApptEvent.FindHistoryItemsByCustId))
+            {
+                result.HistoryItems = treatService.FindHistoryItemsByCustId(e.CustId);
             }
 
             if (Event.getName().Equals(ApptEvent.FindDto))
