@@ -26,6 +26,8 @@ namespace AppEventHandler.Handler
             set;
         }
 
+        public InStoreCreditService creditService { get; set; }
+
         #region IGenericEventHandler Members
 
         public EventResult execute(AppEvent.Event.IGenericEvent Event)
@@ -59,6 +61,10 @@ namespace AppEventHandler.Handler
                 if (!string.IsNullOrEmpty(realEvent.CustId))
                 {
                     result.Client = clientService.FindPatientById(realEvent.CustId);
+                    if (result.Client != null)
+                    {
+                        result.Client.InStoreCredit = creditService.GetCredit(result.Client.Id);
+                    }
 
                 }
             }

@@ -7,11 +7,12 @@ namespace AppEventHandler.Handler
 {
     /// <summary>
     /// A customer's in-store (pre-purchased) items: add a batch, and list the ones still to be
-    /// used.
+    /// used; and the customer's in-store credit.
     /// </summary>
     public class InStoreEventHandler : IGenericEventHandler<IGenericEvent>
     {
         public IPrePurchasedItemService itemService { get; set; }
+        public InStoreCreditService creditService { get; set; }
 
         public EventResult execute(IGenericEvent Event)
         {
@@ -26,6 +27,11 @@ namespace AppEventHandler.Handler
             if (Event.getName().Equals(InStoreEvent.FindConsumableInStoreItemsByClientId))
             {
                 result.Items = itemService.findConsumableItemsByClientId(e.ClientId);
+            }
+
+            if (Event.getName().Equals(InStoreEvent.GetCreditByCustId))
+            {
+                result.CustCredit = creditService.GetCredit(e.CustId);
             }
 
             return result;

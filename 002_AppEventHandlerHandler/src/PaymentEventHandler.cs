@@ -16,6 +16,7 @@ namespace AppEventHandler.Handler
     public class PaymentEventHandler : IGenericEventHandler<IGenericEvent>
     {
         public IPaymentService paymentService { get; set; }
+        public InStoreCreditService creditService { get; set; }
 
 
         public EventResult execute(IGenericEvent Event)
@@ -27,6 +28,13 @@ namespace AppEventHandler.Handler
             {
                 // Returns the new payment id in result.Id.
                 result.Id = paymentService.PayInvoice(e.InvoiceId, e.AccountId, e.Amount, e.PayType, DateTime.Now, e.Note, e.Op);
+            }
+
+            // Charges (a positive Amount) or refunds (a negative one) the in-store credit of the
+            // customer AccountId, and returns the transaction with the balance before and after.
+            if (Event.getName().Equals(PaymentEvent.ChargeCredits))
+            {
+                result.InStoreTransaction = creditService.Charge(e.AccountId, e.Amount, e.PayType, e.Note, e.VenderId, e.Op);
             }
 
             if (Event.getName().Equals(PaymentEvent.Find))
