@@ -2,6 +2,7 @@ using System.Threading;
 using AppEvent.Event;
 using AppEvent.Result;
 using AppEventHandler.Base;
+using Common.Util;
 using MySchedular.Com;
 using MySchedular.Util;
 using Xunit;
@@ -44,16 +45,51 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void TheSignedInAccountHoldsTheScreenPermissionsItsRolesGrant()
+        public void TheLocalStartPreparesLoadsItsSettingsAndSignsIn()
+        {
+            var dispatcher = EventDispatcher.Instance;
+            var prepared = dispatcher.Dispatch(new AppBaseEvent(AppBaseEvent.Prepare) { ExpectedDbVersion = LicenseManager.Instance.DbVersion });
+            var license = dispatcher.Dispatch(new LicenseEvent(LicenseEvent.Load));
+            var cfg = (AppCfgEventResult)dispatcher.Dispatch(new AppCfgEvent(AppCfgEvent.Load));
+            AccessEventResult login = null;
+            var done = new ManualResetEventSlim();
+            dispatcher.Dispatch(new AccessEvent(AccessEvent.Login) { UserName = "admin", Pass = "admin" }, (s, e) => { login = (AccessEventResult)e; done.Set(); });
+            var wrong = dispatcher.Dispatch(new AccessEvent(AccessEvent.Login) { UserName = "admin", Pass = "nope" });
+
+            Assert.True(prepared.Success, prepared.Msg);
+            Assert.IsType<LicenseEventResult>(license);
+            Assert.True(cfg.Success, cfg.Msg);
+            Assert.False(cfg.OtherCfg.EnableSimpleAuth);
+            Assert.True(done.Wait(30000));
+            Assert.Equal(true, login.getData());
+            Assert.True(new CustomIdentity(login.Account).IsAuthenticated);
+            Assert.Equal(false, wrong.getData());
+        }
+
+        /// <summary>
+        /// Roles store PermisionName names; the screens check Permission names.
+        /// </summary>
+        [Fact]
+        public void AScreenPermissionPassesForTheAdminRoleAndNotForARoleWithoutIt()
         {
             var login = (AccessEventResult)new EventDispatcher().Dispatch(new AccessEvent(AccessEvent.Login) { UserName = "admin", Pass = "admin" });
-            var principal = new CustomPrincipal { Identity = new CustomIdentity(login.Account) };
+            var admin = new CustomPrincipal { Identity = new CustomIdentity(login.Account) };
+            var calendarOnly = new CustomPrincipal
+            {
+                Identity = new CustomIdentity(new Dto.AccountDto
+                {
+                    Name = "viewer",
+                    PermissionList = new[] { new Dto.PermissionItem { Key = Common.PermisionName.ViewCalendar.ToString(), IsEnabled = true } }
+                })
+            };
 
-            Assert.True(principal.Identity.IsAuthenticated);
-            Assert.True(principal.IsInRole(Common.Permission.Appt_Edit.ToString()));
-            Assert.True(principal.IsInRole(Common.Permission.MANAGE_BILLING.ToString()));
-            Assert.False(principal.IsInRole(Common.Permission.SuperAdmin.ToString()));
-            Assert.False(new CustomPrincipal().IsInRole(Common.Permission.Appt_Edit.ToString()));
+            foreach (Common.Permission p in System.Enum.GetValues(typeof(Common.Permission)))
+            {
+                Assert.True(admin.IsInRole(p.ToString()), p.ToString());
+            }
+            Assert.True(calendarOnly.IsInRole(Common.Permission.ACCESS_SCHEDULE.ToString()));
+            Assert.False(calendarOnly.IsInRole(Common.Permission.Appt_Edit.ToString()));
+            Assert.False(new CustomPrincipal().IsInRole(Common.Permission.ACCESS_SCHEDULE.ToString()));
         }
 
         [Fact]

@@ -72,7 +72,8 @@ namespace Common.Util
             { PermisionName.ManageSaleRecord, new[] { Permission.MANAGE_SALE } },
             { PermisionName.ManageCustomers, new[] { Permission.Patient_Create, Permission.Patient_Modify, Permission.ManageCustRef } },
             { PermisionName.QuickReport, new[] { Permission.MANAGE_ASR } },
-            { PermisionName.Setting, new[] { Permission.VENDER_ADD, Permission.VENDER_VIEW, Permission.VenderCfg_Edit, Permission.AddWorkingHourNtoAnyMobile } }
+            { PermisionName.Setting, new[] { Permission.VENDER_ADD, Permission.VENDER_VIEW, Permission.VenderCfg_Edit, Permission.AddWorkingHourNtoAnyMobile } },
+            { PermisionName.ManageData, new[] { Permission.SuperAdmin } }
         };
 
         /// <summary>
