@@ -9,7 +9,7 @@ namespace MySchedular.Views
     {
         public ManageAccountTabView()
         {
-            // Builds the XAML tree; Menus and CfgTabs exist only after this.
+            // Builds the XAML tree; Menus and CfgTabModels exist only after this.
             InitializeComponent();     
         }
     }
