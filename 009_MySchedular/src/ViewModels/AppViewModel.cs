@@ -326,7 +326,7 @@ namespace MySchedular.ViewModels
         {
             WaitCursor.Show();
             SchedulerTabViewModel tabModel = new SchedulerTabViewModel();
-            TabItem tab = AddNewTab(tabModel, new SchedulerTabView(), true, true, true);
+            TabItem tab = AddNewTab(tabModel, new SchedulerTabView { Model = tabModel }, true, true, true);
             (tab as ClosableTab).TabClosed += tabModel.OnCloseEventHandler;
             // LoadData reads the calendar from the bound view.
             tabModel.LoadData();

@@ -99,6 +99,21 @@ namespace MySchedular.Views
         /// Opens the right-clicked appointment; clicks on anything other than a calendar
         /// appointment item are ignored.
         /// </summary>
+        private void NewAppt_Click(object sender, RoutedEventArgs e)
+        {
+            Model.OnNewAppt(e);
+        }
+
+        private void NewEvent_Click(object sender, RoutedEventArgs e)
+        {
+            Model.OnNewEvent(e);
+        }
+
+        private void PasteAppt_Click(object sender, RoutedEventArgs e)
+        {
+            Model.OnPasteAppt(e);
+        }
+
         private void OpenAppt_Click(object sender, RoutedEventArgs e)
         {
             var menu = this.m2;
