@@ -116,5 +116,21 @@ namespace Suite.Tests
             Assert.Equal(12m, after.PaySums[payType]);
             Assert.Equal(1, Assert.Single(referrals, r => r.Key == referrer).Value);
         }
+
+        /// <summary>
+        /// What the shell's sale-record export and the customer workspace's transactions read.
+        /// </summary>
+        [Fact]
+        public void TodaysSaleRecordsAreExportedAndTheInvoiceIsAmongTheCustomersTransactions()
+        {
+            string clientId;
+            string invoiceId = Handlers.NewInvoice(21m, out clientId, qty: 3);
+
+            var records = Handlers.Run<SaleEventResult>(new SaleEvent(SaleEvent.GetSaleRecordForExport) { StartDate = DateTime.Today, EndDate = DateTime.Today.AddDays(1) }).Records;
+            var transactions = Handlers.Run<CustEventResult>(new CustEvent(CustEvent.FindTranItemsByCustId) { CustId = clientId }).TranItems;
+
+            Assert.Contains(records, r => r.UnitPrice == 21m && r.Qty == 3);
+            Assert.Equal(invoiceId, Assert.Single(transactions).Id);
+        }
     }
 }

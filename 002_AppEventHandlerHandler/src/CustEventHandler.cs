@@ -1,3 +1,4 @@
+using System.Linq;
 using AppEventHandler.Base;
 using Service;
 using AppEvent.Event;
@@ -28,12 +29,22 @@ namespace AppEventHandler.Handler
 
         public InStoreCreditService creditService { get; set; }
 
+        public Dao.IInvoiceDao invoiceDao { get; set; }
+
         #region IGenericEventHandler Members
 
         public EventResult execute(AppEvent.Event.IGenericEvent Event)
         {
             CustEvent realEvent = Event as CustEvent;
             CustEventResult result = new CustEventResult(EventResult.Result);
+
+            // A customer's transactions are the invoices billed to them, newest first.
+            if (Event.getName().Equals(CustEvent.FindTranItemsByCustId))
+            {
+                result.TranItems = invoiceDao.FindByClientId(realEvent.CustId).OrderByDescending(i => i.BillingDate)
+                    .Select(i => new TranItem { Id = i.Id, CustId = realEvent.CustId, CreatedAt = i.BillingDate, Info = "#" + i.InvoiceNo + "  " + i.BillingDate.ToString("g") })
+                    .ToList();
+            }
 
             if (Event.getName().Equals(CustEvent.GetNewDto))
             {

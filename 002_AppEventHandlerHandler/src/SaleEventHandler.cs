@@ -26,6 +26,12 @@ namespace AppEventHandler.Handler
                 result.SaleItems = saleRecordService.getSaleItems(e.StartDate, e.EndDate, e.ResourceId);
             }
 
+            // The sale records of the period as the shell's export writes them.
+            if (Event.getName().Equals(SaleEvent.GetSaleRecordForExport))
+            {
+                result.Records = saleRecordService.getSaleRecordForExport(e.StartDate, e.EndDate);
+            }
+
             if (Event.getName().Equals(SaleEvent.FindBillableItemByClientId))
             {
                 result.SaleRecords = saleRecordService.getBillableItems(e.ClientId);
