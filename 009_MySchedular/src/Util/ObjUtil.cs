@@ -238,8 +238,10 @@ namespace MySchedular.Util
                 ret.FromStr(AppContext.Instance.appCfg.getValue(SettingKey.ApptStatusColor_DoneHandling));
                 return ret;
             }
- 
-            return null;
+
+            // A status with no colour setting of its own (such as the backend's BOOKED or
+            // CHECKED) is drawn in the default colour rather than failing.
+            return ret;
         }
     }
 }
