@@ -2,6 +2,7 @@ using System.Threading;
 using AppEvent.Event;
 using AppEvent.Result;
 using AppEventHandler.Base;
+using Common;
 using Common.Util;
 using MySchedular.Com;
 using MySchedular.Util;
@@ -64,6 +65,24 @@ namespace Suite.Tests
             Assert.Equal(true, login.getData());
             Assert.True(new CustomIdentity(login.Account).IsAuthenticated);
             Assert.Equal(false, wrong.getData());
+        }
+
+        /// <summary>
+        /// The calendar reads its layout under other names than the settings screen writes it.
+        /// </summary>
+        [Fact]
+        public void TheCalendarReadsTheLayoutTheSettingsScreenWrites()
+        {
+            var cfg = ((AppCfgEventResult)new EventDispatcher().Dispatch(new AppCfgEvent(AppCfgEvent.Load))).Cfg;
+            Assert.Equal(cfg.getIntValue(SettingKey.StylistColumnWidth), cfg.getIntValue(SettingKey.COLUMN_WIDTH));
+            Assert.True(cfg.getIntValue(SettingKey.DAY_END_HOUR) > cfg.getIntValue(SettingKey.DAY_START_HOUR));
+
+            int width = cfg.getIntValue(SettingKey.StylistColumnWidth) == 200 ? 220 : 200;
+            cfg.setValue(SettingKey.StylistColumnWidth, width.ToString());
+            new EventDispatcher().Dispatch(new AppCfgEvent(AppCfgEvent.Update) { Cfg = cfg });
+
+            var again = ((AppCfgEventResult)new EventDispatcher().Dispatch(new AppCfgEvent(AppCfgEvent.Load))).Cfg;
+            Assert.Equal(width, again.getIntValue(SettingKey.COLUMN_WIDTH));
         }
 
         /// <summary>

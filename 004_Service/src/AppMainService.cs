@@ -32,7 +32,7 @@ namespace Service
             var temp = Dao.Generic.SessionProvider.SessionFactory;
         }
         /// <summary>
-        /// Seeds a first-run database: a fresh vendor id, sample vendor details, the category roots, sample clients,
+        /// Seeds a first-run database: a fresh vendor id, sample vendor details, the calendar's layout, the category roots, sample clients,
         /// resources and services, three roles and a default admin account. Each call writes a new
         /// vendor id.
         /// </summary>
@@ -49,6 +49,17 @@ namespace Service
             settingDao.UpdateValue(Common.SettingKey.Vendor_Name.ToString(), AppResource.SchedulerResource.Msg_Sample_CompanyName);
             settingDao.UpdateValue(Common.SettingKey.Vendor_Other.ToString(), AppResource.SchedulerResource.Msg_Sample_CompanyOther);
 
+
+            // The calendar's layout, in the units and among the choices of the settings screen:
+            // widths and heights in pixels; the time slot, the day's start and end and the
+            // shortest appointment in minutes.
+            settingDao.UpdateValue(Common.SettingKey.StylistColumnWidth.ToString(), "160");
+            settingDao.UpdateValue(Common.SettingKey.HeaderHeight.ToString(), "40");
+            settingDao.UpdateValue(Common.SettingKey.RowHeight.ToString(), "30");
+            settingDao.UpdateValue(Common.SettingKey.TimeScale.ToString(), "15");
+            settingDao.UpdateValue(Common.SettingKey.StartTime.ToString(), "480");
+            settingDao.UpdateValue(Common.SettingKey.EndTime.ToString(), "1200");
+            settingDao.UpdateValue(Common.SettingKey.Appt_MinDuration.ToString(), "15");
 
             // The roots that product and service categories are made under; ProdCatService
             // finds them by name.

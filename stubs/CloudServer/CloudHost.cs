@@ -107,9 +107,19 @@ namespace CloudServer
                 reply = e.Message;
             }
             byte[] bytes = Encoding.UTF8.GetBytes(reply);
-            context.Response.ContentType = "application/json; charset=utf-8";
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
+            try
+            {
+                context.Response.ContentType = "application/json; charset=utf-8";
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                context.Response.Close();
+            }
+            catch (HttpListenerException)
+            {
+                // The caller went away, or the host was stopped, before the answer was written.
+            }
+            catch (ObjectDisposedException)
+            {
+            }
         }
 
         /// <summary>
