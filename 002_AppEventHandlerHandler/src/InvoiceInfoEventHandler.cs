@@ -24,21 +24,13 @@ namespace AppEventHandler.Handler
 
             if (Event.getName().Equals(InvoiceInfoEvent.GetInfo))
             {
-                ApptItem item = apptService.getApptItemById(e.ApptId);
-                if (item == null)
+                result.InvoiceInfo = apptService.getApptInvoiceInfo(e.ApptId);
+                if (result.InvoiceInfo == null)
                 {
                     throw new Exception("No appointment of id [" + e.ApptId + "]");
                 }
-                SaleRecordDto sale = saleRecordService.getSaleItemByOrderItemId(item.Id);
-                result.InvoiceInfo = new ApptToInvoiceDto
-                {
-                    ApptId = item.Id,
-                    SaleRecordId = sale == null ? null : sale.Id,
-                    InvoiceId = item.InvoiceId,
-                    InvoiceNo = item.InvoiceNo,
-                    InvoiceTotal = item.InvoiceTotal,
-                    InvoicePaid = item.Paid
-                };
+                SaleRecordDto sale = saleRecordService.getSaleItemByOrderItemId(e.ApptId);
+                result.InvoiceInfo.SaleRecordId = sale == null ? null : sale.Id;
             }
 
             return result;

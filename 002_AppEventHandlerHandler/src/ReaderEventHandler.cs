@@ -88,15 +88,7 @@ namespace AppEventHandler.Handler
                     }
                 }
             }
-            ApptItem item = apptService.getApptItemById(appt.Id);
-            complex.InvoiceInfo = new ApptToInvoiceDto
-            {
-                ApptId = appt.Id,
-                InvoiceId = item.InvoiceId,
-                InvoiceNo = item.InvoiceNo,
-                InvoiceTotal = item.InvoiceTotal,
-                InvoicePaid = item.Paid
-            };
+            complex.InvoiceInfo = apptService.getApptInvoiceInfo(appt.Id);
             return complex;
         }
 

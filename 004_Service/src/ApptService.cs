@@ -68,6 +68,24 @@ namespace Service
             return its.Length > 0 ? its[0] : null;
         }
 
+        /// <summary>
+        /// The appointment's invoice figures from its row (a null InvoiceId while it has none);
+        /// null when there is no such appointment.
+        /// </summary>
+        public ApptToInvoiceDto getApptInvoiceInfo(string id)
+        {
+            ApptItem item = getApptItemById(id);
+            if (item == null) return null;
+            return new ApptToInvoiceDto
+            {
+                ApptId = item.Id,
+                InvoiceId = item.InvoiceId,
+                InvoiceNo = item.InvoiceNo,
+                InvoiceTotal = item.InvoiceTotal,
+                InvoicePaid = item.Paid
+            };
+        }
+
         public bool apptExist(string id)
         {
             if (String.IsNullOrEmpty(id)) return false;

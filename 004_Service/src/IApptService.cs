@@ -14,6 +14,7 @@ namespace Service
         ApptDto getApptById(string id);
 
         ApptItem getApptItemById(string id);
+        ApptToInvoiceDto getApptInvoiceInfo(string id);
 
         bool apptExist(string id);
 
