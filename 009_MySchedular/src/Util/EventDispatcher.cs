@@ -77,12 +77,7 @@ namespace MySchedular.Util
             {
                 return Dispatch(ev);
             }
-            SynchronizationContext caller = SynchronizationContext.Current;
-            Task.Factory.StartNew(() =>
-            {
-                EventResult result = Dispatch(ev);
-                Callback(caller, () => handler(this, result));
-            });
+            RunThenCallBack(() => Dispatch(ev), handler);
             return null;
         }
 
@@ -110,12 +105,7 @@ namespace MySchedular.Util
             {
                 return Dispatch(ev);
             }
-            SynchronizationContext caller = SynchronizationContext.Current;
-            Task.Factory.StartNew(() =>
-            {
-                RemoteAppEvent.Event.IEventResult result = (RemoteAppEvent.Event.IEventResult)Dispatch(ev);
-                Callback(caller, () => handler(this, result));
-            });
+            RunThenCallBack(() => (RemoteAppEvent.Event.IEventResult)Dispatch(ev), handler);
             return null;
         }
 
@@ -124,16 +114,25 @@ namespace MySchedular.Util
             return (R)Dispatch(ev);
         }
 
-        private static void Callback(SynchronizationContext caller, Action action)
+        /// <summary>
+        /// Runs the dispatch on a worker, then hands its result to the handler on the calling
+        /// thread's context, or on the worker when there is none.
+        /// </summary>
+        private void RunThenCallBack<R>(Func<R> dispatch, EventHandler<R> handler)
         {
-            if (caller == null)
+            SynchronizationContext caller = SynchronizationContext.Current;
+            Task.Factory.StartNew(() =>
             {
-                action();
-            }
-            else
-            {
-                caller.Send(s => action(), null);
-            }
+                R result = dispatch();
+                if (caller == null)
+                {
+                    handler(this, result);
+                }
+                else
+                {
+                    caller.Send(s => handler(this, result), null);
+                }
+            });
         }
 
         /// <summary>
