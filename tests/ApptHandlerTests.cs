@@ -88,6 +88,43 @@ namespace Suite.Tests
             Assert.False(Step(ApptEvent.CheckIn, appt.Id).Success);
         }
 
+        /// <summary>
+        /// A second appointment of the staff member in the same hour is reported, not saved, until
+        /// it is sent again with IgnoreConflict; cancelled appointments hold no slot.
+        /// </summary>
+        [Fact]
+        public void DoubleBookingIsReportedAndSavedOnlyWhenConflictIsIgnored()
+        {
+            DateTime start = new DateTime(2026, 8, 7, 10, 0, 0);
+            var first = Book(start);
+            var second = new ApptDto { ClientId = first.ClientId, ResourceId = first.ResourceId, ServiceId = first.ServiceId, StartTime = start.AddMinutes(30), EndTime = start.AddMinutes(90) };
+            Func<ApptEvent> merge = () => new ApptEvent(ApptEvent.Merge) { Appt = second, Op = "admin" };
+            Func<bool> saved = () => Handlers.Run<ApptEventResult>(new ApptEvent(ApptEvent.Exist) { Id = second.Id }).Exist;
+
+            Assert.True(Handlers.Run<ApptEventResult>(merge()).FoundApptConflict);
+            Assert.False(saved());
+
+            var ignored = merge();
+            ignored.IgnoreConflict = true;
+            Assert.False(Handlers.Run<ApptEventResult>(ignored).FoundApptConflict);
+            Assert.True(saved());
+
+            Step(ApptEvent.Cancel, first.Id);
+            Step(ApptEvent.Cancel, second.Id);
+            Assert.Equal(ApptStatus.BOOKED, Handlers.Run<ApptEventResult>(new ApptEvent(ApptEvent.GetStatus) { Id = Book(start).Id }).Status);
+        }
+
+        [Fact]
+        public void AppointmentLogAnswersWithANoticeList()
+        {
+            var appt = Book(new DateTime(2026, 8, 11, 10, 0, 0));
+
+            var logs = Handlers.Run<SysLogEventResult>(new SysLogEvent(SysLogEvent.GetByRefId) { RefId = appt.Id });
+
+            Assert.NotNull(logs.Logs);
+            Assert.NotNull(logs.NotifyLogs);
+        }
+
         [Fact]
         public void StaffColumnIsSavedWithHoursListedAndReordered()
         {

@@ -68,7 +68,7 @@ namespace Suite.Tests
                 ClientId = Handlers.NewClient(Handlers.Unique("Store")), ResourceId = staff.Id,
                 ServiceId = service.Id, ServiceName = service.Name, Fee = 30m, StartTime = start, EndTime = start.AddHours(1)
             };
-            Handlers.Run<ApptEventResult>(new ApptEvent(ApptEvent.Merge) { Appt = appt, ProcId = procId, PrescId = prescId, Op = "admin" });
+            Handlers.Run<ApptEventResult>(new ApptEvent(ApptEvent.Merge) { Appt = appt, ProcId = procId, PrescId = prescId, IgnoreConflict = true, Op = "admin" });
             return appt;
         }
 

@@ -1,6 +1,8 @@
+using System.Linq;
 using AppEventHandler.Base;
 using AppEvent.Event;
 using AppEvent.Result;
+using AppResource;
 using Common;
 using Common.Util;
 using Dto;
@@ -25,10 +27,19 @@ namespace AppEventHandler.Handler
 
             // Updates a stored appointment, otherwise books it. A new appointment comes from the
             // screens as New (NEW when copied); the service's steps start from BOOKED, the same
-            // state under its own name. No conflict is checked, so FoundApptConflict stays false.
+            // state under its own name. Unless IgnoreConflict is set, a slot in which another
+            // appointment, not cancelled, holds the same staff member is reported
+            // (FoundApptConflict) and nothing is saved.
             if (Event.getName().Equals(ApptEvent.Merge))
             {
                 ApptItem item = e.Appt.TranslateTo<ApptItem>();
+                if (!e.IgnoreConflict && apptService.findAppts(item.StartTime, item.EndTime, item.ResourceId, null, null, true)
+                    .Any(a => a.Id != item.Id && a.Status != ApptStatus.CANCELLED && a.StartTime < item.EndTime && a.EndTime > item.StartTime))
+                {
+                    result.FoundApptConflict = true;
+                    result.Msg = SchedulerResource.C_Appt_Conflict;
+                    return result;
+                }
                 if (apptService.apptExist(item.Id))
                 {
                     apptService.updateAppt(item, e.Op);

@@ -27,6 +27,8 @@ namespace AppEventHandler.Handler
             if (Event.getName().Equals(SysLogEvent.GetByRefId))
             {
                 result.Logs = logService.getLogs(e.RefId);
+                // Sent notices leave the outbox and are kept nowhere, so their list is empty.
+                result.NotifyLogs = new System.Collections.Generic.List<MsgItem>();
             }
 
             

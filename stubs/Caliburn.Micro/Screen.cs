@@ -1,6 +1,7 @@
 // Stand-in for Caliburn.Micro's WPF part, written from this repository's callers: the 1.x
 // synchronous screen lifecycle (activate when its window is shown, deactivate with close=true when
-// the window closes), its attached view, and TryClose.
+// the window closes; a tab host activates and deactivates through IActivate/IDeactivate), its
+// attached view, and TryClose.
 using System;
 using System.Windows;
 
@@ -18,7 +19,19 @@ namespace Caliburn.Micro
         public bool WasClosed { get; set; }
     }
 
-    public class Screen : PropertyChangedBase
+    /// <summary>A screen its caller activates (the tab host that shows it, a conductor).</summary>
+    public interface IActivate
+    {
+        void Activate();
+    }
+
+    /// <summary>A screen its caller deactivates; close is true when it is closed for good.</summary>
+    public interface IDeactivate
+    {
+        void Deactivate(bool close);
+    }
+
+    public class Screen : PropertyChangedBase, IActivate, IDeactivate
     {
         private string displayName;
         private bool isActive;
@@ -110,6 +123,16 @@ namespace Caliburn.Micro
                 }
                 window.Close();
             });
+        }
+
+        void IActivate.Activate()
+        {
+            Activate();
+        }
+
+        void IDeactivate.Deactivate(bool close)
+        {
+            Deactivate(close);
         }
 
         internal void Activate()

@@ -60,9 +60,9 @@ namespace MySchedular.Util
             appt.Data = dto;
             // Invoice numbers of zero or below count as no invoice.
             appt.HasInvoice = dto.InvoiceInfo != null && dto.InvoiceInfo.InvoiceNo > 0;
-            // Only Reserved and Checkin appointments stay editable; every other status locks the
+            // Only booked and checked-in appointments stay editable; every other status locks the
             // entry.
-            appt.IsReadOnly = !dto.Appt.Status.Equals(ApptStatus.Reserved) && !dto.Appt.Status.Equals(ApptStatus.Checkin);
+            appt.IsReadOnly = !dto.Appt.Status.Equals(ApptStatus.BOOKED) && !dto.Appt.Status.Equals(ApptStatus.CHECKED);
 
             return appt;
         }
@@ -111,7 +111,7 @@ namespace MySchedular.Util
             // Either the item's own invoice number or the attached invoice info marks it as
             // invoiced.
             appt.HasInvoice = dto.InvoiceNo>0 ||( dto.InvoiceInfo != null && dto.InvoiceInfo.InvoiceNo > 0 );
-            appt.IsReadOnly = !dto.Status.Equals(ApptStatus.Reserved) && !dto.Status.Equals(ApptStatus.Checkin);
+            appt.IsReadOnly = !dto.Status.Equals(ApptStatus.BOOKED) && !dto.Status.Equals(ApptStatus.CHECKED);
 
             return appt;
         }
@@ -190,57 +190,50 @@ namespace MySchedular.Util
         }
 
         /// <summary>
-        /// Reads each status colour from settings; Cancelled shares the DoneHandling key. Returns
-        /// null for any status not listed.
+        /// Reads the colour of the status's kind from the settings the calendar's legend shows:
+        /// booked, checked in, closed, billed, paid (over paid too), with a balance, cancelled.
         /// </summary>
         public static MyColor StatusToColor(ApptStatus status)
         {
             MyColor ret = new MyColor();
 
-            if (status.Equals(ApptStatus.Confirmed))
+            if (status.Equals(ApptStatus.BOOKED))
             {
-                ret.FromStr(AppContext.Instance.appCfg.getValue(SettingKey.ApptStatusColor_Confirmed));
+                ret.FromStr(AppContext.Instance.appCfg.getValue(SettingKey.APPT_NEW_COLOR));
                 return ret;
             }
-            else if (status.Equals(ApptStatus.NoShow))
+            else if (status.Equals(ApptStatus.CHECKED))
             {
-                ret.FromStr(AppContext.Instance.appCfg.getValue(SettingKey.ApptStatusColor_NoShow));
+                ret.FromStr(AppContext.Instance.appCfg.getValue(SettingKey.APPT_CHECKED_IN_COLOR));
                 return ret;
             }
-            else if (status.Equals(ApptStatus.Checkin))
+            else if (status.Equals(ApptStatus.CLOSED))
             {
-                ret.FromStr(AppContext.Instance.appCfg.getValue(SettingKey.ApptStatusColor_Checkin));
+                ret.FromStr(AppContext.Instance.appCfg.getValue(SettingKey.APPT_CLOSED_COLOR));
                 return ret;
             }
-            else if (status.Equals(ApptStatus.Wait))
+            else if (status.Equals(ApptStatus.Billed) || status.Equals(ApptStatus.PENDING_PAYMENT))
             {
-                ret.FromStr(AppContext.Instance.appCfg.getValue(SettingKey.ApptStatusColor_Wait));
+                ret.FromStr(AppContext.Instance.appCfg.getValue(SettingKey.APPT_BILLED_COLOR));
                 return ret;
             }
-
-            else if (status.Equals(ApptStatus.Reserved))
+            else if (status.Equals(ApptStatus.Paid) || status.Equals(ApptStatus.FULLY_PAID) || status.Equals(ApptStatus.ChargeOver) || status.Equals(ApptStatus.OVER_PAID))
             {
-                ret.FromStr(AppContext.Instance.appCfg.getValue(SettingKey.ApptStatusColor_Reserved));
+                ret.FromStr(AppContext.Instance.appCfg.getValue(SettingKey.APPT_PAID_COLOR));
                 return ret;
             }
-            else if (status.Equals(ApptStatus.Pending))
+            else if (status.Equals(ApptStatus.ChargeNotAll) || status.Equals(ApptStatus.PARTIALLY_PAID))
             {
-                ret.FromStr(AppContext.Instance.appCfg.getValue(SettingKey.ApptStatusColor_Pending));
+                ret.FromStr(AppContext.Instance.appCfg.getValue(SettingKey.APPT_HAS_BALANCE_COLOR));
                 return ret;
             }
-            else if (status.Equals(ApptStatus.DoneHandling))
+            else if (status.Equals(ApptStatus.CANCELLED))
             {
-                ret.FromStr(AppContext.Instance.appCfg.getValue(SettingKey.ApptStatusColor_DoneHandling));
-                return ret;
-            }
-          else if (status.Equals(ApptStatus.Cancelled))
-            {
-                ret.FromStr(AppContext.Instance.appCfg.getValue(SettingKey.ApptStatusColor_DoneHandling));
+                ret.FromStr(AppContext.Instance.appCfg.getValue(SettingKey.APPT_CANCELLED_COLOR));
                 return ret;
             }
 
-            // A status with no colour setting of its own (such as the backend's BOOKED or
-            // CHECKED) is drawn in the default colour rather than failing.
+            // Any other status is drawn in the default colour.
             return ret;
         }
     }

@@ -319,10 +319,12 @@ namespace MySchedular.Util
         }
 
         /// <summary>
-        /// Queues a change of the entity on its channel (CHANNEL_APPT or CHANNEL_EVNT).
+        /// Queues a change of the entity on its channel (CHANNEL_APPT or CHANNEL_EVNT). Unconnected
+        /// (the local edition never connects), it goes straight to this process's handlers.
         /// </summary>
         public void SendNotify(string channel, string entityId)
         {
+            if (hubConnection == null) { handleEntityChange(channel, entityId); return; }
             if (CHANNEL_APPT.Equals(channel)) NotifyAppt(entityId);
             else if (CHANNEL_EVNT.Equals(channel)) NotifyEvnt(entityId);
         }

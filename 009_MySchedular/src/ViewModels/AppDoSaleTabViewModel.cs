@@ -131,8 +131,8 @@ namespace MySchedular.ViewModels
             var doPaymentModel = _cfgTabModels.Count > 2 ? _cfgTabModels[2] as DoPaymentTabViewModel : null;
             if (apptModel != null)
             {       
-                // if appt is checkout
-                if (apptModel.Appt.Status.Equals(ApptStatus.CheckOut) && doSaleModel != null)
+                // if appt is closed (checked out)
+                if (apptModel.Appt.Status.Equals(ApptStatus.CLOSED) && doSaleModel != null)
                 { 
                     // get sale record for this appt (order) if exist
                     var saleResult = new EventDispatcher().Dispatch(new SaleEvent(SaleEvent.FindByOrderId) { OrderId = apptModel.Appt.Id }) as SaleEventResult;
@@ -284,10 +284,19 @@ namespace MySchedular.ViewModels
 
         private int _selectedIndex;
         /// <summary>
-        /// The value is not clamped here; GoNext and GoPrevious keep it within range.
+        /// The value is not clamped here; GoNext and GoPrevious keep it within range. The step
+        /// left is deactivated and the step shown is activated.
         /// </summary>
         public int SelectedIndex { get { return _selectedIndex; } set { 
+            if (value != _selectedIndex && _cfgTabModels != null && _selectedIndex >= 0 && _selectedIndex < _cfgTabModels.Count && _cfgTabModels[_selectedIndex] != null)
+            {
+                ((IDeactivate)_cfgTabModels[_selectedIndex]).Deactivate(false);
+            }
             _selectedIndex = value;
+            if (_cfgTabModels != null && value >= 0 && value < _cfgTabModels.Count && _cfgTabModels[value] != null)
+            {
+                ((IActivate)_cfgTabModels[value]).Activate();
+            }
             NotifyOfPropertyChange(() => SelectedIndex);
             RefreshView();
         } }

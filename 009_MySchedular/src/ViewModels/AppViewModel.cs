@@ -101,7 +101,8 @@ namespace MySchedular.ViewModels
         /// <summary>
         /// Adds the view, bound to the model, as a new tab of MainTabs. A closable tab shows the
         /// model's name through Title, a plain one through Header; a TabModelIntf model gets its
-        /// tab before binding so it can keep the title up to date.
+        /// tab before binding so it can keep the title up to date. The model is activated once
+        /// its tab is added, and deactivated for good when a closable tab is closed.
         /// </summary>
         public TabItem AddNewTab(Screen model, UserControl view, bool isClosable, bool autoFocus, bool useScroll)
         {
@@ -133,6 +134,11 @@ namespace MySchedular.ViewModels
                 tabItem.Content = view;
             }
             ThisView.MainTabs.Items.Add(tabItem);
+            ((IActivate)model).Activate();
+            if (isClosable)
+            {
+                (tabItem as ClosableTab).TabClosed += (s, e) => ((IDeactivate)model).Deactivate(true);
+            }
             if (autoFocus)
             {
                 tabItem.IsSelected = true;

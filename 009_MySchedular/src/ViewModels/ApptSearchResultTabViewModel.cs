@@ -34,9 +34,9 @@ namespace MySchedular.ViewModels
         {
         }
 
-        private IList<ApptItem> _items;
+        private IList<Appointment> _items;
 
-        public IList<ApptItem> Items
+        public IList<Appointment> Items
         {
             get { return _items; }
             set

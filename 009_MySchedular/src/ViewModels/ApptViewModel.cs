@@ -551,7 +551,7 @@ namespace MySchedular.ViewModels
                     return false;
 
                 if (HasPermission(Permission.Appt_Edit))
-                    return appt.Status.Equals(ApptStatus.Scheduled);
+                    return appt.Status.Equals(ApptStatus.BOOKED);
                 else
                     return false;
             }
@@ -568,10 +568,10 @@ namespace MySchedular.ViewModels
                     return false; //no permission
 
                 // The end can still be adjusted after check-in, while every other field is locked
-                // once the status leaves Scheduled.
-                if (appt.Status.Equals(ApptStatus.Scheduled))
+                // once the status leaves BOOKED.
+                if (appt.Status.Equals(ApptStatus.BOOKED))
                     return true;
-                else if (appt.Status.Equals(ApptStatus.Checked))
+                else if (appt.Status.Equals(ApptStatus.CHECKED))
                     return true;
                 else return false;
             }
@@ -916,9 +916,9 @@ namespace MySchedular.ViewModels
                     return false;
                 // Medical records are not offered before check-in or while the appointment is in
                 // cancellation.
-                if (appt.Status.Equals(ApptStatus.Scheduled))
+                if (appt.Status.Equals(ApptStatus.BOOKED))
                     return false;
-                if (appt.Status.Equals(ApptStatus.InCancel))
+                if (appt.Status.Equals(ApptStatus.CANCELLED))
                     return false;
 
                 return true;
@@ -942,7 +942,7 @@ namespace MySchedular.ViewModels
             {
                 if (HasPermission(Permission.Appt_Close)
                     || HasPermission(Permission.Appt_Edit))
-                    return appt.Status.Equals(ApptStatus.Checked);
+                    return appt.Status.Equals(ApptStatus.CHECKED);
                 else return false; //no permission
             }
         }
@@ -951,7 +951,7 @@ namespace MySchedular.ViewModels
         {
             get
             {
-                if (appt.Status.Equals(ApptStatus.InCancel))
+                if (appt.Status.Equals(ApptStatus.CANCELLED))
                 {
                     return Visibility.Collapsed;
                 }
@@ -968,7 +968,7 @@ namespace MySchedular.ViewModels
             {
                 if (HasPermission(Permission.Appt_Edit)
                     || HasPermission(Permission.Appt_CheckIn))
-                    return IsCreating == false && appt.Status.Equals(ApptStatus.Scheduled);
+                    return IsCreating == false && appt.Status.Equals(ApptStatus.BOOKED);
                 else return false; //no permission
             }
         }
@@ -976,7 +976,7 @@ namespace MySchedular.ViewModels
         public Visibility IsReopenBtnVisible
         {
             get {
-                if (appt.Status.Equals(ApptStatus.InCancel))
+                if (appt.Status.Equals(ApptStatus.CANCELLED))
                 {
                     return Visibility.Visible;
                 }
@@ -996,6 +996,23 @@ namespace MySchedular.ViewModels
         }
 
         /// <summary>
+        /// Opens the notice window of this appointment, which reads it as the cloud service keeps
+        /// it.
+        /// </summary>
+        public void NotifyAppt()
+        {
+            WaitCursor.Show();
+            var result = (RemoteAppEvent.Result.ReaderEventResult)new EventDispatcher().Dispatch(new RemoteAppEvent.Event.ReaderEvent(RemoteAppEvent.Event.ReaderEvent.GetApptComplex) { Id = appt.Id });
+            if (HasErrorWithMsg(result))
+                return;
+            CustNotifySelectViewModel model = new CustNotifySelectViewModel();
+            model.Appt = result.ApptComplexItem;
+            dynamic settings = new System.Dynamic.ExpandoObject();
+            settings.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen;
+            AppContext.Instance.windowManager.ShowDialog(model, null, settings);
+        }
+
+        /// <summary>
         /// possible to cancel appt: an existing appt that is scheduled or checked
         /// </summary>
         public bool IsApptCanBeCancel
@@ -1003,7 +1020,7 @@ namespace MySchedular.ViewModels
             get
             {
                 if (HasPermission(Permission.Appt_Edit) && IsCreating == false)
-                    return appt.Status.Equals(ApptStatus.Scheduled) || appt.Status.Equals(ApptStatus.Checked);
+                    return appt.Status.Equals(ApptStatus.BOOKED) || appt.Status.Equals(ApptStatus.CHECKED);
                 else return false;
             }
         }
@@ -1012,7 +1029,7 @@ namespace MySchedular.ViewModels
         {
             get
             {
-                return IsCreating == false && appt.Status.Equals(ApptStatus.InCancel);
+                return IsCreating == false && appt.Status.Equals(ApptStatus.CANCELLED);
             }
         }
 
@@ -1022,7 +1039,7 @@ namespace MySchedular.ViewModels
             {
                 if (appt != null)
                 {
-                    if (appt.Status.Equals(ApptStatus.InCancel))
+                    if (appt.Status.Equals(ApptStatus.CANCELLED))
                         return Visibility.Visible;
                 }
                 return Visibility.Collapsed;
@@ -1580,15 +1597,15 @@ namespace MySchedular.ViewModels
                 }
 
                 // CoachTreatProc_Create allows adding a course in any status. TreatProc_Create
-                // allows it only while the appointment is Scheduled or in cancellation. Either way
+                // allows it only while the appointment is booked or cancelled. Either way
                 // a client must be set.
                 if (HasPermission(Permission.CoachTreatProc_Create))
                     return true;
 
                 if (HasPermission(Permission.TreatProc_Create))
                 {
-                    if (appt.Status.Equals(ApptStatus.Scheduled)
-                        || appt.Status.Equals(ApptStatus.InCancel)
+                    if (appt.Status.Equals(ApptStatus.BOOKED)
+                        || appt.Status.Equals(ApptStatus.CANCELLED)
                         )
                         return true;
                 }
@@ -1744,10 +1761,10 @@ namespace MySchedular.ViewModels
 
                 // The same status rule as CanAddMedicalRecord applies, with the Appt_TreatProc
                 // permission also required.
-                if (appt.Status.Equals(ApptStatus.Scheduled))
+                if (appt.Status.Equals(ApptStatus.BOOKED))
                     return false;
 
-                if (appt.Status.Equals(ApptStatus.InCancel))
+                if (appt.Status.Equals(ApptStatus.CANCELLED))
                     return false;
 
                 if (HasPermission(Permission.Appt_TreatProc))

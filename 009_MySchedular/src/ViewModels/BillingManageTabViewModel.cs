@@ -292,9 +292,9 @@ namespace MySchedular.ViewModels
                 return;
             }
 
-            // Sale records are collected only for Completed items. For any other status an empty
+            // Sale records are collected only for closed items. For any other status an empty
             // id list is sent to invoice creation.
-            if (status.Equals(ApptStatus.Completed.ToString()))
+            if (status.Equals(ApptStatus.CLOSED.ToString()))
             {
                 var rs1 = new EventDispatcher().Dispatch(new SaleEvent(SaleEvent.GetSaleItemsByOrderIds)
                 {

@@ -1381,6 +1381,8 @@ namespace MySchedular.ViewModels
                 calendar = (GetView() as SchedulerTabView).calendar;
             }
             PrepareSearch();
+            // The tab opens on today.
+            GotoToday();
         }
 
         public BindableCollection<Quavovik.MyCalendar.Common.Appointment> ProcessAppts
@@ -1509,10 +1511,10 @@ namespace MySchedular.ViewModels
                 return;
             }
 
-            List<ApptItem> items = new List<ApptItem>();
+            List<Appointment> items = new List<Appointment>();
             foreach (ApptItem dto in res.Items)
             {
-                items.Add(dto);
+                items.Add(ObjUtil.DtoToAppt(dto));
             }
             ApptSearchResultTabViewModel modelTab = new ApptSearchResultTabViewModel();
             modelTab.ModelParent = this;

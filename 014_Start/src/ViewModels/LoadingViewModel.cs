@@ -122,6 +122,9 @@ namespace Start.ViewModels
                 GrantAccess( AppUtil.AppDataPath);
             }
             MySchedular.Com.AppContext.Instance.EventController = new AppEventHandler.Base.EventController();//need to set on load
+            // The pages the screens open are the cloud service's, at the address the cloud edition
+            // falls back to when its AppDef.txt names none.
+            MySchedular.Com.AppContext.Instance.connProxy = new MyClientProxy("https://www.cloud-server.example");
             
             LoadingProgress = 15;
             LoadingMsg = SchedulerResource.Msg_Loading_PrepareData + "...";
