@@ -132,5 +132,84 @@ namespace Suite.Tests
             Assert.Contains(records, r => r.UnitPrice == 21m && r.Qty == 3);
             Assert.Equal(invoiceId, Assert.Single(transactions).Id);
         }
+
+        /// <summary>
+        /// An appointment's checkout as the wizard reaches the sale: the closed appointment's
+        /// record is the customer's billable item, of the store, and is invoiced from there.
+        /// </summary>
+        [Fact]
+        public void ClosedAppointmentsSaleRecordIsTheCustomersBillableItemOfTheStore()
+        {
+            DateTime start = new DateTime(2026, 9, 7, 10, 0, 0);
+            var service = Handlers.Run<MyServEventResult>(new MyServEvent(MyServEvent.FindAll)).Services.First();
+            var appt = new ApptDto
+            {
+                ClientId = Handlers.NewClient(Handlers.Unique("Sale")), ResourceId = Handlers.Run<ColumnEventResult>(new ColumnEvent(ColumnEvent.FindAllByVenderId)).Dtos.First().Id,
+                ServiceId = service.Id, ServiceName = service.Name, Fee = 25m, StartTime = start, EndTime = start.AddHours(1)
+            };
+            Handlers.Run<ApptEventResult>(new ApptEvent(ApptEvent.Merge) { Appt = appt, Op = "admin" });
+            Handlers.Run<ApptEventResult>(new ApptEvent(ApptEvent.CheckIn) { Id = appt.Id, Op = "admin" });
+            Handlers.Run<ApptEventResult>(new ApptEvent(ApptEvent.Close) { Id = appt.Id, Op = "admin" });
+
+            var billable = Assert.Single(Handlers.Run<SaleEventResult>(new SaleEvent(SaleEvent.FindBillableItemByClientId) { ClientId = appt.ClientId }).SaleRecords);
+            var invoice = Handlers.Run<InvoiceEventResult>(new InvoiceEvent(InvoiceEvent.CreateInvoceFromSaleRecords)
+            { SaleRecordIds = new List<string> { billable.Id }, ShipTo = appt.ClientId, BillTo = appt.ClientId, VenderId = billable.VenderId, Op = "admin" }).Invoice;
+
+            Assert.Equal(appt.ClientId, billable.ClientId);
+            Assert.Equal(invoice.Vender.Id, billable.VenderId);
+            Assert.False(string.IsNullOrEmpty(billable.VenderId));
+            Assert.Equal(25m, invoice.Invoice.Total);
+            Assert.Empty(Handlers.Run<SaleEventResult>(new SaleEvent(SaleEvent.FindBillableItemByClientId) { ClientId = appt.ClientId }).SaleRecords);
+        }
+
+        /// <summary>
+        /// What the in-store item screen and the sale wizard read: the master list and the store's.
+        /// </summary>
+        [Fact]
+        public void AvailableServicesComeWithBothLists()
+        {
+            var result = Handlers.Run<MyServEventResult>(new MyServEvent(MyServEvent.FindAvailByVender));
+
+            Assert.Empty(result.MasterServices);
+            Assert.NotEmpty(result.Services);
+        }
+
+        /// <summary>
+        /// The refund screen loads the original invoice by its number.
+        /// </summary>
+        [Fact]
+        public void InvoiceIsFoundByItsNumber()
+        {
+            string clientId;
+            string invoiceId = Handlers.NewInvoice(15m, out clientId);
+            int invoiceNo = Handlers.Run<InvoiceEventResult>(new InvoiceEvent(InvoiceEvent.Find) { InvoiceId = invoiceId }).Invoice.Invoice.InvoiceNo;
+
+            var found = Handlers.Run<InvoiceEventResult>(new InvoiceEvent(InvoiceEvent.Find) { InvoiceNo = invoiceNo }).Invoice;
+
+            Assert.Equal(invoiceId, found.Invoice.Id);
+            Assert.Equal(clientId, found.BillTo.Id);
+        }
+
+        /// <summary>
+        /// A payment by the in-store method takes its amount from the customer's credit; one above
+        /// the credit is refused and leaves both the credit and the invoice as they were.
+        /// </summary>
+        [Fact]
+        public void InStorePaymentLowersTheCreditAndOneAboveItIsRefused()
+        {
+            string clientId;
+            string invoiceId = Handlers.NewInvoice(50m, out clientId);
+            Handlers.Run<PaymentEventResult>(new PaymentEvent(PaymentEvent.ChargeCredits) { AccountId = clientId, Amount = 30m, PayType = "CASH", Op = "admin" });
+            Func<string, decimal, EventResult> pay = (type, amount) => Handlers.Send(new PaymentEvent(PaymentEvent.Pay) { InvoiceId = invoiceId, AccountId = clientId, Amount = amount, PayType = type, Op = "admin" });
+            Func<decimal> credit = () => Handlers.Run<InStoreEventResult>(new InStoreEvent(InStoreEvent.GetCreditByCustId) { CustId = clientId }).CustCredit;
+            var methods = Handlers.Run<PaymentEventResult>(new PaymentEvent(PaymentEvent.LoadPaymentMethods)).PaymentMethods;
+
+            Assert.Equal(Common.InStoreType.Credit.ToString(), Assert.Single(methods, m => m.Name == "INSTORE").AssoTo);
+            Assert.True(pay("INSTORE", 20m).Success);
+            Assert.Equal(10m, credit());
+            Assert.False(pay("INSTORE", 20m).Success);
+            Assert.Equal(10m, credit());
+            Assert.Equal(20m, Handlers.Run<PaymentEventResult>(new PaymentEvent(PaymentEvent.GetInvoicePaymentSum) { InvoiceId = invoiceId }).PaymentSum);
+        }
     }
 }

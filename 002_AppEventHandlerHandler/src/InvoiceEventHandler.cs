@@ -35,8 +35,8 @@ namespace AppEventHandler.Handler
 
             if (Event.getName().Equals(InvoiceEvent.Find))
             {
-                // InvoiceId takes precedence over RefId. If both are empty no invoice is loaded,
-                // and LoadInvoiceInfo then does nothing.
+                // InvoiceId takes precedence over RefId, RefId over InvoiceNo (the refund screen's).
+                // If all are empty no invoice is loaded, and LoadInvoiceInfo then does nothing.
                 if (!string.IsNullOrEmpty(e.InvoiceId))
                 {
                     result.Invoice.Invoice = invoiceService.findByInvoiceId(e.InvoiceId);
@@ -44,6 +44,10 @@ namespace AppEventHandler.Handler
                 else if (!string.IsNullOrEmpty(e.RefId))
                 {
                     result.Invoice.Invoice = invoiceService.findByRefId(e.RefId);
+                }
+                else if (e.InvoiceNo > 0)
+                {
+                    result.Invoice.Invoice = invoiceService.findByInvoiceNo(e.InvoiceNo);
                 }
 
                 LoadInvoiceInfo(result);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using AppEventHandler.Base;
 using Service;
 using AppEvent.Event;
@@ -42,8 +43,10 @@ namespace AppEventHandler.Handler
 
             
 
+            // This version keeps one store, so no services are shared from a master store.
             if (Event.getName().Equals(MyServEvent.FindAvailByVender))
             {
+                result.MasterServices = new List<ServiceDto>();
                 result.Services = servService.findActiveServices();
             }
 

@@ -326,6 +326,7 @@ namespace Service
                 sr.CreatedAt = DateTime.Now;
                 sr.CreatedBy = op;
                 sr.OrderId = apptId;
+                sr.ClientId = a.ClientId;
                 sr.UnitPrice = a.Fee;
                 sr.UnitCost = 0;
                 sr.Qty = 1;

@@ -15,6 +15,10 @@ namespace Service
         public IInvoiceService invoiceService { get; set; }
         public IApptService apptService { get; set; }
         public IPaymentMethodDao pMethodDao { get; set; }
+        public InStoreCreditService creditService { get; set; }
+
+        // The in-store method (upgrade step 2.1.8): it pays from the customer's in-store credit.
+        private const string InStore = "INSTORE";
 
         public PaymentDto findById(string id)
         {
@@ -82,6 +86,8 @@ namespace Service
             // balance is allowed. The message shows what is left, e.g. total 100 with 60 paid
             // gives "[$40.00]" in the current culture's currency format.
             if (invDto.Total < paid + amount) throw new Exception(AppResource.SchedulerResource.ErrMsg_Payment_PayingMuchMax + "["+ String.Format("{0:C}",(invDto.Total - paid)) + "]");
+            // Paid in-store, the amount is debited from the credit, which refuses one above it.
+            if (InStore.Equals(paymentType)) creditService.Charge(accountId, -amount, paymentType, paymentNote, null, op);
             return makePayment(accountId, invoiceId, amount, paymentType, paymentDate, paymentNote, op);
         }
         public IList<PaymentItem> search(DateTime? startDate, DateTime? endDate, string customerName, string customerId, string op)
@@ -197,6 +203,8 @@ namespace Service
             if (ml != null)
             {
                 foreach(PaymentMethod st in ml) list.Add(st.TranslateTo<PaymentMethodDto>());
+                // PAYMENTMETHOD keeps no association: the in-store method is the one tied to credit.
+                foreach (PaymentMethodDto m in list.Where(p => InStore.Equals(p.Name))) m.AssoTo = Common.InStoreType.Credit.ToString();
             }
             return list;
         }             

@@ -13,6 +13,7 @@ namespace Service
     {
         public ISaleRecordDao saleRecordDao { get; set; }
         public IResourceDao resourceDao { get; set; }
+        public IAppSettingDao settingDao { get; set; }
 
         /// <summary>
         /// Dates are inclusive whole days on the creation time, as in BillingService.
@@ -213,6 +214,8 @@ namespace Service
         {
             SaleRecordDto d = new SaleRecordDto();
             d.PopulateWith(s);
+            // This version keeps one store and SALERECORD no store column: a record is the store's.
+            d.VenderId = settingDao.GetValue(SettingKey.VendorId.ToString());
             d.TaxItems = new List<SaleRecordTaxItemDto>();
             if (s.TaxItems != null)
             {
