@@ -131,25 +131,6 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void CustomersAreAddedToAReferrerListedRenamedAndRemoved()
-        {
-            string referrer = Handlers.Unique("Doctor");
-            string first = Handlers.NewClient(Handlers.Unique("Ref"), referrer);
-            string second = Handlers.NewClient(Handlers.Unique("Ref"));
-            Func<string, IEnumerable<string>> custs = refId => Handlers.Run<CustRefEventResult>(new CustRefEvent(CustRefEvent.GetReferedCustsByRefId) { RefId = refId }).Clients.Select(c => c.Id);
-
-            Assert.Contains(Handlers.Run<CustRefEventResult>(new CustRefEvent(CustRefEvent.GetAll)).CustRefs, r => r.Id == referrer && r.Name == referrer);
-            Handlers.Run<CustRefEventResult>(new CustRefEvent(CustRefEvent.AddCustToRef) { RefId = referrer, CustId = second, Op = "admin" });
-            Assert.Equal(new[] { first, second }.OrderBy(x => x), custs(referrer).OrderBy(x => x));
-
-            string renamed = referrer + "x";
-            Handlers.Run<CustRefEventResult>(new CustRefEvent(CustRefEvent.MergeRefItem) { Item = new CustRefDto { Id = referrer, Name = renamed }, Op = "admin" });
-            Assert.Empty(custs(referrer));
-            Handlers.Run<CustRefEventResult>(new CustRefEvent(CustRefEvent.RemoveCustFromRef) { RefId = renamed, CustId = first, Op = "admin" });
-            Assert.Equal(new[] { second }, custs(renamed));
-        }
-
-        [Fact]
         public void PrepaidItemsAreAddedAndTheUnusedOnesListed()
         {
             string clientId = Handlers.NewClient(Handlers.Unique("Pre"));

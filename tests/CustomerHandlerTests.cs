@@ -1,15 +1,18 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using AppEvent.Event;
 using AppEvent.Result;
 using AppResource;
 using Common;
+using Dto;
 using Xunit;
 
 namespace Suite.Tests
 {
     /// <summary>
-    /// What the customer screens send: add, search, open and edit a customer, and the limit on
-    /// how many customers a licence allows.
+    /// What the customer screens send: add, search, open and edit a customer, the limit on how
+    /// many customers a licence allows, and the referrers with their customers.
     /// </summary>
     [Collection("Database")]
     public class CustomerHandlerTests
@@ -63,6 +66,39 @@ namespace Suite.Tests
             Assert.False(result.Success);
             Assert.Equal(string.Format(SchedulerResource.Err_Msg_ReachCustLimit, count), result.Msg);
             Assert.Equal(count, CustomerCount());
+        }
+
+        [Fact]
+        public void ReferrerWithItsPhoneIsMergedListedEditedAndRemoved()
+        {
+            var referrer = new CustRefDto { Name = Handlers.Unique("Doctor"), CellPhone = "555-0303" };
+            Func<CustRefDto> listed = () => Handlers.Run<CustRefEventResult>(new CustRefEvent(CustRefEvent.GetAll)).CustRefs.SingleOrDefault(r => r.Id == referrer.Id);
+
+            Handlers.Run<CustRefEventResult>(new CustRefEvent(CustRefEvent.MergeRefItem) { Item = referrer, Op = "admin" });
+            var stored = listed();
+            Assert.Equal("555-0303", stored.CellPhone);
+
+            stored.Work = "Clinic";
+            Handlers.Run<CustRefEventResult>(new CustRefEvent(CustRefEvent.MergeRefItem) { Item = stored, Op = "admin" });
+            Assert.Equal("Clinic", listed().Work);
+
+            Handlers.Run<CustRefEventResult>(new CustRefEvent(CustRefEvent.DeleteRefById) { RefId = referrer.Id });
+            Assert.Null(listed());
+        }
+
+        [Fact]
+        public void CustomerAddedToAReferrerIsListedAndRemovedAgain()
+        {
+            var referrer = new CustRefDto { Name = Handlers.Unique("Friend") };
+            Handlers.Run<CustRefEventResult>(new CustRefEvent(CustRefEvent.MergeRefItem) { Item = referrer, Op = "admin" });
+            string cust = Handlers.NewClient(Handlers.Unique("Ref"));
+            Func<IEnumerable<string>> custs = () => Handlers.Run<CustRefEventResult>(new CustRefEvent(CustRefEvent.GetReferedCustsByRefId) { RefId = referrer.Id }).Clients.Select(c => c.Id);
+
+            Handlers.Run<CustRefEventResult>(new CustRefEvent(CustRefEvent.AddCustToRef) { RefId = referrer.Id, CustId = cust, Op = "admin" });
+            Assert.Equal(new[] { cust }, custs());
+
+            Handlers.Run<CustRefEventResult>(new CustRefEvent(CustRefEvent.RemoveCustFromRef) { RefId = referrer.Id, CustId = cust, Op = "admin" });
+            Assert.Empty(custs());
         }
     }
 }

@@ -8,12 +8,13 @@ using Service;
 namespace AppEventHandler.Handler
 {
     /// <summary>
-    /// Referrers. This version keeps a referrer as the name in its customers' ReferredBy, so a
-    /// referrer's Id is that name, and it exists while one customer names it.
+    /// Referrers, kept whole by CustRefService; a customer names its referrer by the referrer's
+    /// Id in ReferredBy.
     /// </summary>
     public class CustRefEventHandler : IGenericEventHandler<IGenericEvent>
     {
         public IClientService clientService { get; set; }
+        public CustRefService custRefService { get; set; }
 
         public EventResult execute(IGenericEvent Event)
         {
@@ -22,7 +23,7 @@ namespace AppEventHandler.Handler
 
             if (Event.getName().Equals(CustRefEvent.GetAll))
             {
-                result.CustRefs = clientService.getReferList().Select(name => new CustRefDto { Id = name, Name = name }).ToList();
+                result.CustRefs = custRefService.FindAll();
             }
 
             if (Event.getName().Equals(CustRefEvent.GetReferedCustsByRefId))
@@ -47,16 +48,14 @@ namespace AppEventHandler.Handler
                 }
             }
 
-            // Renames the referrer on each of its customers. A new referrer has no customer to
-            // be kept on, so nothing is stored for it.
             if (Event.getName().Equals(CustRefEvent.MergeRefItem))
             {
-                foreach (ClientDto cust in clientService.GetAllPatients().Where(c => e.Item.Id.Equals(c.ReferredBy)))
-                {
-                    ClientDto stored = clientService.FindPatientById(cust.Id);
-                    stored.ReferredBy = e.Item.Name;
-                    clientService.UpdatePatient(stored, e.Op);
-                }
+                custRefService.Save(e.Item, e.Op);
+            }
+
+            if (Event.getName().Equals(CustRefEvent.DeleteRefById))
+            {
+                custRefService.DeleteById(e.RefId);
             }
 
             return result;

@@ -9,9 +9,9 @@ namespace Service
 {
     /// <summary>
     /// The features that only keep their own DTOs (stock slips, convertor rules, payouts, cards,
-    /// treatments, medical records, comments, forms, in-store transactions) keep them whole in
-    /// the LiteDB file at AppUtil.DBSecFilePath, one collection each, as MyEventService keeps the
-    /// company events. Each call opens and disposes its own database handle.
+    /// treatments, medical records, comments, forms, referrers, in-store transactions) keep them
+    /// whole in the LiteDB file at AppUtil.DBSecFilePath, one collection each, as MyEventService
+    /// keeps the company events. Each call opens and disposes its own database handle.
     /// </summary>
     internal static class DtoStore
     {
