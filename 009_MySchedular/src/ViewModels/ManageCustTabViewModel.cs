@@ -186,15 +186,14 @@ namespace MySchedular.ViewModels
         }
 
         /// <summary>
-        /// The count comes from the same service as the appointment list (ApptListLoader); where
-        /// that service is not reached the count stays 0 without a message, as the list stays
-        /// empty.
+        /// The count of the customer's appointments in this program's own backend; a failed
+        /// search leaves it 0 without a message.
         /// </summary>
         private void refreshTotalAppts()
         {
-            RemoteAppEvent.Result.CustEventResult result = (RemoteAppEvent.Result.CustEventResult)new EventDispatcher().Dispatch(
-                new RemoteAppEvent.Event.CustEvent(RemoteAppEvent.Event.CustEvent.FindInfo) { CustId = _selectedPatient.Id });
-            TotalAppts = result.Success ? result.ApptCount : 0;
+            ApptEventResult result = (ApptEventResult)new EventDispatcher().Dispatch(
+                new ApptEvent(ApptEvent.FindItems) { CustId = _selectedPatient.Id });
+            TotalAppts = result.Success ? result.Items.Length : 0;
         }
 
         private void refreshHistoryItems()
