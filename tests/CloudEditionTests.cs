@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using AppEvent.Event;
@@ -96,6 +97,20 @@ namespace Suite.Tests
             Assert.IsType<RemoteAppEvent.Result.CustEventResult>(remote);
             Assert.False(remote.Success);
             Assert.Contains("cloud service", remote.Msg);
+        }
+
+        [Fact]
+        public void TheInStoreItemsOfACustomerAreAnswered()
+        {
+            var item = new PrePurchasedItemDto { ClientId = Handlers.NewClient(Handlers.Unique("Cloud")), Name = "Cut", ItemValue = 20m };
+            Handlers.Run<PrePurchasedItemEventResult>(new PrePurchasedItemEvent(PrePurchasedItemEvent.AddBatchItems) { Items = new List<PrePurchasedItemDto> { item }, Op = "admin" });
+            AppContext.Instance.connProxy.Token = Login("admin").Token;
+
+            var found = (PrePurchasedItemEventResult)new EventDispatcher().Dispatch(
+                new PrePurchasedItemEvent(PrePurchasedItemEvent.FindAllItemsByClientId) { ClientId = item.ClientId });
+
+            Assert.True(found.Success, found.Msg);
+            Assert.Equal(item.Id, Assert.Single(found.ViewItems).Id);
         }
     }
 }

@@ -8,6 +8,7 @@ using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Net;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using AppEvent.Event;
@@ -135,17 +136,19 @@ namespace CloudServer
                 return answer;
             }
 
+            // An empty instance only reads the data: FromJson makes the event as its type allows,
+            // so one without a parameterless constructor (PrePurchasedItemEvent) is made too.
             object result;
             if (typeof(RemoteAppEvent.Event.IGenericEvent).IsAssignableFrom(type))
             {
-                var ev = ((RemoteAppEvent.Event.IGenericEvent)Activator.CreateInstance(type)).FromJson(envelope.Data);
+                var ev = ((RemoteAppEvent.Event.IGenericEvent)RuntimeHelpers.GetUninitializedObject(type)).FromJson(envelope.Data);
                 var fault = ev.FaultResult();
                 fault.Msg = ev.getName() + " belongs to the cloud service, which is not part of this project.";
                 result = fault;
             }
             else
             {
-                var ev = ((IGenericEvent)Activator.CreateInstance(type)).FromJson(envelope.Data);
+                var ev = ((IGenericEvent)RuntimeHelpers.GetUninitializedObject(type)).FromJson(envelope.Data);
                 string user;
                 bool signingIn = ev is AccessEvent;
                 if (!signingIn && (envelope.Token == null || !sessions.TryGetValue(envelope.Token, out user)))
@@ -175,7 +178,7 @@ namespace CloudServer
         {
             if (string.IsNullOrEmpty(name)) return null;
             Type type = typeof(AccessEvent).Assembly.GetType(name) ?? typeof(NetObj).Assembly.GetType(name);
-            bool isEvent = type != null && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null
+            bool isEvent = type != null && !type.IsAbstract
                 && (typeof(IGenericEvent).IsAssignableFrom(type) || typeof(RemoteAppEvent.Event.IGenericEvent).IsAssignableFrom(type))
                 && !typeof(EventResult).IsAssignableFrom(type);
             return isEvent ? type : null;
