@@ -123,11 +123,7 @@ namespace StartClient.ViewModels
                 {
                     MyClientProxy proxy = new MyClientProxy(host);
 
-                    if (fastestProxy == null)
-                    {
-                        fastestProxy = proxy;
-                    } 
-                    else if (proxy.RespTime >= 0 && proxy.RespTime < fastestProxy.RespTime)
+                    if (proxy.RespTime >= 0 && (fastestProxy == null || proxy.RespTime < fastestProxy.RespTime))
                     {
                         fastestProxy = proxy;
                     }
