@@ -115,6 +115,19 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void AppointmentItemsOfADayAreOfTheSignedInStore()
+        {
+            DateTime start = new DateTime(2026, 8, 10, 10, 0, 0);
+            var appt = Book(start);
+            string venderId = Handlers.Run<AccessEventResult>(new AccessEvent(AccessEvent.Login) { UserName = "admin", Pass = "admin" }).Account.Vender.Id;
+
+            // The calendar loads the day for the store and keeps the items of that store.
+            var items = Handlers.Run<ApptEventResult>(new ApptEvent(ApptEvent.FindItems) { StartDate = start, EndDate = start, LocationId = venderId }).Items;
+
+            Assert.Equal(venderId, Assert.Single(items, a => a.Id == appt.Id).VenderId);
+        }
+
+        [Fact]
         public void AppointmentLogAnswersWithANoticeList()
         {
             var appt = Book(new DateTime(2026, 8, 11, 10, 0, 0));

@@ -96,9 +96,12 @@ namespace Service
         {
             ApptItem[] items = new ApptItem[qry.Count];
             int count = 0;
+            // This version keeps one store and APPT no store column: an appointment is the store's.
+            string venderId = settingDao.GetValue(SettingKey.VendorId.ToString());
             foreach (Object[] p in qry) {
                 ApptItem it = new ApptItem();
                 it.Id = p[0] as String;
+                it.VenderId = venderId;
                 it.ApptNo = (int)p[1];
                 it.ResourceId = p[2] as String;
                 it.ClientId = p[3] as String;

@@ -110,14 +110,15 @@ namespace MySchedular.Util{
             }).Start ();
 		}
 		/// <summary>
-		/// An item passes only if it touches a visible column and overlaps the view (the APPT
-		/// table keeps no store: every item is of the one store). The bounds are exclusive: in a
-		/// 08:00–18:00 view, 07:00–08:00 is rejected and 17:30–18:30 is kept.
+		/// An item passes only if it touches a visible column, belongs to this venderId, and
+		/// overlaps the view. The bounds are exclusive: in a 08:00–18:00 view, 07:00–08:00 is
+		/// rejected and 17:30–18:30 is kept.
 		/// </summary>
 		public bool filterAppt(ApptComplex item){
 			bool bIn = false;
 			foreach (var col in Repo.Columns) {
-				if (item.containResource (col.Id)) {
+				// venderId must not be null, or this comparison throws.
+				if (item.containResource (col.Id) && this.venderId.Equals(item.Appt.VenderId)) {
 					bIn = true;
 					break;
 				}
@@ -138,7 +139,7 @@ namespace MySchedular.Util{
 		public bool filterAppt(ApptItem item){
 			bool bIn = false;
 			foreach (var col in Repo.Columns) {
-				if (item.containResource (col.Id)) {
+				if (item.containResource (col.Id)&& this.venderId.Equals(item.VenderId)) {
 					bIn = true;
 					break;
 				}
