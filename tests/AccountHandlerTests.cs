@@ -117,6 +117,48 @@ namespace Suite.Tests
         }
 
         [Fact]
+        public void ANewDatabaseListsEachRoleOnceWithThePermissionsItWasPreparedWith()
+        {
+            var roles = Handlers.Run<AccountEventResult>(new AccountEvent(AccountEvent.GetAllRoles)).RoleList;
+
+            foreach (string name in new[] { SchedulerResource.C_Role_Admin, SchedulerResource.C_Role_Reception, SchedulerResource.C_Role_Manager })
+            {
+                Assert.DoesNotContain("ManageASR", Assert.Single(roles, r => r.Name == name).Permissions);
+            }
+        }
+
+        /// <summary>
+        /// The calendar settings screen saves keys a new database does not hold yet.
+        /// </summary>
+        [Fact]
+        public void CalendarSettingsSavedOnceReadBack()
+        {
+            var cfg = Handlers.Run<AppCfgEventResult>(new AppCfgEvent(AppCfgEvent.Load)).Cfg;
+            string tooltip = cfg.getValue(SettingKey.ApptTooltip) == "CUSTNOTE" ? "APPTFULL" : "CUSTNOTE";
+            cfg.setValue(SettingKey.ApptTooltip, tooltip);
+            cfg.setValue(SettingKey.NewApptBkColor, "255,0,0,255");
+
+            Handlers.Run<AppCfgEventResult>(new AppCfgEvent(AppCfgEvent.Update) { Cfg = cfg });
+
+            var back = Handlers.Run<AppCfgEventResult>(new AppCfgEvent(AppCfgEvent.Load)).Cfg;
+            Assert.Equal(tooltip, back.getValue(SettingKey.ApptTooltip));
+            Assert.Equal("255,0,0,255", back.getValue(SettingKey.APPT_NEW_COLOR));
+        }
+
+        [Fact]
+        public void StoredStaffAndTheirHoursComeBackAtTheOneStore()
+        {
+            var store = Assert.Single(Handlers.Run<VenderCfgEventResult>(new VenderCfgEvent(VenderCfgEvent.GetAll)).Items);
+            var staff = Handlers.Run<ColumnEventResult>(new ColumnEvent(ColumnEvent.FindAllByVenderId)).Dtos.First(d => d.WorkingHours.Any());
+
+            var stored = Handlers.Run<ColumnEventResult>(new ColumnEvent(ColumnEvent.Find) { Id = staff.Id }).Dto;
+
+            Assert.Equal(store.Id, stored.VenderId);
+            Assert.All(stored.WorkingHours, h => Assert.Equal(store.Id, h.LocationId));
+            Assert.Equal(store.Name, stored.WorkingHours.First().LocationName);
+        }
+
+        [Fact]
         public void TheOneStoreIsReadSavedAndKept()
         {
             var store = Assert.Single(Handlers.Run<VenderCfgEventResult>(new VenderCfgEvent(VenderCfgEvent.GetAll)).Items);

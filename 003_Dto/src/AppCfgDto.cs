@@ -90,14 +90,14 @@ namespace Dto
 		
 		/// <summary>
 		/// Clears any override first, then stores the value only when it differs from master.
-		/// Setting the master value back therefore removes the override. Keys absent from Master
-		/// are never stored.
+		/// Setting the master value back therefore removes the override. A key absent from Master
+		/// (not stored yet) is stored.
 		/// </summary>
 		public void setValue(SettingKey key, string value) {
 			if(Vender.ContainsKey(key)) {
 				Vender.Remove(key);
 			}
-			if(Master.ContainsKey(key) && !Master[key].Equals(value)) {
+			if(!Master.ContainsKey(key) || !Master[key].Equals(value)) {
 				Vender.Add(key, value);
 			}
 		}

@@ -73,7 +73,10 @@ namespace Service
             myServService.createSampleService();
 
             //update roles
+            // Each role takes the Id the 2.0 -> 2.1.0 upgrade step gave it, so the roles that step
+            // inserted are updated here rather than made a second time.
             AppRoleDto adminRole = new AppRoleDto();
+            adminRole.Id = "6YNte_FBYUmE-pirvmPb8A";
             adminRole.Name = AppResource.SchedulerResource.C_Role_Admin;
             adminRole.Description = AppResource.SchedulerResource.C_Role_Admin_Desc;
             adminRole.IsActive = true;
@@ -97,10 +100,11 @@ namespace Service
                                     PermisionName.Setting.ToString() + "," +
                                     PermisionName.ManageData.ToString();
             // The id of the admin role is kept because the default account below is attached to
-            // it. The reception and manager role ids are not kept.
+            // it.
             var id = roleService.CreateOrUpdateRole(adminRole, UserName.System.ToString());
 
             AppRoleDto receptionRole = new AppRoleDto();
+            receptionRole.Id = "0-FjChs9tk-iiuMqYu7dfw";
             receptionRole.Name = AppResource.SchedulerResource.C_Role_Reception;
             receptionRole.Description = AppResource.SchedulerResource.C_Role_Reception_Desc;
             receptionRole.IsActive = true;
@@ -116,6 +120,7 @@ namespace Service
             roleService.CreateOrUpdateRole(receptionRole, UserName.System.ToString());
 
             AppRoleDto managerRole = new AppRoleDto();
+            managerRole.Id = "aBIjr7w4i0e1mqxVHcLpGQ";
             managerRole.Name = AppResource.SchedulerResource.C_Role_Manager;
             managerRole.Description = AppResource.SchedulerResource.C_Role_Manager_Desc;
             managerRole.IsActive = true;

@@ -76,13 +76,21 @@ namespace Service
             return result;
         }
 
+        /// <summary>
+        /// This version keeps one store, so every hour is at that store's location.
+        /// </summary>
         public IList<TimeSpanInfoDto> getWorkingHoursByResource(string resourceId)
         {
             IList<TimeSpanInfo> data = whDao.List(resourceId);
             IList<TimeSpanInfoDto> result = new List<TimeSpanInfoDto>();
+            string storeId = settingDao.GetValue(SettingKey.VendorId.ToString());
+            string storeName = settingDao.GetValue(SettingKey.Vendor_Name.ToString());
             foreach (var t in data)
             {
-                result.Add(t.TranslateTo<TimeSpanInfoDto>());
+                TimeSpanInfoDto d = t.TranslateTo<TimeSpanInfoDto>();
+                d.LocationId = storeId;
+                d.LocationName = storeName;
+                result.Add(d);
             }
             return result;
         }
@@ -111,6 +119,7 @@ namespace Service
             {
                 ResourceInfoDto d = r.TranslateTo<ResourceInfoDto>();
                 d.WorkingHours = getWorkingHoursByResource(d.Id);
+                d.VenderId = settingDao.GetValue(SettingKey.VendorId.ToString());
                 list.Add(d);
             }
             list = list.OrderBy(x => x.DisplayOrder).ToList();
@@ -126,6 +135,7 @@ namespace Service
             {
                 ResourceInfoDto d = r.TranslateTo<ResourceInfoDto>();
                 d.WorkingHours = getWorkingHoursByResource(d.Id);
+                d.VenderId = settingDao.GetValue(SettingKey.VendorId.ToString());
                 list.Add(d);
             }
             list = list.OrderBy(x => x.DisplayOrder).ToList();
@@ -140,6 +150,7 @@ namespace Service
                 return null;
             ResourceInfoDto d = r.TranslateTo<ResourceInfoDto>();
             d.WorkingHours = getWorkingHoursByResource(d.Id);
+            d.VenderId = settingDao.GetValue(SettingKey.VendorId.ToString());
             return d;
         }
 

@@ -13,8 +13,8 @@ using System.Windows;
 namespace MySchedular.ViewModels
 {
     /// <summary>
-    /// Settings screen whose tab pages are picked by SelectedIndex. The four Select methods below
-    /// set it to 0 to 3.
+    /// Settings screen whose tab pages are picked by SelectedIndex. The five Select methods below
+    /// set it to 0 to 4.
     /// </summary>
     [Export(typeof(AppCfgViewModel))]
     public class AppCfgViewModel: ManagedViewModel<AppCfgView>
@@ -92,6 +92,11 @@ namespace MySchedular.ViewModels
         public void SelectDyFieldCfg()
         {
             SelectedIndex = 3;
+        }
+
+        public void SelectNotifyCfg()
+        {
+            SelectedIndex = 4;
         }
 
 

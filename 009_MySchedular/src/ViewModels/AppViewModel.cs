@@ -682,8 +682,10 @@ namespace MySchedular.ViewModels
             otherModel.LoadData();
             DyPropertyCfgTabViewModel dyFieldModel = new DyPropertyCfgTabViewModel();
             dyFieldModel.LoadData();
+            NotifyCfgTabViewModel notifyModel = new NotifyCfgTabViewModel();
+            notifyModel.LoadData();
             AppCfgViewModel model = new AppCfgViewModel();
-            model.CfgTabModels = new BindableCollection<PropertyChangedBase> { cfgModel, venderModel, otherModel, dyFieldModel };
+            model.CfgTabModels = new BindableCollection<PropertyChangedBase> { cfgModel, venderModel, otherModel, dyFieldModel, notifyModel };
             model.SelectAppCfg();
             showDialog(model);
         }

@@ -305,6 +305,8 @@ namespace MySchedular.ViewModels
                 VenderId = AppContext.Instance.Vender.Id
             };
             (new EventDispatcher()).Dispatch(evt2, null);
+            // The calendar reads the settings from AppContext on its next refresh.
+            AppContext.Instance.appCfg = appCfgDto;
 
             PopUpUtil.Info(SchedulerResource.Msg_C_SettingIsSaved);
         }

@@ -68,7 +68,7 @@ namespace MySchedular.ViewModels {
             this.SelectedChannel = Channels[0];
 
             IEventDispatcher runner =  (new EventDispatcher());
-            MsgEventResult msgResult = (MsgEventResult)runner.Dispatch(new MsgEvent(MsgEvent.LoadAllByAccountId), null);
+            MsgEventResult msgResult = (MsgEventResult)runner.Dispatch(new MsgEvent(MsgEvent.LoadAllByAccountId) { AccountId = this.LoginId() }, null);
             if (msgResult.Success) {
                 _messages = msgResult.Msgs;
                 NotifyOfPropertyChange(() => SysMessages);

@@ -107,7 +107,7 @@ namespace MySchedular.ViewModels
 
         public void DoLockCat()
         {
-            var result = (ProdCatEventResult)new EventDispatcher().Dispatch(new ProdCatEvent(ProdCatEvent.AddCat) { CatId = SelectedServiceCat.Id }, null);
+            var result = (ProdCatEventResult)new EventDispatcher().Dispatch(new ProdCatEvent(ProdCatEvent.LockCatById) { CatId = SelectedServiceCat.Id }, null);
             if (!result.Success)
             {
                 PopUpUtil.Error(result.Msg);

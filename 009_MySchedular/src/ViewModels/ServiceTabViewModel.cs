@@ -136,10 +136,27 @@ namespace MySchedular.ViewModels
             }
         }
 
+        /// <summary>
+        /// Fills the category tree with the service root and selects it, which lists the services
+        /// in no other category.
+        /// </summary>
         public void LoadData()
         {
             WaitCursor.Show();
-            RefreshService(null);
+            var result = (ProdCatEventResult)new EventDispatcher().Dispatch(new ProdCatEvent(ProdCatEvent.GetServiceRootCat), null);
+            if (!result.Success)
+            {
+                PopUpUtil.Error(result.Msg);
+                return;
+            }
+            var root = new TreeItem<CatItemDto>()
+            {
+                Header = AppResource.SchedulerResource.Label_ServiceCatRoot,
+                Data = result.ProdCat,
+                ToolTip = AppResource.SchedulerResource.Msg_DoubleClick_To_Refresh
+            };
+            ServiceCats = new List<TreeItem<CatItemDto>> { root };
+            SetSelectedItem(root);
         }
     }
 }

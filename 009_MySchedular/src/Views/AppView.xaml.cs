@@ -59,6 +59,9 @@ namespace MySchedular.Views
             DoManageAccount.Header = AppResource.SchedulerResource.Msg_Manage_Account;
             DoManageEvent.Header = AppResource.SchedulerResource.C_Company_Event;
             DoManageLogs.Header = AppResource.SchedulerResource.Msg_App_Log;
+            DoManagePayout.Header = AppResource.SchedulerResource.Msg_Manage_Payout;
+            DoManageRef.Header = AppResource.SchedulerResource.Label_ReferredBy;
+            AddPayout.Header = AppResource.SchedulerResource.Msg_Add_Payout;
 
             DoChargeCredit.Header = AppResource.SchedulerResource.C_ChargeCredit;
             DoChargeCreditDir.ToolTip = AppResource.SchedulerResource.C_ChargeCredit;

@@ -20,6 +20,7 @@ namespace Start.Views
             this.Continue.Content = AppResource.SchedulerResource.C_Continue;
             this.DoClose.Content = AppResource.SchedulerResource.C_Close;
             this.DoLogin.Content = AppResource.SchedulerResource.C_Login;
+            this.Register.Content = AppResource.SchedulerResource.Btn_Loading_UpdateLicense;
             this.Continue.ToolTip = AppResource.SchedulerResource.C_Continue;
             this.DoLogin.ToolTip = AppResource.SchedulerResource.C_Login;
         }
