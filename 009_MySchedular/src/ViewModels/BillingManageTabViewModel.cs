@@ -380,8 +380,8 @@ namespace MySchedular.ViewModels
             // With no invoice, the total is the sum of the fees of the checked rows. With one
             // invoice, the stored invoice figures are used instead.
             if (invoiceMap.Keys.Count == 0
-                && (status.Equals(ApptStatus.Scheduled.ToString())
-                    || status.Equals(ApptStatus.Completed.ToString())
+                && (status.Equals(ApptStatus.BOOKED.ToString())
+                    || status.Equals(ApptStatus.CLOSED.ToString())
                     )
                 )
             {
@@ -445,8 +445,8 @@ namespace MySchedular.ViewModels
                 // passed to the payment below.
                 if (invoiceId == null)
                 {
-                    if (status.Equals(ApptStatus.Scheduled.ToString())
-                        || status.Equals(ApptStatus.Completed.ToString())
+                    if (status.Equals(ApptStatus.BOOKED.ToString())
+                        || status.Equals(ApptStatus.CLOSED.ToString())
                     )
                     {
                         if (!base.HasPermission(Permission.CreateInvoice))
