@@ -15,7 +15,8 @@ namespace MySchedular.Views
             InitializeComponent();
             // The button shows only "...", so this tooltip is its only localized description.
             OpenPatientSearchView.ToolTip = SchedulerResource.DisplayName_PatientSearch;
-            // The Amount label and the Print Receipt button keep their fixed XAML text.
+            // The Print Receipt button keeps its fixed XAML text; the Amount label shows the model's
+            // LabelAmount.
             labelCust.Content = SchedulerResource.C_Customer;
             labelPaymentType.Content = SchedulerResource.Label_Payment_PaymentType;
             labelRemark.Content = SchedulerResource.C_Remark;
