@@ -1,9 +1,9 @@
 // Stand-in for the cloud service the cloud edition (015_StartClient) talks to, a server this
 // project does not hold. It answers GET /ping, GET /release (the latest release in releases.json
-// beside it, in the form the cloud edition's update check reads) and the event path of MySchedular.Util.EventDispatcher: an AppEvent-family event
-// runs in this project's own EventController, a successful AccessEvent.Login gets a session
-// token that later envelopes must carry, and a RemoteAppEvent-family event (the cloud service's
-// own API) comes back as its fault.
+// beside it, in the form the cloud edition's update check reads) and the event path of
+// MySchedular.Util.EventDispatcher: an AppEvent-family event runs in this project's own
+// EventController, a successful AccessEvent.Login gets a session token that later envelopes must
+// carry, and a RemoteAppEvent-family event (the cloud service's own API) comes back as its fault.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
