@@ -59,7 +59,7 @@ namespace Service
         {
             SaleRecord s = saleRecordDao.Get(id);
             if (s == null) return null;
-            return toDto(s);
+            return toDto(s, storeId());
         }
 
         public IList<SaleRecordDto> getSaleItemsByInvoiceId(string invoiceId)
@@ -71,7 +71,7 @@ namespace Service
         {
             SaleRecord s = saleRecordDao.FindByOrderItemId(orderItemId);
             if (s == null) return null;
-            return toDto(s);
+            return toDto(s, storeId());
         }
 
         /// <summary>
@@ -177,11 +177,12 @@ namespace Service
         public IList<SaleRecordDto> getBillableItems(String clientId)
         {
             IList<SaleRecordDto> result = new List<SaleRecordDto>();
+            string venderId = storeId();
             foreach (string id in getBillableIdList(clientId))
             {
                 SaleRecord s = saleRecordDao.Get(id);
                 if (s != null)
-                    result.Add(toDto(s));
+                    result.Add(toDto(s, venderId));
             }
             return result;
         }
@@ -210,12 +211,19 @@ namespace Service
             return ids;
         }
 
-        private SaleRecordDto toDto(SaleRecord s)
+        /// <summary>
+        /// This version keeps one store and SALERECORD no store column: a record is the store's.
+        /// </summary>
+        private string storeId()
+        {
+            return settingDao.GetValue(SettingKey.VendorId.ToString());
+        }
+
+        private SaleRecordDto toDto(SaleRecord s, string venderId)
         {
             SaleRecordDto d = new SaleRecordDto();
             d.PopulateWith(s);
-            // This version keeps one store and SALERECORD no store column: a record is the store's.
-            d.VenderId = settingDao.GetValue(SettingKey.VendorId.ToString());
+            d.VenderId = venderId;
             d.TaxItems = new List<SaleRecordTaxItemDto>();
             if (s.TaxItems != null)
             {
@@ -234,8 +242,9 @@ namespace Service
             IList<SaleRecordDto> result = new List<SaleRecordDto>();
             if (list != null)
             {
+                string venderId = storeId();
                 foreach (SaleRecord s in list)
-                    result.Add(toDto(s));
+                    result.Add(toDto(s, venderId));
             }
             return result;
         }
