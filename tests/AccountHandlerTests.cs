@@ -36,10 +36,12 @@ namespace Suite.Tests
             string name = Handlers.Unique("desk");
             var roles = new List<RoleCheckBoxItem> { new RoleCheckBoxItem { Id = role.Id, IsEnabled = true } };
 
-            string id = Handlers.Run<AccountEventResult>(new AccountEvent(AccountEvent.Create) { AccountName = name, Pass = "first", RoleList = roles, IsActive = true, Op = "admin" }).AccountId;
+            var staff = Handlers.Run<ColumnEventResult>(new ColumnEvent(ColumnEvent.FindAllByVenderId)).Dtos;
+            string id = Handlers.Run<AccountEventResult>(new AccountEvent(AccountEvent.Create) { AccountName = name, Pass = "first", RoleList = roles, IsActive = true, RefId = staff.First().Id, Op = "admin" }).AccountId;
 
             var account = Handlers.Run<AccountEventResult>(new AccountEvent(AccountEvent.FindById) { AccountId = id }).Account;
             Assert.Equal(role.Id, Assert.Single(account.RoleList).Id);
+            Assert.Equal(staff.First().Id, account.RefId);
             Assert.True(account.hasPermission(PermisionName.CreateAppt.ToString()));
             Assert.Contains(Handlers.Run<AccountEventResult>(new AccountEvent(AccountEvent.GetAccountItems)).AccountItems, a => a.Id == id);
             Assert.Equal(Handlers.Run<RoleEventResult>(new RoleEvent(RoleEvent.GetAllPermissions)).Permissions.Count,
@@ -54,8 +56,10 @@ namespace Suite.Tests
             Handlers.Run<AccountEventResult>(new AccountEvent(AccountEvent.Open) { AccountId = id, Op = "admin" });
             Assert.True(Login(name, "second"));
 
-            Handlers.Run<AccountEventResult>(new AccountEvent(AccountEvent.UpdateRoles) { AccountId = id, RoleList = new List<RoleCheckBoxItem>(), Op = "admin" });
-            Assert.Empty(Handlers.Run<AccountEventResult>(new AccountEvent(AccountEvent.FindById) { AccountId = id }).Account.RoleList);
+            Handlers.Run<AccountEventResult>(new AccountEvent(AccountEvent.UpdateRoles) { AccountId = id, RoleList = new List<RoleCheckBoxItem>(), RefId = staff.Last().Id, Op = "admin" });
+            account = Handlers.Run<AccountEventResult>(new AccountEvent(AccountEvent.FindById) { AccountId = id }).Account;
+            Assert.Empty(account.RoleList);
+            Assert.Equal(staff.Last().Id, account.RefId);
         }
 
         [Fact]
@@ -192,13 +196,14 @@ namespace Suite.Tests
         public void CellPhoneAlreadyHeldNamesItsCustomer()
         {
             string phone = Handlers.Unique("139");
-            string referrer = Handlers.Unique("Friend");
-            var cust = new ClientDto { FirstName = "eve", LastName = Handlers.Unique("Cell"), CellPhone = phone, ReferredBy = referrer, IsActive = false };
+            var referrer = new CustRefDto { Name = Handlers.Unique("Friend") };
+            Handlers.Run<CustRefEventResult>(new CustRefEvent(CustRefEvent.MergeRefItem) { Item = referrer, Op = "admin" });
+            var cust = new ClientDto { FirstName = "eve", LastName = Handlers.Unique("Cell"), CellPhone = phone, ReferredBy = referrer.Id, IsActive = false };
             Handlers.Run<CustEventResult>(new CustEvent(CustEvent.Create) { Cust = cust, Op = "admin" });
 
             var row = Assert.Single(Handlers.Run<CustEventResult>(new CustEvent(CustEvent.CheckCustInfo) { Cellphone = phone }).ClientObjects);
             Assert.Equal(cust.Id, row[0]);
-            Assert.Equal(referrer, row[3]);
+            Assert.Equal(referrer.Name, row[3]);
             Assert.Empty(Handlers.Run<CustEventResult>(new CustEvent(CustEvent.CheckCustInfo) { Cellphone = phone.Substring(1) }).ClientObjects);
         }
 

@@ -188,6 +188,8 @@ namespace Suite.Tests
 
             Assert.Equal(invoiceId, found.Invoice.Id);
             Assert.Equal(clientId, found.BillTo.Id);
+            // The refund screen loads it only for the signed-in user's store.
+            Assert.Equal(Handlers.Run<AccessEventResult>(new AccessEvent(AccessEvent.Login) { UserName = "admin", Pass = "admin" }).Account.VenderId, found.Invoice.VenderId);
         }
 
         /// <summary>

@@ -45,16 +45,16 @@ namespace AppEventHandler.Handler
                 accountService.changePassword(e.AccountId, e.Pass, e.Op);
             }
 
-            // The roles checked in RoleList become the account's roles. The location (VenderIds)
-            // and the linked item (RefId) the screen also sends are not kept by the service.
+            // The roles checked in RoleList become the account's roles, RefId its linked staff member
+            // or referrer. The location (VenderIds) the screen also sends is not kept by the service.
             if (Event.getName().Equals(AccountEvent.Create))
             {
-                result.AccountId = accountService.createAccount(e.AccountName, e.Pass, e.RoleList, e.IsActive, e.Op);
+                result.AccountId = accountService.createAccount(e.AccountName, e.Pass, e.RoleList, e.IsActive, e.Op, e.RefId);
             }
 
             if (Event.getName().Equals(AccountEvent.UpdateRoles))
             {
-                accountService.updateAccountRoles(e.AccountId, e.RoleList, e.Op);
+                accountService.updateAccountRoles(e.AccountId, e.RoleList, e.Op, e.RefId);
             }
 
             if (Event.getName().Equals(AccountEvent.GetFullPermissions))

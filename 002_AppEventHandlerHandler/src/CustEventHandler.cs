@@ -29,6 +29,8 @@ namespace AppEventHandler.Handler
 
         public InStoreCreditService creditService { get; set; }
 
+        public CustRefService custRefService { get; set; }
+
         public Dao.IInvoiceDao invoiceDao { get; set; }
 
         #region IGenericEventHandler Members
@@ -126,7 +128,7 @@ namespace AppEventHandler.Handler
             }
 
             // Customers already holding the cell phone number. The screen reads the first row by
-            // position: 1 the name, 3 the referrer, 5 to 7 a doctor's name, department and
+            // position: 1 the name, 3 the referrer's name, 5 to 7 a doctor's name, department and
             // hospital, which this version does not keep.
             if (Event.getName().Equals(CustEvent.CheckCustInfo))
             {
@@ -135,7 +137,7 @@ namespace AppEventHandler.Handler
                 {
                     if (realEvent.Cellphone.Equals(c.CellPhone))
                     {
-                        result.ClientObjects.Add(new object[] { c.Id, c.Name, null, clientService.FindPatientById(c.Id).ReferredBy, null, null, null, null });
+                        result.ClientObjects.Add(new object[] { c.Id, c.Name, null, RefName(clientService.FindPatientById(c.Id).ReferredBy), null, null, null, null });
                     }
                 }
             }
@@ -145,6 +147,19 @@ namespace AppEventHandler.Handler
                 result.Labels = clientService.getLabelList();
             }
             return result;
+        }
+
+        /// <summary>
+        /// ReferredBy holds a referrer's Id, or a customer's picked as referrer in the customer
+        /// editor; anything else is shown as stored.
+        /// </summary>
+        private string RefName(string referredBy)
+        {
+            if (string.IsNullOrEmpty(referredBy)) return referredBy;
+            CustRefDto referrer = custRefService.FindAll().FirstOrDefault(r => r.Id == referredBy);
+            if (referrer != null) return referrer.Name;
+            ClientDto client = clientService.FindPatientById(referredBy);
+            return client != null ? client.Name : referredBy;
         }
 
         #endregion

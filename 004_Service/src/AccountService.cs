@@ -52,12 +52,13 @@ namespace Service
             return ad;
         }
 
-        public void updateAccountRoles(String accountId, IList<RoleCheckBoxItem> roles, String op)
+        public void updateAccountRoles(String accountId, IList<RoleCheckBoxItem> roles, String op, String refId)
         {
             Account a = accountDao.Get(accountId);
             if (a != null)
             {
                 a.Permissions = this.roleItemsToStr(roles);                
+                a.RefId = refId;
                 a.UpdatedAt = DateTime.Now;
                 a.UpdatedBy = op;
                 accountDao.Update(a);
@@ -91,13 +92,13 @@ namespace Service
             return this.QryToItems(accountDao.QueryList(qry, null));
         }
 
-        public string createAccount(String userName, String pass, IList<RoleCheckBoxItem> roles, bool isActive, String op)
+        public string createAccount(String userName, String pass, IList<RoleCheckBoxItem> roles, bool isActive, String op, String refId)
         {
-            return this.createAccount(userName, pass, this.roleItemsToStr(roles), isActive, op);
+            return this.createAccount(userName, pass, this.roleItemsToStr(roles), isActive, op, refId);
         }
 
         [UnitOfWork]
-        public string createAccount(String userName, String pass, String roles, bool isActive, String op)
+        public string createAccount(String userName, String pass, String roles, bool isActive, String op, String refId = null)
         {
             AccountDto accountDto = this.getAccountByName(userName);
             if (accountDto != null)
@@ -110,6 +111,7 @@ namespace Service
             a.IsActive = isActive;
             a.CreatedBy = op;
             a.Permissions = roles;
+            a.RefId = refId;
             try
             {
                 accountDao.Save(a);

@@ -12,16 +12,16 @@ namespace Service
         AccountDto getAccountByName(string accountName);
         AccountDto getAccountById(string id);
 
-        void updateAccountRoles(string accountId,IList<RoleCheckBoxItem> roles, string op);
+        void updateAccountRoles(string accountId,IList<RoleCheckBoxItem> roles, string op, string refId);
 
         IList<AccountItem> getAccountItems();
 
-        string createAccount(string userName, string pass, IList<RoleCheckBoxItem> roles, bool isActive,string op);
+        string createAccount(string userName, string pass, IList<RoleCheckBoxItem> roles, bool isActive,string op, string refId);
 
         /// <summary>
         /// Overload taking roles as one string instead of checkbox items.
         /// </summary>
-        string createAccount(string userName, string pass, string roles, bool isActive, string op);
+        string createAccount(string userName, string pass, string roles, bool isActive, string op, string refId = null);
 
         void closeAccount(string accountId, string op);
 

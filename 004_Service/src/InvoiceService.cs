@@ -1,3 +1,4 @@
+using Common;
 using Common.Util;
 using Dao;
 using Dao.Generic;
@@ -54,6 +55,8 @@ namespace Service
             if (i == null) return null;
             InvoiceDto d = new InvoiceDto();
             d.PopulateWith(i);
+            // INVOICE keeps no store: this version keeps one store, and an invoice is the store's.
+            d.VenderId = settingDao.GetValue(SettingKey.VendorId.ToString());
             IList<InvoiceLine> lines = invoiceLineDao.FindByInvoiceId(i.Id);
             d.Lines = new List<InvoiceLineDto>();
             foreach (InvoiceLine l in lines)
@@ -78,6 +81,8 @@ namespace Service
             if (i == null) return null;
             InvoiceDto d = new InvoiceDto();
             d.PopulateWith(i);
+            // INVOICE keeps no store: this version keeps one store, and an invoice is the store's.
+            d.VenderId = settingDao.GetValue(SettingKey.VendorId.ToString());
             IList<InvoiceLine> lines = invoiceLineDao.FindByInvoiceId(i.Id);
             d.Lines = new List<InvoiceLineDto>();
             foreach (InvoiceLine l in lines)
