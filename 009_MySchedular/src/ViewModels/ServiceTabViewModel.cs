@@ -18,8 +18,8 @@ namespace MySchedular.ViewModels
     public partial class ServiceTabViewModel : ManagedViewModel<ServiceTabView>
     {
         /// <summary>
-        /// Null until assigned from outside; the create and refresh methods read SelectedVender.Id
-        /// and throw while it is still null.
+        /// Null until assigned from outside; the create method reads SelectedVender.Id and throws
+        /// while it is still null.
         /// </summary>
         VenderCfgDto _selectedVender = null;
         IList<TreeItem<CatItemDto>> _serviceCats = null;
@@ -52,14 +52,15 @@ namespace MySchedular.ViewModels
             viewModel.PrepareData();
             viewModel.MyService = new ServiceDto();
             viewModel.MyService.VenderId = SelectedVender.Id;
+            viewModel.CatId = SelectedServiceCat.Id;
+            viewModel.CatName = SelectedServiceCat.Label;
             viewModel.IsCreating = true;
             // ShowDialog blocks until the dialog closes, so Saved is read only after the user is
             // done.
             AppContext.Instance.windowManager.ShowDialog(viewModel, null, windowSettings);
             if(viewModel.Saved)
             {
-                // Reselects the new service by the Id the dialog set on it; the reload lists every
-                // service of the vendor, not just the current category.
+                // Reselects the new service by the Id the dialog set on it.
                 RefreshService(viewModel.MyService.Id);
             }
         }
@@ -81,7 +82,7 @@ namespace MySchedular.ViewModels
         }
 
         /// <summary>
-        /// Reloads all services of the selected vendor and reselects serviceId if it is present in
+        /// Reloads the services of the selected category and reselects serviceId if it is present in
         /// the new list; otherwise the first item, or null when the list is empty. A failed
         /// dispatch leaves the old list in place with nothing selected.
         /// </summary>
@@ -89,9 +90,9 @@ namespace MySchedular.ViewModels
         {
             // Cleared first so the fallback below can tell whether the Id was found.
             SelectedService = null;
-            var result = (MyServEventResult)new EventDispatcher().Dispatch(new MyServEvent(MyServEvent.FindAll)
+            var result = (MyServEventResult)new EventDispatcher().Dispatch(new MyServEvent(MyServEvent.FindByCatId)
             {
-                VenderId = SelectedVender.Id
+                CatId = SelectedServiceCat.Id
             }, null);
 
             if (result.Success)
