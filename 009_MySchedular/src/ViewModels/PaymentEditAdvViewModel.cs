@@ -292,7 +292,7 @@ namespace MySchedular.ViewModels
             if (selectedType.Data.AssoTo != null)
             {
                 if (selectedType.Data.AssoTo
-                    .Equals(InStoreType.InStoreCredit.ToString()))
+                    .Equals(InStoreType.Credit.ToString()))
                 {
                     if (Payment.Amount > _custCredit)
                     {
