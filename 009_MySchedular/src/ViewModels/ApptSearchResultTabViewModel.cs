@@ -88,6 +88,16 @@ namespace MySchedular.ViewModels
             ModelParent.PrintPdfInvoice(SelectedItem);
         }
 
+        public void PrintAppt()
+        {
+            if (SelectedItem == null)
+            {
+                return;
+            }
+
+            ModelParent.PrintPdfAppt(SelectedItem);
+        }
+
         public void ShowBasicInfo()
         {
             if (SelectedItem == null)

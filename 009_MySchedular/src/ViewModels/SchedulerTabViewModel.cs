@@ -1075,6 +1075,37 @@ namespace MySchedular.ViewModels
             }
         }
 
+        /// <summary>
+        /// Writes the appointment (customer, service, staff, time, status, fee) as a one-page PDF
+        /// and opens it; used by the calendar's and the search result's print menus.
+        /// </summary>
+        public void PrintPdfAppt(Appointment apptItem)
+        {
+            WaitCursor.Show();
+            ReaderEventResult res = new EventDispatcher().Dispatch(new ReaderEvent(ReaderEvent.GetApptComplex) { Id = apptItem.Id }) as ReaderEventResult;
+            if (!res.Success)
+            {
+                PopUpUtil.Error(res.Msg);
+                return;
+            }
+            if (res.ApptComplexItem == null)
+            {
+                PopUpUtil.Error(SchedulerResource.C_ItemNotFound);
+                return;
+            }
+            ApptComplex appt = res.ApptComplexItem;
+            var pdf = new SimplyMsgPdf();
+            pdf.FileName = "appt_";
+            pdf.Title = SchedulerResource.C_Appointment + "  " + appt.ApptWithNo;
+            pdf.Msg = SchedulerResource.C_Customer + ": " + appt.Client.NameAndNo
+                + "\r\n" + SchedulerResource.C_Service + ": " + appt.Appt.ServiceName
+                + "\r\n" + SchedulerResource.C_ProvidedBy + ": " + appt.PriResource.Name
+                + "\r\n" + SchedulerResource.C_Time + ": " + appt.Appt.StartTime + " ~ " + appt.Appt.EndTime
+                + "\r\n" + SchedulerResource.C_Status + ": " + appt.StatusStr
+                + "\r\n" + SchedulerResource.C_Fee + ": " + StrUtil.ToCurrency(appt.Appt.Fee);
+            FileUtil.OpenPdfUsingSystem(pdf.ToPdf());
+        }
+
         public void OnEnterAppointment(RoutedEventArgs e)
         {
         }

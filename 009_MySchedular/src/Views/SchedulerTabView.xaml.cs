@@ -85,6 +85,7 @@ namespace MySchedular.Views
             ShowEDoc.Header = SchedulerResource.C_EDoc;
             // print related menu item init
             menuItemPrintPdf.Header = SchedulerResource.Label_PrintToPdf; 
+            PrintAppt.Header = SchedulerResource.C_Appointment;
             PrintPdfInvoice.Header = SchedulerResource.C_Invoice;
 
             ApptsTab.Header = SchedulerResource.C_List;
@@ -201,6 +202,15 @@ namespace MySchedular.Views
 
         private void PrintPdfAppt_Click(object sender, RoutedEventArgs e)
         {
+            var menu = this.m2;
+            if (menu.PlacementTarget != null)
+            {
+                if (menu.PlacementTarget is CalendarAppointmentItem)
+                {
+                    var item = menu.PlacementTarget as CalendarAppointmentItem;
+                    Model.PrintPdfAppt(item.Content as Quavovik.MyCalendar.Common.Appointment);
+                }
+            }
         }
 
         private void ShowCustCase_Click(object sender, RoutedEventArgs e)
