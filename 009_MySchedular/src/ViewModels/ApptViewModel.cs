@@ -1057,7 +1057,13 @@ namespace MySchedular.ViewModels
             }
             ApptEvent evt = new ApptEvent(ApptEvent.Reopen);
             evt.Id = appt.Id;
-            new EventDispatcher().Dispatch(evt);
+            IEventResult result = new EventDispatcher().Dispatch(evt);
+
+            if (!result.Success)
+            {
+                PopUpUtil.Error(result.Msg);
+                return;
+            }
 
             // The appointment id is sent on the appointment channel after the state change,
             // followed by a reload of the appointment.
@@ -1106,7 +1112,13 @@ namespace MySchedular.ViewModels
             evt.Id = appt.Id;
             // The current thread principal's name is passed as the operator of the cancellation.
             evt.Op = System.Threading.Thread.CurrentPrincipal.Identity.Name;
-            dis.Dispatch(evt);
+            IEventResult result = dis.Dispatch(evt);
+
+            if (!result.Success)
+            {
+                PopUpUtil.Error(result.Msg);
+                return;
+            }
 
             AppContext.Instance.sigRClient.SendNotify(SigRClient.CHANNEL_APPT, Appt.Id);
 
