@@ -277,6 +277,7 @@ namespace Start.ViewModels
             MySchedular.Com.AppContext.Instance.windowManager.ShowDialog(vm, null, settings);
 
             NotifyOfPropertyChange(() => ContinueBtnVisible);
+            NotifyOfPropertyChange(() => LoginBtnVisible);
         }
 
         public void DoClose()
