@@ -33,6 +33,11 @@ namespace MySchedular.ViewModels
         private VenderCfgDto _selectedVender;
         public ResourceInfoDto _selectedDto;
 
+        public override string DisplayName
+        {
+            get { return SchedulerResource.Msg_Manage_Resource; }
+        }
+
         /// <summary>
         /// Setting this raises no change notification and does not reload the list, so callers must
         /// call RefreshData afterwards.
