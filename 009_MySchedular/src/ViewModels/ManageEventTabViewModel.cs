@@ -145,10 +145,8 @@ namespace MySchedular.ViewModels {
                     return;
                 }
 
-                // Other shell components are told about the removed event off the UI thread.
-                Task.Factory.StartNew(() => {
-                    new EventDispatcher().Dispatch(new MsgEvent(MsgEvent.EvntEntityChange) { Dest = MsgDest.COMPONENT_IN_SHELL, Evnt = SelectedEvent });
-                });
+                // The open calendars are told by event id; their handlers run off the UI thread.
+                AppContext.Instance.sigRClient.SendNotify(CurrentUser.Id, SigRClient.CHANNEL_EVNT, SelectedEvent.Id);
             }
             // Also runs when nothing is selected, so the button doubles as a reload.
             refreshEvent();
