@@ -299,7 +299,8 @@ namespace MySchedular.ViewModels
         private void RefreshRef()
         {
             // No client or no ReferredBy means no referrer; a failed lookup or a missing record
-            // also leaves Ref null rather than keeping a stale one.
+            // also leaves Ref null rather than keeping a stale one, but keeps the stored
+            // ReferredBy (a referrer from the referrer tab is no customer).
             if (_client == null || String.IsNullOrEmpty(_client.ReferredBy))
             {
                 Ref = null;
@@ -314,7 +315,9 @@ namespace MySchedular.ViewModels
             }
             else
             {
-                Ref = null;
+                _ref = null;
+                NotifyOfPropertyChange(() => Ref);
+                NotifyOfPropertyChange(() => RefLabel);
             }
         }
 
