@@ -54,6 +54,25 @@ namespace Suite.Tests
             Assert.Equal("555-0202", Handlers.Run<CustEventResult>(new CustEvent(CustEvent.FindById) { CustId = cust.Id }).Client.HomePhone);
         }
 
+        /// <summary>
+        /// The editor saves a woman as Gender.F and finds the stored gender by name in its M/F list;
+        /// the sample customer is made under another spelling of female.
+        /// </summary>
+        [Fact]
+        public void FemaleIsOneGenderWhicheverSpelling()
+        {
+            var cust = new Dto.ClientDto { FirstName = "ann", LastName = Handlers.Unique("Gen"), Gender = Gender.F, IsActive = true };
+            Handlers.Run<CustEventResult>(new CustEvent(CustEvent.Create) { Cust = cust, Op = "admin" });
+            var saved = Handlers.Run<CustEventResult>(new CustEvent(CustEvent.FindById) { CustId = cust.Id }).Client;
+            var sample = Handlers.Run<CustEventResult>(new CustEvent(CustEvent.FindAll)).Clients.First(c => c.LastName == "Sample");
+
+            foreach (var woman in new[] { saved, sample })
+            {
+                Assert.Equal(SchedulerResource.C_Gender_F, woman.GenderAsStr);
+                Assert.Equal(Gender.F.ToString(), woman.Gender.ToString());
+            }
+        }
+
         [Fact]
         public void CustomerAddedAtTheLimitComesBackAsFault()
         {

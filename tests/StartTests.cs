@@ -1,6 +1,9 @@
 using AppEvent.Event;
 using AppEvent.Result;
 using AppEventHandler.Base;
+using AppResource;
+using Common;
+using MySchedular.Util;
 using Xunit;
 
 namespace Suite.Tests
@@ -32,6 +35,15 @@ namespace Suite.Tests
             Assert.IsType<AppBaseEventResult>(wrongVersion);
             Assert.False(wrongVersion.Success);
             Assert.Contains(DatabaseFixture.DbVersion, wrongVersion.Msg);
+        }
+
+        /// <summary>
+        /// The cloud client's start sets Port365; its windows are titled by ProductToName.
+        /// </summary>
+        [Fact]
+        public void CloudClientStartNamesTheClientProduct()
+        {
+            Assert.Equal(SchedulerResource.Prod_Client, ProdManager.Instance.ProductToName(MyProd.Port365));
         }
 
         [Fact]

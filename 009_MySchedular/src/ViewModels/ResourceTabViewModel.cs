@@ -166,8 +166,11 @@ namespace MySchedular.ViewModels
                 if (SelectedDto == null)
                     return info;
 
-                // Hourly and Daily both show HourRate; any other rate type leaves the rate blank.
-                if (SelectedDto.RateType == ResourceRateType.Hourly.ToString())
+                // The hourly kinds (as the sale records read them) and Daily show HourRate; any
+                // other rate type leaves the rate blank.
+                if (ResourceRateType.HOURLY.ToString().Equals(SelectedDto.RateType)
+                    || ResourceRateType.HOURLY_RATE.ToString().Equals(SelectedDto.RateType)
+                    || ResourceRateType.Hourly.ToString().Equals(SelectedDto.RateType))
                 {
                     info = SelectedDto.HourRate.ToString() + " " + ConstantUtil.getResourceRateType(SelectedDto.RateType);
                 }
