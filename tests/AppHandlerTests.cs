@@ -5,6 +5,7 @@ using AppEvent.Event;
 using AppEvent.Result;
 using AppResource;
 using Common;
+using Common.Util;
 using Dao;
 using Dto;
 using Service;
@@ -74,12 +75,19 @@ namespace Suite.Tests
             Assert.Contains(all, l => l.Id == log.Id);
         }
 
+        /// <summary>
+        /// Before the notify page is first saved, and while its e-mail box is off.
+        /// </summary>
         [Fact]
         public void EmailNotifyIsRefusedWhileEmailIsNotEnabled()
         {
-            new AppMainService().updateNotifyCfg(new NotifyCfg { EmailCfg = new EmailCfg { IsEnabled = false } });
+            Func<EventResult> notify = () => Handlers.Send(new NotifyEvent(NotifyEvent.ApptNew) { ApptId = "none", NotifyType = NotifyType.Email, DestId = "none" });
+            using (var store = new LiteDB.LiteDatabase(AppUtil.DBSecFilePath)) store.DropCollection("NotifyCfg");
 
-            var result = Handlers.Send(new NotifyEvent(NotifyEvent.ApptNew) { ApptId = "none", NotifyType = NotifyType.Email, DestId = "none" });
+            Assert.Equal(SchedulerResource.Err_EmailNotifyNotEnabled, notify().Msg);
+
+            new AppMainService().updateNotifyCfg(new NotifyCfg { EmailCfg = new EmailCfg { IsEnabled = false } });
+            var result = notify();
 
             Assert.False(result.Success);
             Assert.Equal(SchedulerResource.Err_EmailNotifyNotEnabled, result.Msg);

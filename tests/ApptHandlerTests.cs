@@ -1,6 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using AppEvent.Event;
 using AppEvent.Result;
 using AppResource;
@@ -27,13 +33,13 @@ namespace Suite.Tests
         /// Books a one-hour appointment of the sample service for a new customer in a staff
         /// column, as the appointment screen saves a new one.
         /// </summary>
-        private static ApptDto Book(DateTime start)
+        private static ApptDto Book(DateTime start, string email = null)
         {
             var staff = Handlers.Run<ColumnEventResult>(new ColumnEvent(ColumnEvent.FindAllByVenderId)).Dtos.First();
             var service = Handlers.Run<MyServEventResult>(new MyServEvent(MyServEvent.FindAll)).Services.First();
             var appt = new ApptDto
             {
-                ClientId = Handlers.NewClient(Handlers.Unique("Appt")), ResourceId = staff.Id,
+                ClientId = Handlers.NewClient(Handlers.Unique("Appt"), email: email), ResourceId = staff.Id,
                 ServiceId = service.Id, ServiceName = service.Name, Fee = 30m, StartTime = start, EndTime = start.AddHours(1)
             };
             Handlers.Run<ApptEventResult>(new ApptEvent(ApptEvent.Merge) { Appt = appt, Op = "admin" });
@@ -43,6 +49,53 @@ namespace Suite.Tests
         private static EventResult Step(string op, string apptId)
         {
             return Handlers.Send(new ApptEvent(op) { Id = apptId, Op = "admin" });
+        }
+
+        /// <summary>
+        /// An SMTP server on a free port of this machine: answers one session and gives back the
+        /// message it was handed; it gives up after 20 seconds without a word.
+        /// </summary>
+        private static Task<string> SmtpListener(out int port)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            return Task.Run(async () =>
+            {
+                try
+                {
+                    using (var client = await listener.AcceptTcpClientAsync(new CancellationTokenSource(20000).Token))
+                    {
+                        client.ReceiveTimeout = 20000;
+                        var reader = new StreamReader(client.GetStream());
+                        var writer = new StreamWriter(client.GetStream()) { NewLine = "\r\n", AutoFlush = true };
+                        var data = new StringBuilder();
+                        bool inData = false;
+                        writer.WriteLine("220 localhost");
+                        for (string line; (line = reader.ReadLine()) != null && (inData || line != "QUIT");)
+                        {
+                            if (inData && line != ".") data.AppendLine(line);
+                            else if (line == "DATA") writer.WriteLine("354 go on");
+                            else writer.WriteLine("250 OK");
+                            inData = inData ? line != "." : line == "DATA";
+                        }
+                        return data.ToString();
+                    }
+                }
+                finally { listener.Stop(); }
+            });
+        }
+
+        /// <summary>
+        /// Turns e-mail on as the notify page saves it, at the given SMTP port of this machine,
+        /// with the new-appointment and cancel templates as the template page saves them.
+        /// </summary>
+        private static void SaveEmailCfg(int port, NotifyTypeCfg cust)
+        {
+            var email = new EmailCfg { IsEnabled = true, SenderName = "Salon", SenderEmail = "salon@example.com", SmtpServer = "localhost", SmtpPort = port.ToString() };
+            email.setMsgTmpl(NotifyEventType.ApptNew, new GeneralMsgTmpl { Title = "Booked", Tmpl = "See you" });
+            email.setMsgTmpl(NotifyEventType.ApptCancel, new GeneralMsgTmpl { Title = "Cancelled", Tmpl = "Sorry" });
+            Handlers.Run<AppCfgEventResult>(new AppCfgEvent(AppCfgEvent.UpdateNotifyCfg) { NotifyCfg = new NotifyCfg { EmailCfg = email, Resource = new NotifyTypeCfg(), Cust = cust } });
         }
 
         [Fact]
@@ -243,6 +296,64 @@ namespace Suite.Tests
             Assert.Equal(appt.Id, Handlers.Run<ReaderEventResult>(new ReaderEvent(ReaderEvent.FindApptDto) { ApptId = appt.Id }).Appt.Id);
             Assert.Equal(appt.ClientId, Handlers.Run<ReaderEventResult>(new ReaderEvent(ReaderEvent.FindClientDto) { CustId = appt.ClientId }).Client.Id);
             Assert.Null(Handlers.Run<ReaderEventResult>(new ReaderEvent(ReaderEvent.FindInvoiceByAppt) { ApptId = "none" }).Invoice.Invoice);
+        }
+
+        /// <summary>
+        /// The notify dialog's e-mail to the customer of an appointment carries the saved
+        /// new-appointment template and the calendar invite to the SMTP server.
+        /// </summary>
+        [Fact]
+        public void AppointmentNoticeMailsTheCustomerTheSavedTemplateWithTheInvite()
+        {
+            int port;
+            var mail = SmtpListener(out port);
+            SaveEmailCfg(port, new NotifyTypeCfg());
+            var appt = Book(new DateTime(2026, 8, 12, 10, 0, 0), "cust@example.com");
+
+            Handlers.Run<NotifyEventResult>(new NotifyEvent(NotifyEvent.ApptNew) { ApptId = appt.Id, NotifyType = NotifyType.Email, DestId = appt.ClientId });
+
+            Assert.Contains("To: cust@example.com", mail.Result);
+            Assert.Contains("Subject: Booked", mail.Result);
+            Assert.Contains("Content-Type: text/calendar", mail.Result);
+        }
+
+        [Fact]
+        public void ANewAppointmentIsMailedToTheCustomerWhenTheirBoxIsTicked()
+        {
+            int port;
+            var mail = SmtpListener(out port);
+            var cust = new NotifyTypeCfg();
+            cust.AddAutoNotify(NotifyEventType.NewAppt);
+            SaveEmailCfg(port, cust);
+
+            Book(new DateTime(2026, 8, 13, 10, 0, 0), "auto@example.com");
+            SaveEmailCfg(port, new NotifyTypeCfg());
+
+            Assert.Contains("To: auto@example.com", mail.Result);
+            Assert.Contains("Subject: Booked", mail.Result);
+        }
+
+        /// <summary>
+        /// Each of the customer's boxes is read for its own notice: with only the cancel box
+        /// ticked, booking mails nothing and cancelling mails the cancel notice, whose invite
+        /// takes the event off the calendar.
+        /// </summary>
+        [Fact]
+        public void OnlyTheCancelBoxMailsTheCustomerACancelNotice()
+        {
+            int port;
+            var mail = SmtpListener(out port);
+            var cust = new NotifyTypeCfg();
+            cust.AddAutoNotify(NotifyEventType.Cancel);
+            SaveEmailCfg(port, cust);
+
+            Step(ApptEvent.Cancel, Book(new DateTime(2026, 8, 14, 10, 0, 0), "cancel@example.com").Id);
+            SaveEmailCfg(port, new NotifyTypeCfg());
+
+            Assert.Contains("Subject: Cancelled", mail.Result);
+            string invite = mail.Result.Substring(mail.Result.IndexOf("text/calendar"));
+            invite = invite.Substring(invite.IndexOf("base64") + 6);
+            Assert.Contains("METHOD:CANCEL", Encoding.UTF8.GetString(Convert.FromBase64String(invite.Substring(0, invite.IndexOf("--")))));
         }
     }
 }

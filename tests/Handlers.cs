@@ -36,9 +36,9 @@ namespace Suite.Tests
         /// <summary>
         /// Adds a customer as the patient screen does and returns its id.
         /// </summary>
-        public static string NewClient(string lastName, string referredBy = null)
+        public static string NewClient(string lastName, string referredBy = null, string email = null)
         {
-            var cust = new ClientDto { FirstName = "test", LastName = lastName, ReferredBy = referredBy, IsActive = true };
+            var cust = new ClientDto { FirstName = "test", LastName = lastName, ReferredBy = referredBy, Email = email, IsActive = true };
             Run<CustEventResult>(new CustEvent(CustEvent.Create) { Cust = cust, Op = "admin" });
             return cust.Id;
         }

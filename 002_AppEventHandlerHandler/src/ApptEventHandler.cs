@@ -19,6 +19,9 @@ namespace AppEventHandler.Handler
     {
         public IApptService apptService { get; set; }
         public TreatService treatService { get; set; }
+        public NotifyService notifyService { get; set; }
+        public IClientService clientService { get; set; }
+        public IResourceService resourceService { get; set; }
 
         public EventResult execute(IGenericEvent Event)
         {
@@ -40,7 +43,8 @@ namespace AppEventHandler.Handler
                     result.Msg = SchedulerResource.C_Appt_Conflict;
                     return result;
                 }
-                if (apptService.apptExist(item.Id))
+                bool stored = apptService.apptExist(item.Id);
+                if (stored)
                 {
                     apptService.updateAppt(item, e.Op);
                 }
@@ -50,6 +54,8 @@ namespace AppEventHandler.Handler
                     apptService.createAppt(item, e.Op);
                 }
                 treatService.SetProcAndPresc(e.Appt, e.ProcId, e.PrescId);
+                if (!stored)
+                    AutoNotify(NotifyEventType.ApptNew, item.Id);
             }
 
             // The appointment joined with its medical record; an unknown appointment is a fault.
@@ -114,6 +120,7 @@ namespace AppEventHandler.Handler
             if (Event.getName().Equals(ApptEvent.Cancel))
             {
                 apptService.CancelAppt(e.Id, e.Op);
+                AutoNotify(NotifyEventType.ApptCancel, e.Id);
             }
 
             if (Event.getName().Equals(ApptEvent.Reopen))
@@ -122,6 +129,23 @@ namespace AppEventHandler.Handler
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// The automatic e-mails the notify page's boxes ask for, to the appointment's customer
+        /// and staff member. A failed send is logged and reported by NotifyService and leaves
+        /// the appointment as stored.
+        /// </summary>
+        private void AutoNotify(NotifyEventType evnt, string apptId)
+        {
+            try
+            {
+                ApptDto appt = apptService.getApptById(apptId);
+                notifyService.AutoNotifyAppt(evnt, appt, clientService.FindPatientById(appt.ClientId), resourceService.findResourceById(appt.ResourceId));
+            }
+            catch (System.Exception)
+            {
+            }
         }
     }
 }

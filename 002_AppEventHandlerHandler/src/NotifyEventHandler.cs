@@ -31,9 +31,9 @@ namespace AppEventHandler.Handler
                 if(e.NotifyType.Equals(NotifyType.EMAIL))
                 {
                     NotifyCfg cfg = notifyService.getNotifyCfg();
-                    // When email is disabled this returns a fault early, before any appointment
-                    // lookup or send.
-                    if (!cfg.EmailCfg.IsEnabled)
+                    // When email is disabled, or nothing is saved yet, this returns a fault early,
+                    // before any appointment lookup or send.
+                    if (cfg == null || !cfg.EmailCfg.IsEnabled)
                     {
                         EventResult r = result.FaultResult();
                         r.Msg = SchedulerResource.Err_EmailNotifyNotEnabled;
@@ -71,7 +71,7 @@ namespace AppEventHandler.Handler
                 if (e.NotifyType.Equals(NotifyType.EMAIL))
                 {
                     NotifyCfg cfg = notifyService.getNotifyCfg();
-                    if (!cfg.EmailCfg.IsEnabled)
+                    if (cfg == null || !cfg.EmailCfg.IsEnabled)
                     {
                         EventResult r = result.FaultResult();
                         r.Msg = SchedulerResource.Err_EmailNotifyNotEnabled;

@@ -80,7 +80,7 @@ namespace Service
            }   
            
            // Notify customer for appointment change.
-           if (cfg.Cust.HasAutoNotify(NotifyEventType.New))
+           if (cfg.Cust.HasAutoNotify(evnt))
            { 
                if (!String.IsNullOrEmpty(client.Email))
                {
@@ -131,7 +131,7 @@ namespace Service
            { 
                // CANCEL tells the recipient's calendar to remove the event; any other status sends
                // REQUEST so the event is added or updated.
-               var coll = (newAppt.Status.Equals(ApptStatus.Cancel)) ? 
+               var coll = (newAppt.Status.Equals(ApptStatus.CANCELLED)) ? 
                new iCalendar { Method = "CANCEL", Version = "2.0" } : new iCalendar { Method = "REQUEST", Version = "2.0" };
                coll.AddTimeZone(TimeZoneInfo.Local);
 

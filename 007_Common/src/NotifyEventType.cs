@@ -10,14 +10,16 @@ namespace Common
         ApptNew,
         BOOK,
         CANCEL,
-        CANCEL_APPT,
         CREATE,
-        Cancel,
         MsgPush,
-        NEW_APPT,
-        New,
-        NewAppt,
         OPERATE,
-        REMINDER
+        REMINDER,
+        // The other spellings the code uses for the same notice are the same value, so a notice
+        // is stored and read under one name.
+        CANCEL_APPT = ApptCancel,
+        Cancel = ApptCancel,
+        NEW_APPT = ApptNew,
+        New = ApptNew,
+        NewAppt = ApptNew
     }
 }

@@ -52,8 +52,16 @@ namespace DDay.iCal
         }
     }
 
+    /// <summary>
+    /// Ical.Net copies a value it is given through its type's parameterless constructor, so
+    /// Organizer and Trigger keep one.
+    /// </summary>
     public class Organizer : Ical.Net.DataTypes.Organizer
     {
+        public Organizer()
+        {
+        }
+
         public Organizer(string email)
             : base(email != null && email.Contains(":") ? email : "mailto:" + email)
         {
@@ -71,6 +79,10 @@ namespace DDay.iCal
 
     public class Trigger : Ical.Net.DataTypes.Trigger
     {
+        public Trigger()
+        {
+        }
+
         public Trigger(TimeSpan offset)
             : base(Ical.Net.DataTypes.Duration.FromTimeSpanExact(offset))
         {
