@@ -996,17 +996,22 @@ namespace MySchedular.ViewModels
         }
 
         /// <summary>
-        /// Opens the notice window of this appointment, which reads it as the cloud service keeps
-        /// it.
+        /// Opens the notice window of this appointment, which e-mails its customer or its staff
+        /// member.
         /// </summary>
         public void NotifyAppt()
         {
             WaitCursor.Show();
-            var result = (RemoteAppEvent.Result.ReaderEventResult)new EventDispatcher().Dispatch(new RemoteAppEvent.Event.ReaderEvent(RemoteAppEvent.Event.ReaderEvent.GetApptComplex) { Id = appt.Id });
-            if (HasErrorWithMsg(result))
+            var result = (ColumnEventResult)new EventDispatcher().Dispatch(new ColumnEvent(ColumnEvent.Find) { Id = appt.ResourceId });
+            if (!result.Success)
+            {
+                PopUpUtil.Error(result.Msg);
                 return;
-            CustNotifySelectViewModel model = new CustNotifySelectViewModel();
-            model.Appt = result.ApptComplexItem;
+            }
+            SendNotifyViewModel model = new SendNotifyViewModel();
+            model.Appt = appt.TranslateTo<ApptItem>();
+            model.DestClient = Patient;
+            model.DestResource = result.Dto;
             dynamic settings = new System.Dynamic.ExpandoObject();
             settings.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen;
             AppContext.Instance.windowManager.ShowDialog(model, null, settings);

@@ -29,6 +29,10 @@ namespace MySchedular.ViewModels
                 // Setting a NotifyCfg whose EmailCfg is null throws here. LoadData always supplies
                 // a default EmailCfg when none is stored.
                 SmtpPass = _cfg.EmailCfg.SmtpPass; //work-around, avoid loop-recursive binding
+                NotifyOfPropertyChange(() => Resource_Appt_New);
+                NotifyOfPropertyChange(() => Resource_Appt_Cancel);
+                NotifyOfPropertyChange(() => Cust_Appt_New);
+                NotifyOfPropertyChange(() => Cust_Appt_Cancel);
             }
         }
 
