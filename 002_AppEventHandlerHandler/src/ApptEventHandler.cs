@@ -133,8 +133,9 @@ namespace AppEventHandler.Handler
 
         /// <summary>
         /// The automatic e-mails the notify page's boxes ask for, to the appointment's customer
-        /// and staff member. A failed send is logged and reported by NotifyService and leaves
-        /// the appointment as stored.
+        /// and staff member. A failed send is logged and reported by NotifyService, anything else
+        /// that stops the notice (a missing template) is logged; either leaves the appointment as
+        /// stored and saved.
         /// </summary>
         private void AutoNotify(NotifyEventType evnt, string apptId)
         {
@@ -143,8 +144,9 @@ namespace AppEventHandler.Handler
                 ApptDto appt = apptService.getApptById(apptId);
                 notifyService.AutoNotifyAppt(evnt, appt, clientService.FindPatientById(appt.ClientId), resourceService.findResourceById(appt.ResourceId));
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                AppUtil.Log(LogLevel.ERROR, ex.Message, "ApptEventHandler.AutoNotify");
             }
         }
     }
