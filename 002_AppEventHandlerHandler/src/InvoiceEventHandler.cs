@@ -53,8 +53,8 @@ namespace AppEventHandler.Handler
                 LoadInvoiceInfo(result);
 
                 // Depends on Vender being loaded. If the invoice was not found, or the vendor load
-                // passed the 8 second wait, Vender is null and this throws.
-                if (e.NeedLogo)
+                // passed the 8 second wait, Vender is null and no logo is loaded.
+                if (e.NeedLogo && result.Invoice.Vender != null)
                 {
                     result.LogoFile = myfileService.getFileById(result.Invoice.Vender.LogoId);
                     result.LogoFileBody = myfileService.getFileBodyByFileId(result.Invoice.Vender.LogoId);
@@ -76,14 +76,16 @@ namespace AppEventHandler.Handler
             {
                 if (!string.IsNullOrEmpty(e.InvoiceId))
                 {
-                    // A missing invoice makes the Total read throw. Only an empty InvoiceId is
-                    // guarded.
+                    // A missing invoice leaves the payment info unset.
                     InvoiceDto invoice = invoiceService.findByInvoiceId(e.InvoiceId);
-                    result.InvoiceTotal = invoice.Total;
+                    if (invoice != null)
+                    {
+                        result.InvoiceTotal = invoice.Total;
 
-                    result.Payments = paymentService.findByInvoiceId(e.InvoiceId);
-                    result.Paid = paymentService.getInvoicePaymentSum(e.InvoiceId);
-                    result.BillTo = clientService.FindPatientById(invoice.BillTo);
+                        result.Payments = paymentService.findByInvoiceId(e.InvoiceId);
+                        result.Paid = paymentService.getInvoicePaymentSum(e.InvoiceId);
+                        result.BillTo = clientService.FindPatientById(invoice.BillTo);
+                    }
 
 
                     
