@@ -317,6 +317,27 @@ namespace Suite.Tests
             Assert.Contains("Content-Type: text/calendar", mail.Result);
         }
 
+        /// <summary>
+        /// The notify dialog's cancel notice to the staff member of an appointment goes to the
+        /// staff member's address.
+        /// </summary>
+        [Fact]
+        public void CancelNoticeMailsTheStaffMember()
+        {
+            int port;
+            var mail = SmtpListener(out port);
+            SaveEmailCfg(port, new NotifyTypeCfg());
+            var appt = Book(new DateTime(2026, 8, 17, 10, 0, 0));
+            var staff = Handlers.Run<ColumnEventResult>(new ColumnEvent(ColumnEvent.Find) { Id = appt.ResourceId }).Dto;
+            staff.Email = "staff@example.com";
+            Handlers.Run<ColumnEventResult>(new ColumnEvent(ColumnEvent.Merge) { Item = staff });
+
+            var sent = Handlers.Run<NotifyEventResult>(new NotifyEvent(NotifyEvent.ApptCancel) { ApptId = appt.Id, NotifyType = NotifyType.Email, DestId = staff.Id });
+
+            Assert.Contains(staff.Display, sent.Msg);
+            Assert.Contains("To: staff@example.com", mail.Result);
+        }
+
         [Fact]
         public void ANewAppointmentIsMailedToTheCustomerWhenTheirBoxIsTicked()
         {

@@ -79,10 +79,9 @@ namespace AppEventHandler.Handler
                     }
 
                     ApptDto appt = apptService.getApptById(e.ApptId);
-                    // For a cancel the client is looked up by DestId, not by the appointment's
-                    // ClientId. When DestId is a provider id, client may be null and the next
-                    // check would throw.
-                    ClientDto client = clientService.FindPatientById(e.DestId);
+                    // For a cancel the client is looked up by the appointment's ClientId,
+                    // so the client branch runs only when DestId equals that id.
+                    ClientDto client = clientService.FindPatientById(appt.ClientId);
                     ResourceInfoDto resource = resourceService.findResourceById(appt.ResourceId);
 
                     //--发送客户邮箱--// 
