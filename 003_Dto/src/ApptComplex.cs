@@ -128,12 +128,12 @@ namespace Dto
 		}
 		
 		/// <summary>
-		/// Only the stored ChargeNotAll status appends the unpaid amount. For example, a total of
+		/// Only a displayed ChargeNotAll status with invoice data appends the unpaid amount. For example, a total of
 		/// 100 with 30 paid shows as 70 in local currency.
 		/// </summary>
 		public string StatusStr {
 			get {
-				if(this.Appt.Status.Equals(ApptStatus.ChargeNotAll)) {
+				if(InvoiceInfo != null && StatusForDisplay.Equals(ApptStatus.ChargeNotAll)) {
 					return ConstantUtil.getApptStatusString(StatusForDisplay) + " (" + String.Format("{0:c}",(InvoiceInfo.InvoiceTotal - InvoiceInfo.InvoicePaid)) + ")";
 				} else {
 					return ConstantUtil.getApptStatusString(StatusForDisplay);
