@@ -18,7 +18,7 @@ namespace Dto.Form.Fields {
 		/// Takes the first 10 characters as the date; shorter defaults give an empty string.
 		/// </summary>
 		public string getDefaultDate(){
-			if(this.defaultValue.Length >= 10){
+			if(this.defaultValue != null && this.defaultValue.Length >= 10){
 				return this.defaultValue.Substring(0, 10);
 			}else{
 				return "";	
@@ -30,7 +30,7 @@ namespace Dto.Form.Fields {
 		/// from the last 5 characters; any other length gives an empty string.
 		/// </summary>
 		public string getDefaultTime(){
-			if(this.defaultValue.Length == 16 || this.defaultValue.Length == 5){
+			if(this.defaultValue != null && (this.defaultValue.Length == 16 || this.defaultValue.Length == 5)){
 				return this.defaultValue.Substring(this.defaultValue.Length-5, 5);
 			}else{
 				return "";
