@@ -46,7 +46,8 @@ namespace Dto.Form.Fields
 			}
 			foreach (var o in options)
 			{
-				if(o.Id.Equals(optionId)){
+				Guid parsed;
+				if(new Common.Util.ShortGuid(optionId).ToString().Equals(o.Id) || (Guid.TryParse(o.Id, out parsed) && parsed == optionId)){
 					return o.label;
 				}
 			}
