@@ -24,7 +24,8 @@ namespace Dto.Form.Fields {
 			}
 			foreach (var o in options)
 			{
-				if(o.Id.Equals(optionId)){
+				Guid parsedId;
+				if(new Common.Util.ShortGuid(optionId).ToString().Equals(o.Id) || (Guid.TryParse(o.Id, out parsedId) && parsedId.Equals(optionId))){
 					return o.label;
 				}
 			}
