@@ -45,7 +45,7 @@ namespace Dto {
     /// </summary>
     public String HourRateLabel {
       get {
-        if (RateType.Equals(Common.ResourceRateType.Hourly.ToString())) {
+        if (Common.ResourceRateType.Hourly.ToString().Equals(RateType)) {
           return AppResource.SchedulerResource.C_Rate + ": " + AppResource.SchedulerResource.C_CurrencySymbol + HourRate.ToString()  + "(" + AppResource.SchedulerResource.RATETYPE_HOURLY + ")";
         } else {
           return AppResource.SchedulerResource.C_Rate + ": " + HourRate.ToString() + "% (" + AppResource.SchedulerResource.RATETYPE_PERCENTAGE + ")";
