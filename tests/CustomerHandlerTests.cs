@@ -44,6 +44,9 @@ namespace Suite.Tests
             Assert.Equal(cust.Id, created.getData());
             Assert.Equal(cust.Id, Assert.Single(active.ClientItems).Id);
             Assert.Equal(new[] { cust.Id, former.Id }.OrderBy(id => id), all.ClientItems.Select(c => c.Id).OrderBy(id => id));
+            // A name of spaces alone is no name condition: the search goes on by the phone.
+            var byPhone = Handlers.Run<CustEventResult>(new CustEvent(CustEvent.Find) { CustName = " ", Tel = "555-0101", CustStatus = ClientStatus.Active });
+            Assert.Contains(byPhone.ClientItems, c => c.Id == cust.Id);
 
             var opened = Handlers.Run<CustEventResult>(new CustEvent(CustEvent.FindById) { CustId = cust.Id }).Client;
             Assert.Equal("Ann", opened.FirstName);

@@ -86,6 +86,7 @@ namespace Service
         /// </summary>
         public IList<ClientItem> Search(string name, string fileNo, string tel, ClientStatus status)
         {
+            if (name != null && name.Trim(' ').Length == 0) name = null;
             string qry = baseQry + "where 1=1 ";
             if (!string.IsNullOrEmpty(name) || !string.IsNullOrEmpty(tel)|| !string.IsNullOrEmpty(fileNo))
             {
