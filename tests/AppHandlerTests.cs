@@ -154,6 +154,9 @@ namespace Suite.Tests
             Handlers.Run<MyEventEventResult>(new MyEventEvent(MyEventEvent.UpdateAllDefs) { Defs = defs.Concat(new[] { def }).ToList() });
             var evnt = NewCalendarEvent(def, resourceId, day.AddHours(14));
             Handlers.Run<MyEventEventResult>(new MyEventEvent(MyEventEvent.MergeEvent) { Evnt = evnt, Op = "admin" });
+            var untyped = NewCalendarEvent(def, resourceId, day.AddHours(16));
+            untyped.EventDefId = null;
+            Handlers.Run<MyEventEventResult>(new MyEventEvent(MyEventEvent.MergeEvent) { Evnt = untyped, Op = "admin" });
 
             var result = Handlers.Run<BulkDataEventResult>(new BulkDataEvent(BulkDataEvent.ColumnsAndAppts) { StartDate = day, EndDate = day });
 
@@ -164,6 +167,8 @@ namespace Suite.Tests
             Assert.Equal(resourceId, parsed["ColumnId"]);
             Assert.Equal(day.AddHours(14), parsed["StartDate"]);
             Assert.Equal("#FFFF0000", parsed["BkColor"]);
+            // An event saved with no kind takes the colour of the kind its subject names.
+            Assert.Equal("#FFFF0000", Assert.Single(result.Evnts, e => (string)e["Id"] == untyped.Id)["BkColor"]);
             Assert.Contains(result.Columns, c => c.Id == resourceId);
         }
     }

@@ -155,7 +155,7 @@ namespace Service
             foreach (var evnt in evnts) {
                 // A definition is found by EventDefId first, then by a Name equal to the Subject;
                 // if neither matches, BkColor falls back to opaque white.
-                var def = defs.ContainsKey(evnt.EventDefId) ? defs[evnt.EventDefId] : null;
+                var def = evnt.EventDefId != null && defs.ContainsKey(evnt.EventDefId) ? defs[evnt.EventDefId] : null;
                 if (def == null) {
                     foreach (var ed in defs.Values) {
                         if (ed.Name != null && ed.Name.Equals(evnt.Subject)) {
@@ -222,7 +222,7 @@ namespace Service
                         break;
                     if (evnt.RangeEnd != null && st >= evnt.RangeEnd)
                         break;
-                    if (evnt.RecurCount > 0 && rcount > evnt.RecurCount)
+                    if (evnt.RecurCount > 0 && rcount >= evnt.RecurCount)
                         break;
                     if (!evnt.Recur.Contains(DayOfWeekToIndex(st.DayOfWeek)+""))
                         continue;
