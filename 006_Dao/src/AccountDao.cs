@@ -19,7 +19,7 @@ namespace Dao
 		{
 		    if ( string.IsNullOrEmpty(name) )	return	null;
 			Account	res	=	this.CurrentSession.QueryOver<Account>()
-							.WhereRestrictionOn(p=>p.Name).IsInsensitiveLike(name)
+							.Where(Restrictions.Eq(Projections.Property<Account>(p=>p.Name), name).IgnoreCase())
 							.SingleOrDefault();
 			return	res;
 		}
