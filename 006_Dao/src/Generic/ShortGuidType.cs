@@ -53,9 +53,9 @@ namespace Dao.Generic
         public override void Set(DbCommand cmd, object value, int index, ISessionImplementor session)
         {
             IDataParameter dataParameter = (IDataParameter)cmd.Parameters[index];
-            // Binary parameters get the 16-byte form, and other types receive the value unchanged.
-            // The cast assumes a Guid arrives whenever the parameter is binary.
-            dataParameter.Value = (dataParameter.DbType == DbType.Binary) ? (object)((Guid)value).ToByteArray() : (object)value;
+            // Binary parameters get the 16-byte form, and other types receive the underlying Guid.
+            Guid guid = (value is ShortGuid) ? ((ShortGuid)value).Guid : (Guid)value;
+            dataParameter.Value = (dataParameter.DbType == DbType.Binary) ? (object)guid.ToByteArray() : (object)guid;
         }
 
         public override string Name

@@ -19,6 +19,11 @@ namespace Common.Util
             value = Convert.ToBase64String(guid.ToByteArray()).Replace("/", "_").Replace("+", "-").Substring(0, 22);
         }
 
+        public Guid Guid
+        {
+            get { return guid; }
+        }
+
         public static ShortGuid NewGuid()
         {
             return new ShortGuid(Guid.NewGuid());
