@@ -11,12 +11,12 @@ namespace LocalService
         {
         }
         /// <summary>
-        /// Throws NullReferenceException when no settings file exists; every getter here shares
+        /// Returns the default value when no settings file exists; every getter here shares
         /// this.
         /// </summary>
         public bool getShowCancelled()
         {
-            return this.localCfgDao.Get().ShowCancelled;
+            return (this.localCfgDao.Get() ?? new LocalCfg()).ShowCancelled;
         }
         public void setShowCancelledLocal(bool value)
         {
@@ -34,7 +34,7 @@ namespace LocalService
         /// </summary>
         public bool getShowNew()
         {
-            return !this.localCfgDao.Get().HideNew;
+            return !(this.localCfgDao.Get() ?? new LocalCfg()).HideNew;
         }
         public void setShowNew(bool value)
         {
@@ -47,7 +47,7 @@ namespace LocalService
         }
         public bool getShowCheckin()
         {
-            return !this.localCfgDao.Get().HideCheckedIn;
+            return !(this.localCfgDao.Get() ?? new LocalCfg()).HideCheckedIn;
         }
         public void setShowCheckin(bool value)
         {
@@ -60,7 +60,7 @@ namespace LocalService
         }
         public bool getShowClosed()
         {
-            return !this.localCfgDao.Get().HideClosed;
+            return !(this.localCfgDao.Get() ?? new LocalCfg()).HideClosed;
         }
         public void setShowClosed(bool p)
         {
@@ -73,7 +73,7 @@ namespace LocalService
         }
         public bool getShowBilled()
         {
-            return !this.localCfgDao.Get().HideBilled;
+            return !(this.localCfgDao.Get() ?? new LocalCfg()).HideBilled;
         }
         public void setShowBilled(bool p)
         {
@@ -86,11 +86,11 @@ namespace LocalService
         }
         public bool getShowPaid()
         {
-            return !this.localCfgDao.Get().HidePaid;
+            return !(this.localCfgDao.Get() ?? new LocalCfg()).HidePaid;
         }
         public bool getShowOffDuty()
         {
-            return this.localCfgDao.Get().ShowOffDuty;
+            return (this.localCfgDao.Get() ?? new LocalCfg()).ShowOffDuty;
         }
         public void setShowOffDuty(bool p)
         {
@@ -103,7 +103,7 @@ namespace LocalService
         }
         public bool getShowAllColumns()
         {
-            return this.localCfgDao.Get().ShowAllColumns;
+            return (this.localCfgDao.Get() ?? new LocalCfg()).ShowAllColumns;
         }
         public void setShowAllColumns(bool p)
         {
@@ -125,7 +125,7 @@ namespace LocalService
         }
         public bool getShowHasBalance()
         {
-            return !this.localCfgDao.Get().HideHasBalance;
+            return !(this.localCfgDao.Get() ?? new LocalCfg()).HideHasBalance;
         }
         public void setShowHasBalance(bool p)
         {
@@ -138,7 +138,7 @@ namespace LocalService
         }
         public bool getHideTipsAtStartup()
         {
-            return this.localCfgDao.Get().HideTipsAtStartup;
+            return (this.localCfgDao.Get() ?? new LocalCfg()).HideTipsAtStartup;
         }
         public void setHideTipsAtStartup(bool value)
         {
