@@ -89,6 +89,7 @@ namespace MySchedular.Other
                     ForceLoad = false;
                     if (_item != null)
                     {
+                        I loadItem = _item;
                         Thread refresher = new Thread(() =>
                         {
                             try
@@ -98,7 +99,7 @@ namespace MySchedular.Other
                                 object tld = null;
                                 // The lookup uses the summary's Id and the store uses the loaded
                                 // object's Id, so a later lookup hits only when the two ids match.
-                                AppContext.Instance.ObjectCache.TryGetValue(_item.Id, out tld);
+                                AppContext.Instance.ObjectCache.TryGetValue(loadItem.Id, out tld);
                                 if (tld != null)
                                 {
                                     ld = (T)tld;
@@ -108,7 +109,7 @@ namespace MySchedular.Other
                                     // A random 10–120 ms delay spreads out the loads when many
                                     // entries are set at once.
                                     Thread.Sleep(new Random().Next(10, 120));
-                                    ld = LoadItemById(_item);
+                                    ld = LoadItemById(loadItem);
                                     if (ld != null)
                                     {
                                         // Disposing the entry is what commits it to the
@@ -126,7 +127,10 @@ namespace MySchedular.Other
                                 Application.Current.Dispatcher.Invoke(
                                 () =>
                                 {
-                                    Data = ld;
+                                    if (ReferenceEquals(loadItem, _item))
+                                    {
+                                        Data = ld;
+                                    }
                                 });
                             }
                             catch (Exception ex)
