@@ -214,7 +214,7 @@ namespace MySchedular.Report
                         Row row = tableInner.AddRow();
                         row.Format.Font.Size = 7;
                         row.Style = ContentStyleName;
-                        row.HeadingFormat = true;
+                        row.HeadingFormat = false;
                         row.Format.Alignment = ParagraphAlignment.Center;
                         row.Format.Font.Bold = true;
 

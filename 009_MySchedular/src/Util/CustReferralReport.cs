@@ -132,7 +132,7 @@ namespace MySchedular.Util
 				Row _row = table.AddRow ();
 				_row.Format.Font.Size = 12;
 				_row.Style = ContentStyleName;
-				_row.HeadingFormat = true;
+				_row.HeadingFormat = false;
 				_row.Format.Alignment = ParagraphAlignment.Center;
 				_row.Format.Font.Bold = true;
 

@@ -191,7 +191,7 @@ namespace MySchedular.Util
                         Row row = content.AddRow();
                         row.Format.Font.Size = 8;
                         row.Style = ContentStyleName;
-                        row.HeadingFormat = true;
+                        row.HeadingFormat = false;
                         row.Format.Alignment = ParagraphAlignment.Center;
                         row.Format.Font.Bold = true;
 
