@@ -48,5 +48,12 @@ namespace MySchedular.Util
             ResponseUri = response.ResponseUri;
             return response;
         }
+
+        protected override WebResponse GetWebResponse(WebRequest request)
+        {
+            var response = base.GetWebResponse(request);
+            ResponseUri = response.ResponseUri;
+            return response;
+        }
     }
 }
