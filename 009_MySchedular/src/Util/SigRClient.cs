@@ -18,8 +18,6 @@ namespace MySchedular.Util
 
         private static object _lock = new object();
 
-        private static object _handlerLock = new object();
-
         private IHubProxy serverHub;
         private HubConnection hubConnection;
 
@@ -103,20 +101,21 @@ namespace MySchedular.Util
             }
             catch (Exception ex)
             {
-                // A failed first Start is only logged. DoNotify is still started and waits for a
-                // Connected state.
+                // A failed first Start is only logged. DoReconnectHub starts the connection again,
+                // and DoNotify waits for a Connected state.
                 AppUtil.Log(LogLevel.ERROR, ex.Message, "NotifyUtil.Connect");
             }
 
             //启动动态通知线程
             Task.Factory.StartNew(() => DoNotify());
+            Task.Factory.StartNew(() => DoReconnectHub());
 
             AppUtil.Log(LogLevel.INFO, hubConnection.State.ToString(), "NotifyUtil.connect");
         }
 
         private void handleEntityChange(string s1, string s2)
         {
-            lock(_handlerLock)
+            lock(_lock)
             {
                 // s1 is the channel. Every caller that registered a handler for that channel is
                 // called.
@@ -182,21 +181,24 @@ namespace MySchedular.Util
         }
         public void UnRegister(string caller, string channel)
         {
-            if (!maps.Keys.Contains(caller))
+            lock (_lock)
             {
-                return;
-            }
+                if (!maps.Keys.Contains(caller))
+                {
+                    return;
+                }
 
-            if (!maps[caller].Keys.Contains(channel))
-            {
-                return;
-            }
+                if (!maps[caller].Keys.Contains(channel))
+                {
+                    return;
+                }
 
-            maps[caller].Remove(channel);
-            // A caller with no channels left is dropped from the map.
-            if (maps[caller].Values.Count == 0)
-            {
-                maps.Remove(caller);
+                maps[caller].Remove(channel);
+                // A caller with no channels left is dropped from the map.
+                if (maps[caller].Values.Count == 0)
+                {
+                    maps.Remove(caller);
+                }
             }
         }
 
