@@ -318,8 +318,13 @@ namespace MySchedular.ViewModels
             }
             else
             {
-                // Its result is not checked, so Saved is set even if the update fails.
-                new EventDispatcher().Dispatch(new AccountEvent(AccountEvent.UpdateRoles) { AccountId = Account.Id, RoleList = roleList,  RefId = this._selectedAssoItem.Id, VenderIds = SelectedLocation.Id });
+                // A failed update shows its message and keeps the dialog open without setting Saved.
+                var result = (AccountEventResult)new EventDispatcher().Dispatch(new AccountEvent(AccountEvent.UpdateRoles) { AccountId = Account.Id, RoleList = roleList,  RefId = this._selectedAssoItem.Id, VenderIds = SelectedLocation.Id });
+                if (!result.Success)
+                {
+                    PopUpUtil.Error(result.Msg);
+                    return;
+                }
             }
             this.Saved = true;
             TryClose();
