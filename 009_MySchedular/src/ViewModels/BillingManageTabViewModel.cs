@@ -221,9 +221,9 @@ namespace MySchedular.ViewModels
             {
                 // Only a single shared status reaches this point. Scheduled, NoShow and Unknown
                 // selections are rejected before any invoice or payment work starts.
-                if (new ArrayList(statusMap.Values)[0].Equals(ApptStatus.Scheduled) ||
-                    new ArrayList(statusMap.Values)[0].Equals(ApptStatus.NoShow) ||
-                    new ArrayList(statusMap.Values)[0].Equals(ApptStatus.Unknown))
+                if (new ArrayList(statusMap.Values)[0].Equals(ApptStatus.Scheduled.ToString()) ||
+                    new ArrayList(statusMap.Values)[0].Equals(ApptStatus.NoShow.ToString()) ||
+                    new ArrayList(statusMap.Values)[0].Equals(ApptStatus.Unknown.ToString()))
                 {
                     PopUpUtil.Error(SchedulerResource.Msg_Billing_SeleHaveInvalidStatus + " [" +
                                     String.Join(",", new ArrayList(statusMap.Values).ToArray()) + "].");
