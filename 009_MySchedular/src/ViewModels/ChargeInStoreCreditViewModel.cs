@@ -237,6 +237,10 @@ namespace MySchedular.ViewModels
 
         public void DoSave()
         {
+            if (this.Transaction != null)
+            {
+                return;
+            }
             // The permission is checked against the mode set by PrepareData, so a recharge and a
             // refund need different rights; any type other than 1 or -1 skips both checks.
             if(type == 1 && !HasPermission(Permission.InstoreRecharge))
@@ -256,9 +260,9 @@ namespace MySchedular.ViewModels
                 PopUpUtil.Error("请选择顾客");
                 return;
             }
-            // Only zero is rejected here; the submit button additionally needs a positive amount,
-            // but the Return key path reaches this method directly.
-            if (PayingAmount == 0)
+            // Zero and negative amounts are rejected here as on the submit button, since the
+            // Return key path reaches this method directly.
+            if (PayingAmount <= 0)
             {
                 PopUpUtil.Error("不能做零支付");
                 return;
