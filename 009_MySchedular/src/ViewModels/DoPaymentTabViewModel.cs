@@ -77,15 +77,15 @@ namespace MySchedular.ViewModels
                     {
                         Application.Current.Dispatcher.Invoke((Action)(() =>
                         {
-                            CustEventResult custResult = (CustEventResult)(new MySchedular.Util.EventDispatcher())
+                            CustEventResult custResult = (r.Invoice.BillTo == null) ? null : (CustEventResult)(new MySchedular.Util.EventDispatcher())
                                     .Dispatch(new CustEvent(CustEvent.FindById) { CustId = r.Invoice.BillTo.Id }, null);
-                            if (!custResult.Success)
+                            if (custResult != null && !custResult.Success)
                             {
                                 PopUpUtil.Error("读取顾客信息失败");
                             }
                             // The backing fields are written directly, so ShipToStr and BillToStr
                             // raise no change notice; the CusInfo notice below covers both.
-                            _billTo = custResult.Client;                            
+                            _billTo = (custResult == null) ? null : custResult.Client;
                             _shipTo = r.Invoice.ShipTo;
                             InvoiceTotal = (r.Invoice.Invoice == null ? 0 : r.Invoice.Invoice.Total);
                             Paid = r.Invoice.Paid;
@@ -283,7 +283,12 @@ namespace MySchedular.ViewModels
                       AccountId = model.Payment.AccountId, VenderId = CurrentUser.Vender.Id}, null);
                 if (result.Success)
                 {
-                    PopUpUtil.Info(SchedulerResource.Msg_Payment_Success);                   
+                    PopUpUtil.Info(SchedulerResource.Msg_Payment_Success);
+                    Paid = Paid + model.Payment.Amount;
+                    NotifyOfPropertyChange(() => CanDoPayment);
+                    NotifyOfPropertyChange(() => CanPay);
+                    NotifyOfPropertyChange(() => PaymentSumMsg);
+                    NotifyOfPropertyChange(() => DisplayName);
                 }
                 else 
                 {
