@@ -27,10 +27,10 @@ namespace MySchedular.ViewModels
         }
 
         /// <summary>
-        /// Defaults to true, so closing the window without either button counts as a change. Only
-        /// DoClose clears it.
+        /// Defaults to false, so closing the window without either button counts as no change. Only
+        /// DoSave sets it.
         /// </summary>
-        public bool DoChange = true;
+        public bool DoChange = false;
         private string _fileName;
         /// <summary>
         /// There is no change notification, so the view only pushes values into this property.
