@@ -41,7 +41,7 @@ namespace MySchedular.ViewModels
                 {
                     var tm = new TaxSelectModel()
                     {
-                        Data = tx, IsSelected = InvoiceItem.HasTax(tx.Name)
+                        Data = tx, IsSelected = InvoiceItem != null && InvoiceItem.HasTax(tx.Name)
                     };
                     tm.SelectEventHandler += TaxOptOnSelect;
                     list.Add(tm);
