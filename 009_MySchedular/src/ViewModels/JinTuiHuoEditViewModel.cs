@@ -6,6 +6,7 @@ using Dto;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
+using System.Reflection;
 using MySchedular.Util;
 using MySchedular.Views;
 using Master = MySchedular.Com;
@@ -252,7 +253,8 @@ namespace MySchedular.ViewModels {
             settings.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen;
             JinTuiHuoItemEditViewModel itemEditViewModel = new JinTuiHuoItemEditViewModel();
             itemEditViewModel.PrepareData();
-            itemEditViewModel.Item = this.SelectedItem;
+            InventoryTransactionItemDto originalItem = this.SelectedItem;
+            itemEditViewModel.Item = CopyItem(originalItem);
             Master.AppContext.Instance.windowManager.ShowDialog(itemEditViewModel, null, settings);
 
             if (itemEditViewModel.Saved) {
@@ -264,10 +266,26 @@ namespace MySchedular.ViewModels {
                         break;
                     }
                 }
+                if (JinTuiHuo.Items != null) {
+                    int index = JinTuiHuo.Items.IndexOf(originalItem);
+                    if (index >= 0) {
+                        JinTuiHuo.Items[index] = itemEditViewModel.Item;
+                    }
+                }
                 this.SelectedItem = itemEditViewModel.Item;
                 JinTuiHuo.UpdateTotal();
                 NotifyOfPropertyChange(() => MoneyInfo);
             }
+        }
+
+        private static InventoryTransactionItemDto CopyItem(InventoryTransactionItemDto source) {
+            InventoryTransactionItemDto copy = new InventoryTransactionItemDto();
+            foreach (PropertyInfo p in typeof(InventoryTransactionItemDto).GetProperties()) {
+                if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0) {
+                    p.SetValue(copy, p.GetValue(source, null), null);
+                }
+            }
+            return copy;
         }
 
         public void DoRemoveItem() {
