@@ -23,12 +23,6 @@ namespace MySchedular.ViewModels
     [Export(typeof(ManageApptTabViewModel))]
     public class ManageApptTabViewModel : ManagedViewModel<ManageApptTabView>
     {
-        /// <summary>
-        /// Passed by ref to Monitor.TryEnter and reset to false in the finally block, so each
-        /// refresh starts with it false.
-        /// </summary>
-        private bool _lockTaken = false;
-
         private object _lock = new object();
 
         /// <summary>
@@ -159,12 +153,13 @@ namespace MySchedular.ViewModels
             if (!CheckAccount()) return;
             if (PageModel == null)
                 PageModel = new PagedItemListModel<ApptItem>();
+            bool lockTaken = false;
             try
             {
                 // Serialises refreshes so two server searches cannot write into PageModel at the
                 // same time.
-                Monitor.TryEnter(_lock, _lockTimeout, ref _lockTaken);
-                if (_lockTaken)
+                Monitor.TryEnter(_lock, _lockTimeout, ref lockTaken);
+                if (lockTaken)
                 {
                     // Cleared before the search, so _refreshPage has no earlier row to keep and
                     // selects the first row of the new page instead.
@@ -193,9 +188,8 @@ namespace MySchedular.ViewModels
                 }
             }
             finally {
-                if (_lockTaken) {
+                if (lockTaken) {
                     Monitor.Exit(_lock);
-                    _lockTaken = false;
                 }
             }
         }

@@ -30,7 +30,6 @@ namespace MySchedular.ViewModels
         /// waits up to _lockTimeout (20000 ms) and then skips the refresh.
         /// </summary>
         object _lock = new object();
-        bool _lockTaken = false;
         TimeSpan _lockTimeout = TimeSpan.FromMilliseconds(20000);
         PagedItemListModel<ResourceInfoDto> _pageModel;
         List<ComboBoxListItem> _pageSizes;
@@ -252,12 +251,12 @@ namespace MySchedular.ViewModels
             // WaitCursor's own reset.
             if (PageModel == null) { return; }
             if (!CheckAccount()) { return; }
+            bool lockTaken = false;
             try
             {
-                // _lockTaken is passed by ref and reset in finally; if the wait times out, the
-                // refresh is skipped with no message.
-                Monitor.TryEnter(_lock, _lockTimeout, ref _lockTaken);
-                if (_lockTaken)
+                // If the wait times out, the refresh is skipped with no message.
+                Monitor.TryEnter(_lock, _lockTimeout, ref lockTaken);
+                if (lockTaken)
                 {
                     PageModel.PageSize = (int)SelectedPageSize.Data;
                     ColumnEventResult result = (ColumnEventResult)new EventDispatcher().
@@ -281,7 +280,7 @@ namespace MySchedular.ViewModels
             }
             finally
             {
-                if (_lockTaken) { Monitor.Exit(_lock); _lockTaken = false; }
+                if (lockTaken) { Monitor.Exit(_lock); }
             }
         }
         public void DoCreate()

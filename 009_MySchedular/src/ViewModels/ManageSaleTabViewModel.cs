@@ -29,7 +29,6 @@ namespace MySchedular.ViewModels
         /// Serialises DoRefresh; a caller that waits longer than 20000 ms skips the refresh.
         /// </summary>
         object _lock = new object();
-        bool _lockTaken = false;
         TimeSpan _lockTimeout = TimeSpan.FromMilliseconds(20000);
         PagedItemListModel<SaleRecordItem> _pageModel;
         List<ComboBoxListItem> _pageSizes;
@@ -205,10 +204,11 @@ namespace MySchedular.ViewModels
             WaitCursor.Show();
             if (!CheckAccount()) { return; }
             if (PageModel == null) { return; }
+            bool lockTaken = false;
             try
             {
-                Monitor.TryEnter(_lock, _lockTimeout, ref _lockTaken);
-                if (_lockTaken)
+                Monitor.TryEnter(_lock, _lockTimeout, ref lockTaken);
+                if (lockTaken)
                 {
                     // Clear the selection first so that the invoice commands are disabled while
                     // the page is replaced.
@@ -232,7 +232,7 @@ namespace MySchedular.ViewModels
             }
             finally
             {
-                if (_lockTaken) { Monitor.Exit(_lock); _lockTaken = false; }
+                if (lockTaken) { Monitor.Exit(_lock); }
             }
         }
 

@@ -24,7 +24,6 @@ namespace MySchedular.ViewModels {
     public class ManageShiftPlanTabViewModel :  ManagedViewModel<ManageShiftPlanTabView> {
         private object _lock = new object();
         private TimeSpan _lockTimeout = TimeSpan.FromMilliseconds(20000);
-        private bool _lockTaken = false;
         public override string DisplayName {
             get { return AppResource.SchedulerResource.Msg_Work_Hour_Work_Shift; }
         }
@@ -211,11 +210,12 @@ namespace MySchedular.ViewModels {
             if(PageModel == null) {
                 PageModel = new PagedItemListModel<ShiftPlanItem>();
             }
+            bool lockTaken = false;
             try {
                 // Waits up to 20 seconds so that overlapping refreshes do not run together. If the
                 // lock is not taken in that time, the refresh is skipped without any message.
-                Monitor.TryEnter(_lock, _lockTimeout, ref _lockTaken);
-                if(_lockTaken == true) {
+                Monitor.TryEnter(_lock, _lockTimeout, ref lockTaken);
+                if(lockTaken == true) {
                     // The page size is copied before the search so the request and the local
                     // paging use the same size.
                     PageModel.PageSize = (int)SelectedPageSize.Data;
@@ -233,11 +233,8 @@ namespace MySchedular.ViewModels {
                     _refreshPage(true);
                 }
             } finally {
-                // _lockTaken is a field, so it has to be reset here. Otherwise the next TryEnter
-                // would see it as still true.
-                if(_lockTaken == true) {
+                if(lockTaken == true) {
                     Monitor.Exit(_lock);
-                    _lockTaken = false;
                 }
             }
         }

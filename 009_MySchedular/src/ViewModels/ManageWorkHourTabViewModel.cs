@@ -128,12 +128,13 @@ namespace MySchedular.ViewModels
 				return;
 			}
 
+			bool lockTaken = false;
 			try
 			{
 				// TryEnter waits up to 20 seconds; if the lock is not taken the refresh silently
 				// does nothing and the list stays as it was.
-				System.Threading.Monitor.TryEnter(_lock, _lockTimeout, ref _lockTaken);
-				if (_lockTaken)
+				System.Threading.Monitor.TryEnter(_lock, _lockTimeout, ref lockTaken);
+				if (lockTaken)
 				{
 					
 					var result = (WorkShiftEventResult) new EventDispatcher().Dispatch(new WorkShiftEvent(WorkShiftEvent.FindFixedWorhHour){
@@ -190,12 +191,9 @@ namespace MySchedular.ViewModels
 			}
 			finally
 			{
-				// The flag is reset after Exit because it is a field reused by the next TryEnter
-				// call, which needs it false on entry.
-				if (_lockTaken)
+				if (lockTaken)
 				{
 					Monitor.Exit(_lock);
-					_lockTaken = false;
 				}
 			}
 
@@ -290,7 +288,6 @@ namespace MySchedular.ViewModels
 
 		private object _lock = new object();
 		private System.TimeSpan _lockTimeout = System.TimeSpan.FromMilliseconds(20000);
-		private bool _lockTaken = false;
 
 		private string _displayName = SchedulerResource.Msg_Work_Hour_Work_Shift;
 		private ResourceInfoDto _employee;

@@ -23,7 +23,6 @@ namespace MySchedular.ViewModels
     public class ManageWorkShiftTabViewModel : ManagedViewModel<ManageWorkShiftTabView>
     {
         private object _lock = new object();
-        private bool _lockTaken = false;
         private TimeSpan _lockTimeout = TimeSpan.FromMilliseconds(20000);
 
         private string _displayName = SchedulerResource.Msg_Work_Hour_Work_Shift;
@@ -241,14 +240,13 @@ namespace MySchedular.ViewModels
             {
                 PageModel = new PagedItemListModel<WorkShiftDto>();
             }
+            bool lockTaken = false;
             try
             {
                 // Waits up to _lockTimeout (20 s) for any other refresh to finish. If the lock is
                 // not acquired in that time, the refresh is skipped with no message.
-                // Monitor.TryEnter needs _lockTaken to be false on entry, so it is reset in the
-                // finally block.
-                Monitor.TryEnter(_lock, _lockTimeout, ref _lockTaken);
-                if (_lockTaken)
+                Monitor.TryEnter(_lock, _lockTimeout, ref lockTaken);
+                if (lockTaken)
                 {
                     PageModel.PageSize = 0;
                     var eventResult = (WorkShiftEventResult)new EventDispatcher().Dispatch(new WorkShiftEvent(WorkShiftEvent.SearchPagesItems)
@@ -269,9 +267,7 @@ namespace MySchedular.ViewModels
             }
             finally
             {
-                // Resetting _lockTaken here matters: if it stayed true, the next DoRefresh would
-                // throw from TryEnter instead of waiting.
-                if (_lockTaken) { Monitor.Exit(_lock); _lockTaken = false; }
+                if (lockTaken) { Monitor.Exit(_lock); }
             }
         }
 
