@@ -86,8 +86,8 @@ namespace MySchedular.ViewModels
                         });
                     }
                     // The old selection object belongs to the discarded collection, so the item
-                    // with the same id is looked up again. If it was removed, SelectedItem keeps
-                    // the stale object.
+                    // with the same id is looked up again. If it was removed, the first event is
+                    // selected, or nothing if the list is empty.
                     if (SelectedItem != null)
                     {
                         foreach (var a in Items)
@@ -95,9 +95,11 @@ namespace MySchedular.ViewModels
                             if (a.Data.Id.Equals(SelectedItem.Data.Id))
                             {
                                 SelectedItem = a;
-                                break;
+                                return;
                             }
                         }
+
+                        SelectedItem = Items.Count > 0 ? Items[0] : null;
                     }
                     else
                     {
@@ -189,6 +191,12 @@ namespace MySchedular.ViewModels
                         EventId = SelectedItem.Item?.Id
                     });
                 if (HasErrorWithMsg(result)) return;
+                if (result.Item == null)
+                {
+                    PopUpUtil.NotFound();
+                    DoRefresh();
+                    return;
+                }
                 dynamic settings = new System.Dynamic.ExpandoObject();
                 settings.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen;
                 var vm = new MyEventEditViewModel();
