@@ -75,8 +75,8 @@ namespace MySchedular.ViewModels
                     if (SelectedItem != null)
                     {
                         // Matching is by Id because the refreshed list holds new instances. If the
-                        // old Id no longer exists, SelectedItem keeps pointing at the stale object
-                        // and nothing else gets selected.
+                        // old Id no longer exists, the first item is selected, or nothing when the
+                        // list is empty.
                         foreach (var dbBkItem in Items)
                         {
                             if (dbBkItem.Id.Equals(SelectedItem.Id))
@@ -85,6 +85,8 @@ namespace MySchedular.ViewModels
                                 return;
                             }
                         }
+
+                        SelectedItem = Items.Count > 0 ? Items[0] : null;
                     }
                     else
                     {

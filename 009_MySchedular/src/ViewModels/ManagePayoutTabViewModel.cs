@@ -67,8 +67,8 @@ namespace MySchedular.ViewModels
                     }
 
                     // The previous selection is re-pointed to the fresh object with the same Id.
-                    // The return leaves the loop once it matches. If no row matches, SelectedItem
-                    // keeps the old instance.
+                    // The return leaves the loop once it matches. If no row matches, the first row
+                    // is chosen, or null when the list is empty.
                     if (SelectedItem != null)
                     {
                         foreach (var c in Items)
@@ -79,6 +79,8 @@ namespace MySchedular.ViewModels
                                 return;
                             }
                         }
+
+                        SelectedItem = Items.Count > 0 ? Items[0] : null;
                     }
                     else
                     {
