@@ -96,9 +96,9 @@ namespace MySchedular.ViewModels
             if (PopUpUtil.YesOrNo(AppResource.SchedulerResource.Msg_ConfirmToRemove))
             {
                 var eventDispatcher = new EventDispatcher();
-                var event1 = new MyServEvent(MyServEvent.Delete);
-                event1.Id = this.SelectedItem.Data.Id;
-                var event12 = (MyServEventResult)eventDispatcher.Dispatch(event1, null);
+                var event1 = new ProductEvent(ProductEvent.DeleteById);
+                event1.ProductId = this.SelectedItem.Data.Id;
+                var event12 = (ProductEventResult)eventDispatcher.Dispatch(event1, null);
 
                 if (HasErrorWithMsg(event12))
                     return;
