@@ -263,6 +263,11 @@ namespace MySchedular.ViewModels
                 {
                     InvoiceId = SelectedItem.Data.InvoiceId
                 });
+            if (!resultFind.Success && !String.IsNullOrEmpty(SelectedItem.Data.InvoiceId))
+            {
+                PopUpUtil.Error(resultFind.Msg);
+                return;
+            }
             ComplexInvoice complexInvoice = resultFind.Invoice;
             // A record with no invoice, or one not found, falls through to creating a new invoice.
             if (complexInvoice != null && complexInvoice.Invoice != null)
