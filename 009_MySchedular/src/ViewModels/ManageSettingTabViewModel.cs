@@ -29,7 +29,8 @@ namespace MySchedular.ViewModels
 
         public override string DisplayName { get { return SchedulerResource.C_Setting; } }
 
-        public string HeaderBkColor { get; set; }
+        private string _headerBkColor;
+        public string HeaderBkColor { get { return _headerBkColor; } set { _headerBkColor = value; NotifyOfPropertyChange(() => HeaderBkColor); } }
 
         private BindableCollection<TimeItem> _startHours;
         public BindableCollection<TimeItem> StartHours
@@ -58,30 +59,30 @@ namespace MySchedular.ViewModels
         }
 
         private string _apptNewColor;
-        public string ApptNewColor { get { return _apptNewColor; } set { _apptNewColor = value; } }
+        public string ApptNewColor { get { return _apptNewColor; } set { _apptNewColor = value; NotifyOfPropertyChange(() => ApptNewColor); } }
 
         private string _apptCheckedInColor;
-        public string ApptCheckedInColor { get { return _apptCheckedInColor; } set { _apptCheckedInColor = value; } }
+        public string ApptCheckedInColor { get { return _apptCheckedInColor; } set { _apptCheckedInColor = value; NotifyOfPropertyChange(() => ApptCheckedInColor); } }
 
         private string _apptClosedColor;
-        public string ApptClosedColor { get { return _apptClosedColor; } set { _apptClosedColor = value; } }
+        public string ApptClosedColor { get { return _apptClosedColor; } set { _apptClosedColor = value; NotifyOfPropertyChange(() => ApptClosedColor); } }
 
         private string _apptBilledColor;
-        public string ApptBilledColor { get { return _apptBilledColor; } set { _apptBilledColor = value; } }
+        public string ApptBilledColor { get { return _apptBilledColor; } set { _apptBilledColor = value; NotifyOfPropertyChange(() => ApptBilledColor); } }
 
         private string _apptPaidColor;
-        public string ApptPaidColor { get { return _apptPaidColor; } set { _apptPaidColor = value; } }
+        public string ApptPaidColor { get { return _apptPaidColor; } set { _apptPaidColor = value; NotifyOfPropertyChange(() => ApptPaidColor); } }
 
         private string _apptCanceledColor;
-        public string ApptCanceledColor { get { return _apptCanceledColor; } set { _apptCanceledColor = value; } }
+        public string ApptCanceledColor { get { return _apptCanceledColor; } set { _apptCanceledColor = value; NotifyOfPropertyChange(() => ApptCanceledColor); } }
 
         private string _apptHasBalanceColor;
-        public string ApptHasBalanceColor { get { return _apptHasBalanceColor; } set { _apptHasBalanceColor = value; } }
+        public string ApptHasBalanceColor { get { return _apptHasBalanceColor; } set { _apptHasBalanceColor = value; NotifyOfPropertyChange(() => ApptHasBalanceColor); } }
 
         private string _peakTimeColor;
-        public string PeakTimeColor { get { return _peakTimeColor; } set { _peakTimeColor = value; } }
+        public string PeakTimeColor { get { return _peakTimeColor; } set { _peakTimeColor = value; NotifyOfPropertyChange(() => PeakTimeColor); } }
         private string _offPeakTimeColor;
-        public string OffPeakTimeColor { get { return _offPeakTimeColor; } set { _offPeakTimeColor = value; } }
+        public string OffPeakTimeColor { get { return _offPeakTimeColor; } set { _offPeakTimeColor = value; NotifyOfPropertyChange(() => OffPeakTimeColor); } }
 
         private BindableCollection<int> _columnWidths;
         public BindableCollection<int> ColumnWidths
@@ -270,9 +271,9 @@ namespace MySchedular.ViewModels
             if (HasErrorWithMsg(result))
                 return;
 
-            // The stored logo is removed both when the user cleared it and when a new file
-            // replaces it, so at most one logo remains on the server.
-            if (_clearLogo || !String.IsNullOrEmpty(SelectedLogoPath))
+            // The stored logo is removed when the user cleared it, and when a new file replaces
+            // it once that file has been read, so at most one logo remains on the server.
+            if (_clearLogo)
                 new EventDispatcher().Dispatch(new FileEvent(FileEvent.DeleteLogoByItemId)
                 {
                     ItemId = Cfg.Id
@@ -287,13 +288,18 @@ namespace MySchedular.ViewModels
                 try
                 {
                     byte[] bodyData = File.ReadAllBytes(SelectedLogoPath);
+                    var thumbNail = ImgUtil.buildThumnail(fileName, bodyData);
+                    new EventDispatcher().Dispatch(new FileEvent(FileEvent.DeleteLogoByItemId)
+                    {
+                        ItemId = Cfg.Id
+                    }, null);
                     IEventResult uploadResult = new EventDispatcher().Dispatch(new FileEvent(FileEvent.UploadLogoForItem)
                     {
                         ItemId = Cfg.Id,
                         ItemType = "business",
                         FileName = fileName,
                         FileBody = bodyData,
-                        ThumbNail = ImgUtil.buildThumnail(fileName, bodyData)
+                        ThumbNail = thumbNail
                     }, null);
                     if (HasErrorWithMsg(uploadResult))
                         return;
