@@ -100,10 +100,11 @@ namespace MySchedular.ViewModels
             {
                 _selectedMenu = value;
                 NotifyOfPropertyChange(() => SelectedMenu);
+                if (_selectedMenu == null) return;
 
                 Util.WaitCursor.Show();
                 // Menu Ids map to tab indexes. An Id other than "0" to "2" leaves the selection
-                // unchanged, and a null item throws here.
+                // unchanged.
                 if (_selectedMenu.Id.Equals("0"))
                     this.SelectAccount();
                 if (_selectedMenu.Id.Equals("1"))

@@ -161,9 +161,9 @@ namespace MySchedular.ViewModels
             {
                 _selectedMenu = value;
                 NotifyOfPropertyChange(() => SelectedMenu);
+                if (_selectedMenu == null) return;
                 WaitCursor.Show();
-                        // The value must not be null, because Id is read without a check. Ids
-                        // outside "0".."4" change nothing.
+                        // Ids outside "0".."4" change nothing.
                         if (_selectedMenu.Id.Equals("0"))
                         {
                             ManageBilling();                            

@@ -190,6 +190,7 @@ namespace MySchedular.ViewModels
             {
                 _selectedMenu = value;
                 NotifyOfPropertyChange(() => SelectedMenu);
+                if (_selectedMenu == null) return;
                 // The menu Id doubles as the tab index. Id "0" is the backup list and "1" is the
                 // settings tab, so Ids must stay numeric and in tab order.
                 ThisView.tabs.SelectedIndex = Convert.ToInt16(_selectedMenu.Id);

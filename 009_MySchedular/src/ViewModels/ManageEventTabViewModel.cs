@@ -285,6 +285,7 @@ namespace MySchedular.ViewModels {
             set {
                 _selectedMenu = value;
                 NotifyOfPropertyChange(() => SelectedMenu);
+                if (_selectedMenu == null) return;
                 // The menu Id doubles as the tab index. Convert.ToInt16 throws on a non-numeric
                 // Id.
                 ThisView.tabs.SelectedIndex = Convert.ToInt16(_selectedMenu.Id);

@@ -227,6 +227,7 @@ namespace MySchedular.ViewModels
             {
                 _selectedMenu = value;
                 NotifyOfPropertyChange(() => SelectedMenu);
+                if (_selectedMenu == null) return;
 
                 // Menu Ids are numeric strings used directly as tab indexes, for example Id "0"
                 // selects tab 0. A non-numeric Id would throw here.

@@ -152,9 +152,10 @@ namespace MySchedular.ViewModels
             {
                 _selectedMenu = value;
                 NotifyOfPropertyChange(() => SelectedMenu);
+                if (_selectedMenu == null) return;
                 WaitCursor.Show();
                 // Ids "0", "1" and "2" must match the entries built in Prepare; any other Id sets
-                // the menu without loading anything. A null value throws here.
+                // the menu without loading anything.
                 if (_selectedMenu.Id.Equals("0")) refreshNewItems();
                 if (_selectedMenu.Id.Equals("1")) refreshDeniedItems();
                 if (_selectedMenu.Id.Equals("2")) refreshApprovedItems();

@@ -57,6 +57,11 @@ namespace MySchedular.ViewModels
             set
             {
                 _selectedMenu = value;
+                if (_selectedMenu == null)
+                {
+                    NotifyOfPropertyChange(() => SelectedMenu);
+                    return;
+                }
                 // Int16.Parse throws on a null or non-numeric Id. The index changes before
                 // SelectedMenu is notified.
                 SelectedIndex = Int16.Parse(_selectedMenu.Id);                
