@@ -60,16 +60,16 @@ namespace MySchedular.ViewModels {
             NotifyOfPropertyChange(() => PageInfo);
             // Name sorts ascending by Title and StartTime sorts descending, so the newest plan
             // comes first. Any other Id leaves the order as the server returned it.
-            if(SelectedItemSelect.Id == "Name") {
+            if(_pageModel != null && _pageModel.TotalItems != null && SelectedItemSelect.Id == "Name") {
                 // by name
                 PageModel.TotalItems = PageModel.TotalItems.OrderBy(x => x.Title).ToList();
             }
-            if(SelectedItemSelect.Id == "StartTime") {
+            if(_pageModel != null && _pageModel.TotalItems != null && SelectedItemSelect.Id == "StartTime") {
                 // by StartTime
                 PageModel.TotalItems = PageModel.TotalItems.OrderByDescending(x => x.StartTime).ToList();
             }
             var newItemList = new BindableCollection<ShiftPlanListItemModel>();
-            if(_pageModel != null) {
+            if(_pageModel != null && _pageModel.Items != null) {
                 foreach(var item in _pageModel.Items) {
                     newItemList.Add(new ShiftPlanListItemModel() { ForceLoad = forceReload, Item = item });
                 }
