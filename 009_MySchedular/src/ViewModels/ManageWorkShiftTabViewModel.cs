@@ -368,6 +368,8 @@ namespace MySchedular.ViewModels
         public void PublishAll()
         {
             WaitCursor.Show();
+            if (!CheckAccount())
+                return;
             if (ShiftPlan == null)
                 return;
 

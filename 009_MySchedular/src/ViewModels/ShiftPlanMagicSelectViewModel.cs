@@ -135,14 +135,11 @@ namespace MySchedular.ViewModels
             DoClose();
         }
 
-        /// <summary>
-        /// No CheckAccount here, unlike every other action in this dialog, so a plain copy is
-        /// dispatched without the account check.
-        /// </summary>
         public void Copy()
         {
             WaitCursor.Show();
             if (Item == null) return;
+            if (!CheckAccount()) return;
             var result = (ShiftPlanEventResult)new EventDispatcher().Dispatch(new ShiftPlanEvent(ShiftPlanEvent.Copy)
             {
                 PlanId = Item.Id
