@@ -95,9 +95,11 @@ namespace MySchedular.ViewModels
                 if (string.IsNullOrEmpty(_currentEvent.Recur) || "NONE".Equals(_currentEvent.Recur))
                 {
                     RecurNone = true;
+                    RecurWeekly = false;
                 }
                 else if(_currentEvent.Recur.StartsWith("WEEKLY"))
                 {
+                    RecurNone = false;
                     RecurWeekly = true;
                 }
 
