@@ -69,7 +69,7 @@ namespace MySchedular.ViewModels {
 
         public String DiscountDisplay {
             get {
-                return SchedulerResource.Label_Price_After_Disc + ": " + StrUtil.ToCurrency(InvoiceItem.UnitPrice - _disAmount);
+                return SchedulerResource.Label_Price_After_Disc + ": " + StrUtil.ToCurrency(InvoiceItem.UnitPrice * InvoiceItem.Qty - _disAmount);
             }
         }
 
