@@ -276,6 +276,8 @@ namespace MySchedular.ViewModels
                     // confirm the corrected value.
                     Payment.Amount = total - paid;
                     NotifyOfPropertyChange(() => Payment);
+                    NotifyOfPropertyChange(() => PayingAmount);
+                    NotifyOfPropertyChange(() => labelOverPaid);
                     return;
                 }
             }
@@ -289,7 +291,7 @@ namespace MySchedular.ViewModels
             // Store credit and card balance payments cannot exceed the customer's balance loaded
             // by loadInstoreInfo. If that load has not finished, _custCredit is still zero and any
             // positive amount fails here.
-            if (selectedType.Data.AssoTo != null)
+            if (selectedType != null && selectedType.Data.AssoTo != null)
             {
                 if (selectedType.Data.AssoTo
                     .Equals(InStoreType.Credit.ToString()))
@@ -301,7 +303,7 @@ namespace MySchedular.ViewModels
                     }
                 }
             }
-            if (selectedType.Data.AssoTo != null)
+            if (selectedType != null && selectedType.Data.AssoTo != null)
             {
                 if (selectedType.Data.AssoTo
                     .Equals(InStoreType.MyCardCredit.ToString()))
@@ -393,7 +395,7 @@ namespace MySchedular.ViewModels
                     { // 有客户
                         SelectedOverPaidOpt = OverPaidOpt.ToCustomer;
                     }
-                    else
+                    else if (Invoice.Provider != null)
                     { // 无客户
                         SelectedOverPaidOpt = OverPaidOpt.ToEmployee;
                     }
