@@ -376,8 +376,14 @@ namespace MySchedular.ViewModels
                 return;
             }
 
+            if (this.selectedType == null && IsCreating)
+            {
+                PopUpUtil.Error(SchedulerResource.Msg_PleaseSelectItem);
+                return;
+            }
+
             // Store-credit payments cannot exceed the credit loaded when the method was chosen.
-            if (this.selectedType.Data.AssoTo!=null
+            if (this.selectedType != null && this.selectedType.Data.AssoTo!=null
                 && this.selectedType.Data.AssoTo.Equals(InStoreType.Credit.ToString())
                 && this.Payment.Amount > _custCredit)
             {
