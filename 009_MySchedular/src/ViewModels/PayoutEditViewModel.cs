@@ -144,10 +144,15 @@ namespace MySchedular.ViewModels
             // The amount is normalised again before saving, in case it was set directly on the
             // item and not through Amount.
             Item.Amount = AppUtil.decimalToCurrency(Item.Amount);
-            // This falls back to the selected location when the item has none, so a location must
-            // have been chosen before saving.
+            // This falls back to the selected location when the item has none; with neither, the
+            // save is refused.
             if (string.IsNullOrEmpty(Item.VenderId))
             {
+                if (SelectedLocation == null)
+                {
+                    PopUpUtil.Error(SchedulerResource.Msg_Please_Select + " " + SchedulerResource.C_Location);
+                    return;
+                }
                 Item.VenderId = SelectedLocation.Id;
             }
             PayoutEvent e = new PayoutEvent(PayoutEvent.Merge)
