@@ -58,8 +58,8 @@ namespace MySchedular.ViewModels {
                     return "";
                 }
                 List<string> descs = new List<string>();
-                // If the tax load has never succeeded, _taxs is null here and the loop throws.
-                foreach(var tax in _taxs) {
+                // If the tax load has never succeeded, _taxs is null here and no tax lines are added.
+                foreach(var tax in _taxs ?? new List<TaxItemDto>()) {
                     if(_selectedProd != null && _selectedProd.HasTax(tax.Id)) {
                         // Example: a tax named VAT with TaxValue 8 gives the line "VAT (8%)".
                         descs.Add(tax.Name + " (" + tax.TaxValue.ToString() + "%)");

@@ -56,7 +56,7 @@ namespace MySchedular.ViewModels
 
         /// <summary>
         /// Description, then one line per tax the service has, e.g. "VAT (5%)"; empty when nothing
-        /// is selected. _taxs must be loaded before a service is set, or the loop throws.
+        /// is selected. With no tax list loaded no tax lines are added.
         /// </summary>
         public string ServiceDetail
         {
@@ -64,7 +64,7 @@ namespace MySchedular.ViewModels
             {
                 if (_selectedService == null) return "";
                 List<string> taxs = new List<string>();
-                foreach (var item in _taxs)
+                foreach (var item in _taxs ?? new List<TaxItemDto>())
                 {
                     if (_selectedService != null && _selectedService.HasTax(item.Id)) 
                     {
