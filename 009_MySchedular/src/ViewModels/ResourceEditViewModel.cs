@@ -209,6 +209,8 @@ namespace MySchedular.ViewModels
             _timespans.Remove(_selectedTimespan);
 
             IList<TimeSpanInfoDto> curr = Timespans;
+            Timespans = null;
+            Timespans = curr;
             // After removal the selection moves to the item that took the removed one's place, or
             // to the new last item; removing the only item leaves index -1, which clears the
             // selection.
