@@ -53,6 +53,7 @@ namespace MySchedular.ViewModels
             // number leaves the tab empty and shows no message.
             OriInvoice = null;
             Invoice = null;
+            InvoicePaid = 0;
             int invoiceNo = -1;
             if (string.IsNullOrWhiteSpace(_oriInvoiceNo))
             {
@@ -578,7 +579,7 @@ namespace MySchedular.ViewModels
 
         /// <summary>
         /// Opens the payment dialog as a full refund of the created invoice. The payment goes
-        /// through only if the amount entered equals the invoice total.
+        /// through only if the amount entered equals the invoice total minus what is already paid.
         /// </summary>
         public void DoPayment()
         {
@@ -636,8 +637,8 @@ namespace MySchedular.ViewModels
             if (paymentVm.IsCreating)
             {
                 // A partial amount is refused. For a refund the total is negative, so the amount
-                // has to match that negative total exactly.
-                if (paymentVm.Payment.Amount != Invoice.Total)
+                // has to match the negative remaining amount exactly.
+                if (paymentVm.Payment.Amount != paymentVm.Total - paymentVm.Paid)
                 {
                     PopUpUtil.Error("请支付全款");
                     return;
@@ -656,6 +657,7 @@ namespace MySchedular.ViewModels
                 if (per.Success)
                 {
                     PopUpUtil.Info(SchedulerResource.Msg_Payment_Success);
+                    InvoicePaid = paymentVm.Paid + paymentVm.Payment.Amount;
                     NotifyOfPropertyChange(() => ReturnInvoiceSum);
                 }
                 else
