@@ -806,6 +806,7 @@ namespace MySchedular.ViewModels
             }
             catch (Exception ex)
             {
+                refreshingCalendar = false;
                 AppUtil.Log(LogLevel.VERBOSE, ex.Message, "SchedulerRepoUtils");
                 PopUpUtil.Error(ex.Message);
             }
