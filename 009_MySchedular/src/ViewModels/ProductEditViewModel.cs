@@ -32,10 +32,9 @@ namespace MySchedular.ViewModels {
                 NotifyOfPropertyChange(() => Product);
 
                 // The checkbox list is rebuilt from _taxList on every assignment, so each product
-                // starts from its own tax set; this throws if the tax load in PrepareData failed
-                // and left _taxList null.
+                // starts from its own tax set; with no tax list loaded it stays empty.
                 _taxs = new List<CheckableListBoxItem>();
-                foreach(TaxItemDto tax in _taxList) {
+                foreach(TaxItemDto tax in _taxList ?? new List<TaxItemDto>()) {
                     _taxs.Add(new CheckableListBoxItem() {
                         Id = tax.Id,
                         Display = tax.Name+" "+tax.ValueLabel,
@@ -141,8 +140,10 @@ namespace MySchedular.ViewModels {
             this._product.MeasureType = SelectedMeasureType.Id;
             this._product.MeasureTypeDisplay = SelectedMeasureType.Display;
             // Checked tax ids are stored as one comma-joined string, for example ids 3 and 7
-            // become "3,7"; with none checked the string is empty.
-            this._product.Taxs = String.Join(",", newTaxs);
+            // become "3,7"; with none checked the string is empty. If the tax list failed to load,
+            // the stored taxes are left unchanged.
+            if (_taxList != null)
+                this._product.Taxs = String.Join(",", newTaxs);
 
             ProductEvent evt = new ProductEvent(ProductEvent.Merge) {
                 product = _product

@@ -57,7 +57,7 @@ namespace MySchedular.ViewModels
                 NotifyOfPropertyChange(() => MyService);
 
                 _taxs = new List<CheckableListBoxItem>();
-                foreach (TaxItemDto ti in _taxList)
+                foreach (TaxItemDto ti in _taxList ?? new List<TaxItemDto>())
                 {
                     _taxs.Add(new CheckableListBoxItem { Id = ti.Id, 
                         Display = ti.Name + " " + ti.ValueLabel,
@@ -129,8 +129,9 @@ namespace MySchedular.ViewModels
                 }
             }
             // Stores the checked tax ids as one comma-separated string; with none checked it is
-            // empty.
-            _myservice.Taxs = string.Join(",", selectedTaxIds);
+            // empty. If the tax list failed to load, the stored taxes are left unchanged.
+            if (_taxList != null)
+                _myservice.Taxs = string.Join(",", selectedTaxIds);
             new EventDispatcher().Dispatch(
                 new MyServEvent(MyServEvent.Merge) { Service = MyService, CatId = CatId },
                 null
