@@ -127,6 +127,11 @@ namespace MySchedular.ViewModels
             // The full record is fetched again rather than editing the list item, so a cancelled
             // dialog leaves the shown row unchanged.
             var result = (MyServEventResult)new EventDispatcher().Dispatch(new MyServEvent(MyServEvent.Find) { Id = SelectedService.Id }, null);
+            if (!result.Success)
+            {
+                PopUpUtil.Error(result.Msg);
+                return;
+            }
             viewModel.MyService = result.Service;
             AppContext.Instance.windowManager.ShowDialog(viewModel, null, windowSettings);
             if (viewModel.Saved)
