@@ -63,15 +63,21 @@ namespace MySchedular.ViewModels {
                 // updating one.
                 _taxItem = new TaxItemDto();
             }
+            string oldName = _taxItem.Name;
+            decimal oldValue = _taxItem.TaxValue;
             _taxItem.Name = _name;
             _taxItem.TaxValue = _rate;
 
             IEventResult r = (new EventDispatcher()).Dispatch(new TaxItemEvent(TaxItemEvent.Merge) { TaxItem=this._taxItem }, null);
             if (!r.Success) {
+                // The item is restored, so a cancel after a failed save leaves it unchanged.
+                _taxItem.Name = oldName;
+                _taxItem.TaxValue = oldValue;
                 PopUpUtil.Error(r.Msg);
+                return;
             }
 
-            // Saved is set even after an error popup, so callers treat a failed merge as saved.
+            // Saved is set only after a successful merge; on error the dialog stays open.
             this.Saved = true;
             TryClose();
         }
