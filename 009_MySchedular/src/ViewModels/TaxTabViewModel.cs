@@ -103,6 +103,7 @@ namespace MySchedular.ViewModels
                 return;
             }
             Taxs = result.TaxItems;
+            SelectedTax = null;
             if (!string.IsNullOrEmpty(id))
             {
                 foreach (var taxItem in _taxs)
@@ -114,8 +115,8 @@ namespace MySchedular.ViewModels
                     }
                 }
             }
-            // A selection from before the reload still counts here, so the first item is only
-            // picked when nothing was selected at all.
+            // The selection was cleared on reload, so the first item is picked when the id
+            // matched nothing.
             if (_selectedTax == null && _taxs.Count > 0)
             {
                 SelectedTax = _taxs[0];
