@@ -112,9 +112,9 @@ namespace MySchedular.ViewModels
                 {
                     foreach (ResourceItem item in result2.Items)
                     {
-                        // Inactive resources are left out, so a course whose resource is inactive
-                        // shows "不指定".
-                        if (item.IsActive)
+                        // Inactive resources are left out, except the course's own resource,
+                        // which stays listed so it remains selected.
+                        if (item.IsActive || (this._treatProc != null && this._treatProc.ResourceId != null && this._treatProc.ResourceId.Equals(item.Id)))
                             cbItems.Add(new ComboBoxListItem { Id = item.Id, Display = item.Display });
                     }
                 }
