@@ -76,6 +76,9 @@ namespace MySchedular.ViewModels
             // Code that checks for a real course tests for an empty Id, so this entry must stay
             // first and keep a null Id.
             cbItems.Add(new ComboBoxListItem { Id = null, Display = "不指定疗程" }); //empty item
+            if (!result.Success)
+                PopUpUtil.Error(result.Msg);
+            else if (result.TreatProcs != null)
             foreach (TreatProcDto item in result.TreatProcs)
             {
                 // A course without a title is shown by its creation time.
@@ -396,7 +399,7 @@ namespace MySchedular.ViewModels
         public void EditProc()
         {
             // The "no course" entry has no Id, so it cannot be edited.
-            if (String.IsNullOrEmpty(this.SelectedTreatProc.Id))
+            if (this.SelectedTreatProc == null || String.IsNullOrEmpty(this.SelectedTreatProc.Id))
             {
                 PopUpUtil.Warning("请选择疗程");
                 return;
@@ -447,7 +450,7 @@ namespace MySchedular.ViewModels
         /// </summary>
         public void OpenProcFromWeb()
         {
-            if (String.IsNullOrEmpty(this.SelectedTreatProc.Id))
+            if (this.SelectedTreatProc == null || String.IsNullOrEmpty(this.SelectedTreatProc.Id))
             {
                 PopUpUtil.Warning("请选择疗程");
                 return;
