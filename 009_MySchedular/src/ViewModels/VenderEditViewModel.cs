@@ -145,18 +145,29 @@ namespace MySchedular.ViewModels
                 {
                     Application.Current.Dispatcher.Invoke((Action)delegate
                     {
-                        FileEventResult result = (FileEventResult)(
-                            new EventDispatcher().Dispatch(new FileEvent(FileEvent.GetById)
-                            {
-                                FileId = Cfg.LogoId
-                            }, null));
-                        // With no LogoId there is no logo. Otherwise the stored bytes are written
-                        // to a temp file, because the rest of the dialog works with file paths.
-                        SelectedLogoPath = String.IsNullOrEmpty(Cfg.LogoId) ? null : convertFileToTemp(result.FileDto, result.BodyData);
+                        try
+                        {
+                            FileEventResult result = (FileEventResult)(
+                                new EventDispatcher().Dispatch(new FileEvent(FileEvent.GetById)
+                                {
+                                    FileId = Cfg.LogoId
+                                }, null));
+                            // With no LogoId there is no logo. Otherwise the stored bytes are written
+                            // to a temp file, because the rest of the dialog works with file paths.
+                            SelectedLogoPath = String.IsNullOrEmpty(Cfg.LogoId) ? null : convertFileToTemp(result.FileDto, result.BodyData);
+                            _logoLoadFailed = false;
+                        }
+                        catch (Exception exp)
+                        {
+                            _logoLoadFailed = true;
+                            PopUpUtil.Info(exp.Message);
+                        }
                     });
                 }).Start();
             }
         }
+
+        private bool _logoLoadFailed = false;
 
         private string _selectedLogoPath;
         public string SelectedLogoPath
@@ -171,14 +182,14 @@ namespace MySchedular.ViewModels
         }
 
         /// <summary>
-        /// An empty path deletes the stored logo. A chosen path is uploaded as a new file, the old
-        /// one is deleted, and LogoId is repointed. An unchanged logo is uploaded again too, from
-        /// its temp copy.
+        /// An empty path deletes the stored logo, unless it failed to load. A chosen path is
+        /// uploaded as a new file, the old one is deleted, and LogoId is repointed. An unchanged
+        /// logo is uploaded again too, from its temp copy.
         /// </summary>
         public void SaveData()
         {
             WaitCursor.Show();
-            if (String.IsNullOrEmpty(SelectedLogoPath))
+            if (String.IsNullOrEmpty(SelectedLogoPath) && !_logoLoadFailed)
             {
                 new EventDispatcher().Dispatch(new FileEvent(FileEvent.DeleteById)
                 {
@@ -186,7 +197,7 @@ namespace MySchedular.ViewModels
                 }, null);
                 Cfg.LogoId = null;
             }
-            else
+            else if (!String.IsNullOrEmpty(SelectedLogoPath))
             {
                 MyFileDto myFile = new MyFileDto();
                 myFile.FileName = Path.GetFileNameWithoutExtension(SelectedLogoPath);
@@ -357,6 +368,7 @@ namespace MySchedular.ViewModels
 
         public void ClearLogo()
         {
+            _logoLoadFailed = false;
             SelectedLogoPath = null;
         }
 
