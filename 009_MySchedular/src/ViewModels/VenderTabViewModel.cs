@@ -276,13 +276,21 @@ namespace MySchedular.ViewModels
             if (CurrentUser.Vender.IsCoop || !HasPermission(Permission.VENDER_VIEW))
             {
                 VenderCfgEventResult one = (VenderCfgEventResult)new EventDispatcher().Dispatch(new VenderCfgEvent(VenderCfgEvent.GetItemById) { ItemId = CurrentUser.Vender.Id });
-                // The lookup result is added without checking Success, so a failed lookup may put
-                // its Item into the list as is.
+                if (!one.Success)
+                {
+                    PopUpUtil.Error(one.Msg);
+                    return;
+                }
                 venders.Add(one.Item);
             }
             else if (HasPermission(Permission.VENDER_VIEW))
             {
                 VenderCfgEventResult res = (VenderCfgEventResult)new EventDispatcher().Dispatch(new VenderCfgEvent(VenderCfgEvent.GetAll));
+                if (!res.Success)
+                {
+                    PopUpUtil.Error(res.Msg);
+                    return;
+                }
                 foreach (VenderCfgDto item in res.Items)
                 {
                     venders.Add(item);
