@@ -402,12 +402,12 @@ namespace MySchedular.ViewModels
 
         /// <summary>
         /// Saved tells the caller to take Timespan. The chosen location is copied into the DTO
-        /// here, and this needs a location to be selected.
+        /// here when a location is selected.
         /// </summary>
         public void DoSave()
         {
             Saved = true;
-            if(_timespan != null){
+            if(_timespan != null && _selectedLocation != null){
                 this._timespan.LocationId = _selectedLocation.Id;
                 this._timespan.LocationName = _selectedLocation.Display;
             }
