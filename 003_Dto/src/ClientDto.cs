@@ -306,7 +306,7 @@ namespace Dto
       get {
         // Same layout as BillingStr with "<br />" in place of CRLF. Keep the two in step so
         // invoices match.
-        return Name.ToUpper() + "<br />" + WorkPhone + "<br />" + Adrs + "<br />" + City + " " + Province + " " + Country + " " + PostCode;
+        return System.Net.WebUtility.HtmlEncode(Name.ToUpper()) + "<br />" + System.Net.WebUtility.HtmlEncode(WorkPhone) + "<br />" + System.Net.WebUtility.HtmlEncode(Adrs) + "<br />" + System.Net.WebUtility.HtmlEncode(City + " " + Province + " " + Country + " " + PostCode);
       }
     }
 

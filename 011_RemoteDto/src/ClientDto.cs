@@ -282,10 +282,10 @@ namespace RemoteDto
             {
                 String desc = "";
 
-                desc += FullName.ToUpper() + "<br />";
-                desc += WorkPhone + "<br />";
-                desc += Adrs + "<br />";
-                desc += City + " " + Province + " " + Country + " " + PostCode;
+                desc += System.Net.WebUtility.HtmlEncode(FullName.ToUpper()) + "<br />";
+                desc += System.Net.WebUtility.HtmlEncode(WorkPhone) + "<br />";
+                desc += System.Net.WebUtility.HtmlEncode(Adrs) + "<br />";
+                desc += System.Net.WebUtility.HtmlEncode(City + " " + Province + " " + Country + " " + PostCode);
 
                 return desc;
             }
