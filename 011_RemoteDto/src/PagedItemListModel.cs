@@ -32,9 +32,9 @@ namespace RemoteDto
             {
                 if (ItemsCount != 0)
                 {
-                    // The divisor is a fixed 30, not PageSize. 61 items give 3 pages, and no items
+                    // The divisor is PageSize. With the default 30, 61 items give 3 pages, and no items
                     // still gives 1 page.
-                    return (int)Math.Ceiling(((double)ItemsCount) /30);
+                    return (int)Math.Ceiling(((double)ItemsCount) /PageSize);
                 }
                 return 1;
 
