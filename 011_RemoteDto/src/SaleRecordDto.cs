@@ -123,7 +123,7 @@ namespace RemoteDto
                 {
                     foreach(var ti in TaxItems)
                     {
-                        total = total+ ti.TaxValue;
+                        total = total+ ti.Amount;
                     }
                 }
                 return total;
