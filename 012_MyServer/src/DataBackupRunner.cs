@@ -127,7 +127,14 @@ namespace MyServer
                    if (ttts == ttte) dueTime = TimeSpan.FromMinutes(1);
                    if (ttts < ttte) dueTime = ttts.AddDays(1) - ttte;
                    
-                   t.Change(dueTime, disablePeriodic);
+                   try
+                   {
+                       t.Change(dueTime, disablePeriodic);
+                   }
+                   catch (ObjectDisposedException)
+                   {
+                       return;
+                   }
                    System.Windows.Application.Current.Dispatcher.Invoke(
                         new Action(() => { MainThread.write(String.Format(AppResource.SchedulerResource.Msg_NextBk, "FIXED", (DateTime.Now + dueTime))); })
                     );
