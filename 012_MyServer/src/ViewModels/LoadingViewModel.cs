@@ -118,7 +118,11 @@ namespace MyServer.ViewModels
 
             // Loading runs on a worker thread so the splash stays responsive. Property changes
             // raised from it rely on Caliburn marshalling them to the UI thread.
-            Task.Factory.StartNew(() => load());
+            Task.Factory.StartNew(() => load()).ContinueWith(t =>
+            {
+                PopUpUtil.Error(t.Exception.GetBaseException().Message);
+                DoClose();
+            }, TaskContinuationOptions.OnlyOnFaulted);
 
             #endregion
         }
