@@ -72,7 +72,11 @@ namespace Start.ViewModels
             finished += new EventHandler(OnLoadingFinished);
 
             IsLoading = true;
-            Task.Factory.StartNew(() => load());
+            Task.Factory.StartNew(() => load()).ContinueWith(t =>
+            {
+                PopUpUtil.Error(t.Exception.GetBaseException().Message);
+                DoClose();
+            }, TaskContinuationOptions.OnlyOnFaulted);
         }
 
         private void OnCurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
@@ -148,6 +152,7 @@ namespace Start.ViewModels
             {
                 PopUpUtil.Error(evRslt.Msg);
                 DoClose();
+                return;
             }
 
             //load license
