@@ -71,7 +71,7 @@ namespace StartClient.Util
                 {
                     release.Add(info.Ver, info);
                 }
-                if (release.Count > 1)
+                if (release.Count > 0)
                 {
                     for (int i = release.Count, j = 0; j < i; j++)
                     {
