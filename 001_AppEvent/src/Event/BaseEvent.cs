@@ -1,79 +1,152 @@
 using System;
-using System.Linq;
-using AppEvent.Result;
 using Newtonsoft.Json;
 
-namespace AppEvent.Event
-{
+using AppEvent.Event;
+
+namespace AppEvent.Event {
+
     /// <summary>
-    /// Base of every request. E is the concrete event type that FromJson deserializes into.
+    /// Marked serializable so requests can cross process or wire boundaries; every subclass must
+    /// stay serializable too.
     /// </summary>
     [Serializable]
-    public abstract class BaseEvent<E> : BaseEvent, IGenericEvent where E : IGenericEvent
-    {
-        public static String UNKNOWN = "BaseEvent.UNKNOWN";
+    public abstract class BaseEvent : EventArgs, IGenericEvent {
+        public string name { get; set; }
 
-        public bool UseHttpGet;
+        public object data { get; set; }
+     
+        public String Op;
+        public string UserName;
+        public string Pass;
+        public string ProdVer;
+        public string OpVenderId;
 
         /// <summary>
-        /// Async is derived from the name. A name missing from getSyncEvents, or a null list, makes
-        /// the event async. For example, ApptEvent("ApptEvent.Merge") is sync but
-        /// ApptEvent("ApptEvent.FindItems") is async.
+        /// The field is public, so JSON round-trips it. A deserialized event keeps the flag the
+        /// sender computed and does not recompute it.
         /// </summary>
-        public BaseEvent(string eventName) : base(eventName)
-        {
-            // This is a virtual call made from the base constructor. Overrides must not depend on
-            // subclass fields, which are not yet initialized here.
-            var syncOps = getSyncEvents();
-            Asycn = syncOps == null || !syncOps.Contains(eventName);
+        public bool _async;
+    
+        private bool encrypted = false;
+        /// <summary>
+        /// Compression defaults on and encryption off until a caller changes them.
+        /// </summary>
+        private bool compressed = true;
+        /// <summary>
+        /// Defaults to true, so a reply is expected unless this field is cleared.
+        /// </summary>
+        public bool _expectREsult = true;
+
+        /// <summary>
+        /// The reply as an EventResult. An event of the generic family answers through its own
+        /// FaultResult/SuccessResult, which IGenericEvent reaches; one of this family overrides these.
+        /// </summary>
+        public virtual EventResult FaultResult() {
+            return (EventResult)((IGenericEvent)this).FaultResult();
+        }
+
+        public virtual EventResult SuccessResult() {
+            return (EventResult)((IGenericEvent)this).SuccessResult();
+        }
+
+        IEventResult IGenericEvent.FaultResult() {
+            return FaultResult();
+        }
+
+        IEventResult IGenericEvent.SuccessResult() {
+            return SuccessResult();
         }
 
         /// <summary>
-        /// Used by deserialization. It leaves _async false, and JSON then overwrites the name.
+        /// The event name identifies the operation; results reuse it to signal success or fault.
         /// </summary>
-        public BaseEvent() : base(UNKNOWN)
-        {
+        public BaseEvent(String eventName) {
+            setName(eventName);
         }
 
-        public abstract string[] getSyncEvents();
-
-        public new abstract IEventResult FaultResult();
-
-
-        public new abstract IEventResult SuccessResult();
-
-
-        public string OpId { get; set; }
-
-        /// <summary>
-        /// This property only has a setter. Read the value back through isAsync.
-        /// </summary>
-        public bool Asycn
-        {
-            set { _async = value; }
+        public String getName() {
+            return name;
         }
 
-        /// <summary>
-        /// Defaults to POST unless UseHttpGet is set.
-        /// </summary>
-        public string getHttpMethod()
-        {
-            if (UseHttpGet)
-                return "GET";
-            return "POST";
+        public void setName(String name) {
+            this.name = name;
         }
 
-        /// <summary>
-        /// ISO dates with unspecified kind, so times are taken as written with no UTC or local
-        /// conversion. The argument name hides the data property.
-        /// </summary>
-        public IGenericEvent FromJson(string data)
+        public Object getData() {
+            return data;
+        }
+
+        public void setData(object data) {
+            this.data = data;
+        }
+
+        public bool isEncrypted()
         {
-            return (IGenericEvent) JsonConvert.DeserializeObject<E>(data, new JsonSerializerSettings
+            return encrypted;
+        }
+
+        public void setEncrypted(bool encrypted)
+        {
+            this.encrypted = encrypted;
+        }
+
+        public bool isCompressed()
+        {
+            return compressed;
+        }
+
+        public void setCompressed(bool compressed)
+        {
+            this.compressed = compressed;
+        }
+
+
+        public void setOp(string op)
+        {
+            this.Op = op;
+        }
+
+        public void setOpVender(string venderId)
+        {
+            OpVenderId = venderId;
+        }
+
+        public string getOp()
+        {
+            return Op;
+        }
+
+        public string getOpVender()
+        {
+            return OpVenderId;
+        }
+
+        public bool isAsync()
+        {
+            return _async;
+        }
+
+        IGenericEvent IGenericEvent.FromJson(string data)
+        {
+            return (IGenericEvent) JsonConvert.DeserializeObject(data, GetType(), new JsonSerializerSettings
             {
                 DateFormatHandling = DateFormatHandling.IsoDateFormat
                 , DateTimeZoneHandling = DateTimeZoneHandling.Unspecified
             });
         }
+        public bool expectResult() {
+            return _expectREsult;
+        }
+
+        /// <summary>
+        /// Stores credentials and product version as plain public fields carried with the request.
+        /// </summary>
+        public void setLogiInfo(string userName, string pass, string prodVer)
+        {
+            this.UserName = userName;
+            this.Pass = pass;
+            this.ProdVer = prodVer;
+        }
     }
+
 }
