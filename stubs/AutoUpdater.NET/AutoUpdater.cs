@@ -1,5 +1,5 @@
 // Stand-in for AutoUpdater.NET, the update service, which no package registry serves in a form
-// for this program: written from this repository's callers (015_StartClient). Start(url) reads
+// for this program: written from this repository's callers (StartClient). Start(url) reads
 // the text at url, hands it to ParseUpdateInfoEvent, and tells the user when the version parsed
 // from it is newer than InstalledVersion. It downloads and installs nothing.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for the cloud service the cloud edition (015_StartClient) talks to, a server this
+// Stand-in for the cloud service the cloud edition (StartClient) talks to, a server this
 // project does not hold. It answers GET /ping, GET /release (the latest release in releases.json
 // beside it, in the form the cloud edition's update check reads) and the event path of
 // MySchedular.Util.EventDispatcher: an AppEvent-family event runs in this project's own

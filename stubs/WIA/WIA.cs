@@ -1,5 +1,5 @@
 // Stand-in for Windows Image Acquisition (the scanner device interface), which is a device API
-// and not served: written from this repository's callers (009_MySchedular/src/ScanApi). It finds
+// and not served: written from this repository's callers (MySchedular/src/ScanApi). It finds
 // no device: DeviceManager lists none and the select dialog returns none, so the scan actions end
 // in their own "no scanner" message.
 using System;

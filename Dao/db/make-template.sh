@@ -2,11 +2,11 @@
 # Builds the template database Scheduler.fdb (schema version 2.0) next to this
 # script from schema-2.0.sql, as an embedded Firebird 3 database (no server
 # needed). The programs copy this file at first start and then run the upgrade
-# chain of 004_Service/src/DbService.cs on it.
+# chain of Service/src/DbService.cs on it.
 #
 # Needs isql from Firebird 3 (Debian: firebird3.0-utils provides isql-fb, and
 # firebird3.0-server-core the embedded engine). Set ISQL to use another binary.
-# Usage: bash 006_Dao/db/make-template.sh [output.fdb]
+# Usage: bash Dao/db/make-template.sh [output.fdb]
 set -euo pipefail
 
 here="$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)"
@@ -26,7 +26,7 @@ if [ -z "$isql" ]; then
 fi
 
 # The password must match the connection string in
-# 006_Dao/src/Generic/SessionProvider.cs (embedded access does not check it).
+# Dao/src/Generic/SessionProvider.cs (embedded access does not check it).
 password='YOUR_DB_PASSWORD'
 
 rm -f "$db"

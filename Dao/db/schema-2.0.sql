@@ -1,7 +1,7 @@
 /*
  * Scheduler database schema as it stood at version 2.0 (isql syntax).
  *
- * This is the starting point of the upgrade chain in 004_Service/src/DbService.cs
+ * This is the starting point of the upgrade chain in Service/src/DbService.cs
  * (2.0 -> 2.1.0 -> 2.1.5 -> 2.1.6 -> 2.1.7 -> 2.1.8 -> 2.2.0), which the programs run
  * at start-up. So this script must NOT contain what the chain adds later:
  *   - tables the chain creates: APPROLE, SYNCINFO, INVOICETAXITEM, SALERECORDTAXITEM,
@@ -14,7 +14,7 @@
  * rebuilt by step 2.1.7.
  *
  * Column names are the NHibernate mapping defaults (property name in upper case,
- * see 006_Dao/src/Mappings/*.hbm.xml), except APPSETTING.SETTINGKEY/SETTINGVALUE
+ * see Dao/src/Mappings/*.hbm.xml), except APPSETTING.SETTINGKEY/SETTINGVALUE
  * (KEY/VALUE; VALUE is a reserved word in Firebird 3).
  * Types: VARCHAR for strings, TIMESTAMP for DateTime, DECIMAL(18,6) for decimal,
  * INTEGER for int, SMALLINT (0/1) for bool, BLOB SUB_TYPE 0 for byte[].
