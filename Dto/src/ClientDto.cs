@@ -84,7 +84,7 @@ namespace Dto
       get
       {
         // The localized active or inactive label follows NameAndNo after four spaces.
-        return NameAndNo+"    "+ (IsActive ? AppResource.SchedulerResource.C_Active : AppResource.SchedulerResource.C_Inactive); ;
+        return NameAndNo+"    "+ (IsActive ? AppResource.SchedulerResource.C_Active : AppResource.SchedulerResource.C_Inactive);
       }
     }
 

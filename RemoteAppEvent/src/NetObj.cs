@@ -39,7 +39,7 @@ namespace RemoteAppEvent
         {
             if (obj == null)
             {
-                return null; ;
+                return null;
             }
 
             using (var m = new MemoryStream())

@@ -139,7 +139,7 @@ namespace RemoteDto
             {
                 if (UpdatedAt.HasValue)
                 {
-                    return SchedulerResource.Msg_Last_Update + ": " + UpdatedAt.ToString(); ;
+                    return SchedulerResource.Msg_Last_Update + ": " + UpdatedAt.ToString();
                 }
                 else
                 {

@@ -750,7 +750,7 @@ namespace MySchedular.ViewModels
         {
             get
             {
-                return new MyColor().FromStr(AppContext.Instance.appCfg.getValue(SettingKey.APPT_CANCELLED_COLOR)).ToColor().ToString(); ;
+                return new MyColor().FromStr(AppContext.Instance.appCfg.getValue(SettingKey.APPT_CANCELLED_COLOR)).ToColor().ToString();
             }
         }
 

@@ -219,7 +219,7 @@ namespace Start.ViewModels
             get
             {
                 var s = LicenseManager.Instance.GetLicenseStatus(Common.MyProduct.Scheduler);
-                return (s.Equals(Common.LicenseStatus.Ok) || s.Equals(Common.LicenseStatus.Expired) || MySchedular.Com.AppContext.Instance.otherCfg.EnableSimpleAuth) ? "Visible" : "Hidden"; ;
+                return (s.Equals(Common.LicenseStatus.Ok) || s.Equals(Common.LicenseStatus.Expired) || MySchedular.Com.AppContext.Instance.otherCfg.EnableSimpleAuth) ? "Visible" : "Hidden";
             }
         }
 
@@ -229,7 +229,7 @@ namespace Start.ViewModels
             {
                 if (_isLoading) return "Hidden";
                 var s = LicenseManager.Instance.GetLicenseStatus(Common.MyProduct.Scheduler);
-                return (s.Equals(Common.LicenseStatus.Ok) || s.Equals(Common.LicenseStatus.Expired) || MySchedular.Com.AppContext.Instance.otherCfg.EnableSimpleAuth) ? "Hidden" : "Visible"; ;
+                return (s.Equals(Common.LicenseStatus.Ok) || s.Equals(Common.LicenseStatus.Expired) || MySchedular.Com.AppContext.Instance.otherCfg.EnableSimpleAuth) ? "Hidden" : "Visible";
             }
         }
 
@@ -237,7 +237,7 @@ namespace Start.ViewModels
         {
             get
             {
-                if (_isLoading) return System.Windows.Visibility.Hidden.ToString(); ;
+                if (_isLoading) return System.Windows.Visibility.Hidden.ToString();
                 var s = LicenseManager.Instance.GetLicenseStatus(Common.MyProduct.Scheduler);
                 return (s.Equals(Common.LicenseStatus.Ok) || s.Equals(Common.LicenseStatus.Expired) || MySchedular.Com.AppContext.Instance.otherCfg.EnableSimpleAuth) ? System.Windows.Visibility.Visible.ToString() : System.Windows.Visibility.Hidden.ToString();
             }
