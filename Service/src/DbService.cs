@@ -99,13 +99,13 @@ namespace Service {
             dt_2_1_8.AddQuery("ALTER TABLE PAYMENTMETHOD ADD PRIMARY KEY (ID) ");
             // The payment method IDs are made new each time the constructor runs, so they differ
             // between databases. Rows should be matched by NAME, not ID.
-            dt_2_1_8.AddQuery("INSERT INTO PAYMENTMETHOD (ID, NAME, LABEL, BKCOLOR, ISENABLED, DORECEIVE) VALUES ('" + (string)ShortGuid.NewGuid() + "', 'CASH', '" + Sql(SchedulerResource.PayType_Cash) + "', '#FFF7D640', 1, 1)");
-            dt_2_1_8.AddQuery("INSERT INTO PAYMENTMETHOD (ID, NAME, LABEL, BKCOLOR, ISENABLED, DORECEIVE) VALUES ('" + (string)ShortGuid.NewGuid() + "', 'CHEQUE', '" + Sql(SchedulerResource.PayType_Cheque) + "', '#FF4287D8', 1, 1)");
-            dt_2_1_8.AddQuery("INSERT INTO PAYMENTMETHOD (ID, NAME, LABEL, BKCOLOR, ISENABLED, DORECEIVE) VALUES ('" + (string)ShortGuid.NewGuid() + "', 'CREDIT', '" + Sql(SchedulerResource.PayType_Credit) + "', '#FF5FECD2', 1, 1)");
-            dt_2_1_8.AddQuery("INSERT INTO PAYMENTMETHOD (ID, NAME, LABEL, BKCOLOR, ISENABLED, DORECEIVE) VALUES ('" + (string)ShortGuid.NewGuid() + "', 'DEBIT', '" + Sql(SchedulerResource.PayType_Debit) + "', '#FF8EF389', 1, 1)");
-            dt_2_1_8.AddQuery("INSERT INTO PAYMENTMETHOD (ID, NAME, LABEL, BKCOLOR, ISENABLED, DORECEIVE) VALUES ('" + (string)ShortGuid.NewGuid() + "', 'INSTORE', '" + Sql(SchedulerResource.PayType_Instore) + "', '#FF5FECD2', 1, 1)");
-            dt_2_1_8.AddQuery("INSERT INTO PAYMENTMETHOD (ID, NAME, LABEL, BKCOLOR, ISENABLED, DORECEIVE) VALUES ('" + (string)ShortGuid.NewGuid() + "', 'DEPOT', '" + Sql(SchedulerResource.PayType_Depot) + "', '#FF14C90B', 1, 1)");
-            dt_2_1_8.AddQuery("INSERT INTO PAYMENTMETHOD (ID, NAME, LABEL, BKCOLOR, ISENABLED, DORECEIVE) VALUES ('" + (string)ShortGuid.NewGuid() + "', 'BADDEBT', '" + Sql(SchedulerResource.PayType_BadDebit) + "', '#FFF18940', 1, 1)");
+            dt_2_1_8.AddQuery("INSERT INTO PAYMENTMETHOD (ID, NAME, LABEL, BKCOLOR, ISENABLED, DORECEIVE) VALUES ('" + ShortGuid.NewGuid() + "', 'CASH', '" + Sql(SchedulerResource.PayType_Cash) + "', '#FFF7D640', 1, 1)");
+            dt_2_1_8.AddQuery("INSERT INTO PAYMENTMETHOD (ID, NAME, LABEL, BKCOLOR, ISENABLED, DORECEIVE) VALUES ('" + ShortGuid.NewGuid() + "', 'CHEQUE', '" + Sql(SchedulerResource.PayType_Cheque) + "', '#FF4287D8', 1, 1)");
+            dt_2_1_8.AddQuery("INSERT INTO PAYMENTMETHOD (ID, NAME, LABEL, BKCOLOR, ISENABLED, DORECEIVE) VALUES ('" + ShortGuid.NewGuid() + "', 'CREDIT', '" + Sql(SchedulerResource.PayType_Credit) + "', '#FF5FECD2', 1, 1)");
+            dt_2_1_8.AddQuery("INSERT INTO PAYMENTMETHOD (ID, NAME, LABEL, BKCOLOR, ISENABLED, DORECEIVE) VALUES ('" + ShortGuid.NewGuid() + "', 'DEBIT', '" + Sql(SchedulerResource.PayType_Debit) + "', '#FF8EF389', 1, 1)");
+            dt_2_1_8.AddQuery("INSERT INTO PAYMENTMETHOD (ID, NAME, LABEL, BKCOLOR, ISENABLED, DORECEIVE) VALUES ('" + ShortGuid.NewGuid() + "', 'INSTORE', '" + Sql(SchedulerResource.PayType_Instore) + "', '#FF5FECD2', 1, 1)");
+            dt_2_1_8.AddQuery("INSERT INTO PAYMENTMETHOD (ID, NAME, LABEL, BKCOLOR, ISENABLED, DORECEIVE) VALUES ('" + ShortGuid.NewGuid() + "', 'DEPOT', '" + Sql(SchedulerResource.PayType_Depot) + "', '#FF14C90B', 1, 1)");
+            dt_2_1_8.AddQuery("INSERT INTO PAYMENTMETHOD (ID, NAME, LABEL, BKCOLOR, ISENABLED, DORECEIVE) VALUES ('" + ShortGuid.NewGuid() + "', 'BADDEBT', '" + Sql(SchedulerResource.PayType_BadDebit) + "', '#FFF18940', 1, 1)");
             dt_2_1_8.AddQuery("ALTER TABLE APPT ADD SECRESOURCEID VARCHAR(255) ");
             dt_2_1_8.AddQuery("ALTER TABLE SALERECORD ADD CLIENTID VARCHAR(255) ");
             updates.Add(dt_2_1_8);

@@ -249,7 +249,7 @@ namespace MySchedular.Other
             {
                 if (Data != null)
                 {
-                    return new BitmapImage(new Uri(MySchedular.Com.AppContext.Instance.connProxy.ServerUrl + "/view/img/logo/" + Data.Id + "?token=" + MySchedular.Com.AppContext.Instance.connProxy.Token + "&d="+ (string)ShortGuid.NewGuid()));
+                    return new BitmapImage(new Uri(MySchedular.Com.AppContext.Instance.connProxy.ServerUrl + "/view/img/logo/" + Data.Id + "?token=" + MySchedular.Com.AppContext.Instance.connProxy.Token + "&d="+ ShortGuid.NewGuid()));
                 }
                 else
                 {

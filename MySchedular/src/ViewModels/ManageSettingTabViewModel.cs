@@ -804,7 +804,7 @@ namespace MySchedular.ViewModels
                 // The random "d" parameter makes each URL unique, so a freshly uploaded logo is
                 // fetched again instead of served from cache.
                 if (Cfg != null)
-                    return new BitmapImage(new Uri(AppContext.Instance.connProxy.ServerUrl + "/view/img/logo/" + Cfg.Id + "?token=" + AppContext.Instance.connProxy.Token + "&d=" + (string)ShortGuid.NewGuid()));
+                    return new BitmapImage(new Uri(AppContext.Instance.connProxy.ServerUrl + "/view/img/logo/" + Cfg.Id + "?token=" + AppContext.Instance.connProxy.Token + "&d=" + ShortGuid.NewGuid()));
 
                 return new BitmapImage(new Uri("/MyScheduler;component/Images/anonymous-icon.png", UriKind.RelativeOrAbsolute));
             }

@@ -1240,7 +1240,7 @@ namespace MySchedular.ViewModels
                         dto.EndTime = dto.StartTime.Add(span);
                         // A fresh id, status NEW and ApptNo 0 turn the copied DTO into a new
                         // appointment instead of an update of the source.
-                        dto.Id = (String)ShortGuid.NewGuid();
+                        dto.Id = ShortGuid.NewGuid();
                         dto.Status = ApptStatus.NEW;
                         dto.ApptNo = 0;
 
