@@ -36,7 +36,7 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void ProductMergedTwiceIsAddedThenUpdated()
+        public void ProductMergedTwiceIsAddedThenUpdatedAndRemoved()
         {
             var product = new MyProductDto { Name = Handlers.Unique("Shampoo"), Barcode = Handlers.Unique("B"), Price = 9.5m, IsActive = true };
 
@@ -49,6 +49,10 @@ namespace Suite.Tests
             stored.Price = 11m;
             Handlers.Run<ProductEventResult>(new ProductEvent(ProductEvent.Merge) { product = stored, Op = "admin" });
             Assert.Equal(11m, Handlers.Run<ProductEventResult>(new ProductEvent(ProductEvent.FindById) { ProductId = product.Id }).Product.Price);
+
+            // The merchandise tab removes a product by its id.
+            Handlers.Run<ProductEventResult>(new ProductEvent(ProductEvent.DeleteById) { ProductId = product.Id, Op = "admin" });
+            Assert.Null(Handlers.Run<ProductEventResult>(new ProductEvent(ProductEvent.FindById) { ProductId = product.Id }).Product);
         }
 
         [Fact]
