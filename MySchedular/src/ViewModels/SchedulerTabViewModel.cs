@@ -815,10 +815,16 @@ namespace MySchedular.ViewModels
         private void RefreshCanelderContent()
         {
             refreshingCalendar = true;
-            WaitCursor.Show();
-            RefreshColumns();
-            RefreshItems();
-            refreshingCalendar = false;
+            try
+            {
+                WaitCursor.Show();
+                RefreshColumns();
+                RefreshItems();
+            }
+            finally
+            {
+                refreshingCalendar = false;
+            }
 
             NotifyOfPropertyChange(() => Appts);
         }
