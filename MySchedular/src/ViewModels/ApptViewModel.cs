@@ -1693,7 +1693,7 @@ namespace MySchedular.ViewModels
             returnItem.Appt = appt;
 
             AppContext.Instance.windowManager.ShowDialog(returnItem, null, settings);
-            if (returnItem.IsSaved)
+            if (returnItem.IsSaved && returnItem.SelectedTreatProc != null)
             {
                 // Picking a course sets both the course id and the prescription id on the
                 // in-memory treatment. They reach the server only as ProcId and PrescId on the
