@@ -6,7 +6,6 @@ using Dto;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
-using System.Reflection;
 using MySchedular.Util;
 using MySchedular.Views;
 using Master = MySchedular.Com;
@@ -254,7 +253,7 @@ namespace MySchedular.ViewModels {
             JinTuiHuoItemEditViewModel itemEditViewModel = new JinTuiHuoItemEditViewModel();
             itemEditViewModel.PrepareData();
             InventoryTransactionItemDto originalItem = this.SelectedItem;
-            itemEditViewModel.Item = CopyItem(originalItem);
+            itemEditViewModel.Item = originalItem.TranslateTo<InventoryTransactionItemDto>();
             Master.AppContext.Instance.windowManager.ShowDialog(itemEditViewModel, null, settings);
 
             if (itemEditViewModel.Saved) {
@@ -276,16 +275,6 @@ namespace MySchedular.ViewModels {
                 JinTuiHuo.UpdateTotal();
                 NotifyOfPropertyChange(() => MoneyInfo);
             }
-        }
-
-        private static InventoryTransactionItemDto CopyItem(InventoryTransactionItemDto source) {
-            InventoryTransactionItemDto copy = new InventoryTransactionItemDto();
-            foreach (PropertyInfo p in typeof(InventoryTransactionItemDto).GetProperties()) {
-                if (p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0) {
-                    p.SetValue(copy, p.GetValue(source, null), null);
-                }
-            }
-            return copy;
         }
 
         public void DoRemoveItem() {
