@@ -11,12 +11,19 @@ namespace LocalService
         {
         }
         /// <summary>
+        /// The stored settings, or the defaults while no settings file exists.
+        /// </summary>
+        private LocalCfg StoredOrDefault()
+        {
+            return this.localCfgDao.Get() ?? new LocalCfg();
+        }
+        /// <summary>
         /// Returns the default value when no settings file exists; every getter here shares
         /// this.
         /// </summary>
         public bool getShowCancelled()
         {
-            return (this.localCfgDao.Get() ?? new LocalCfg()).ShowCancelled;
+            return StoredOrDefault().ShowCancelled;
         }
         public void setShowCancelledLocal(bool value)
         {
@@ -34,7 +41,7 @@ namespace LocalService
         /// </summary>
         public bool getShowNew()
         {
-            return !(this.localCfgDao.Get() ?? new LocalCfg()).HideNew;
+            return !StoredOrDefault().HideNew;
         }
         public void setShowNew(bool value)
         {
@@ -47,7 +54,7 @@ namespace LocalService
         }
         public bool getShowCheckin()
         {
-            return !(this.localCfgDao.Get() ?? new LocalCfg()).HideCheckedIn;
+            return !StoredOrDefault().HideCheckedIn;
         }
         public void setShowCheckin(bool value)
         {
@@ -60,7 +67,7 @@ namespace LocalService
         }
         public bool getShowClosed()
         {
-            return !(this.localCfgDao.Get() ?? new LocalCfg()).HideClosed;
+            return !StoredOrDefault().HideClosed;
         }
         public void setShowClosed(bool p)
         {
@@ -73,7 +80,7 @@ namespace LocalService
         }
         public bool getShowBilled()
         {
-            return !(this.localCfgDao.Get() ?? new LocalCfg()).HideBilled;
+            return !StoredOrDefault().HideBilled;
         }
         public void setShowBilled(bool p)
         {
@@ -86,11 +93,11 @@ namespace LocalService
         }
         public bool getShowPaid()
         {
-            return !(this.localCfgDao.Get() ?? new LocalCfg()).HidePaid;
+            return !StoredOrDefault().HidePaid;
         }
         public bool getShowOffDuty()
         {
-            return (this.localCfgDao.Get() ?? new LocalCfg()).ShowOffDuty;
+            return StoredOrDefault().ShowOffDuty;
         }
         public void setShowOffDuty(bool p)
         {
@@ -103,7 +110,7 @@ namespace LocalService
         }
         public bool getShowAllColumns()
         {
-            return (this.localCfgDao.Get() ?? new LocalCfg()).ShowAllColumns;
+            return StoredOrDefault().ShowAllColumns;
         }
         public void setShowAllColumns(bool p)
         {
@@ -125,7 +132,7 @@ namespace LocalService
         }
         public bool getShowHasBalance()
         {
-            return !(this.localCfgDao.Get() ?? new LocalCfg()).HideHasBalance;
+            return !StoredOrDefault().HideHasBalance;
         }
         public void setShowHasBalance(bool p)
         {
@@ -138,7 +145,7 @@ namespace LocalService
         }
         public bool getHideTipsAtStartup()
         {
-            return (this.localCfgDao.Get() ?? new LocalCfg()).HideTipsAtStartup;
+            return StoredOrDefault().HideTipsAtStartup;
         }
         public void setHideTipsAtStartup(bool value)
         {
