@@ -170,14 +170,17 @@ namespace MyServer
 
         private bool isClientVerified(Guid id)
         {
-            if (_clients != null)
+            lock (removeClientLock)
             {
-                foreach (MyUserDto d in _clients)
+                if (_clients != null)
                 {
-                    if (d.Id.Equals(id.ToString()))
+                    foreach (MyUserDto d in _clients)
                     {
-                        write("Check verification for [" + d.UserName + "], result is " + d.IsVerified);
-                        return d.IsVerified;
+                        if (d.Id.Equals(id.ToString()))
+                        {
+                            write("Check verification for [" + d.UserName + "], result is " + d.IsVerified);
+                            return d.IsVerified;
+                        }
                     }
                 }
             }
@@ -186,18 +189,21 @@ namespace MyServer
 
         private void VerifyClient(Guid id, String userName)
         {
-            if (_clients != null)
+            lock (removeClientLock)
             {
-                foreach (MyUserDto d in _clients)
+                if (_clients != null)
                 {
-                    if (d.Id.Equals(id.ToString()))
+                    foreach (MyUserDto d in _clients)
                     {
-                        d.IsVerified = true;
-                        d.UserName = userName;
-                        d.LastLogin = DateTime.Now;
-                        write(userName + " login is verified");
+                        if (d.Id.Equals(id.ToString()))
+                        {
+                            d.IsVerified = true;
+                            d.UserName = userName;
+                            d.LastLogin = DateTime.Now;
+                            write(userName + " login is verified");
 
-                        break;
+                            break;
+                        }
                     }
                 }
             }
@@ -209,7 +215,10 @@ namespace MyServer
             dto.Id = id.ToString();
             dto.Ip = ((IPEndPoint)server.ClientStreams[id].EndPoint).Address.ToString();
             dto.IsVerified = false;
-            _clients.Add(dto);
+            lock (removeClientLock)
+            {
+                _clients.Add(dto);
+            }
             NotifyOfPropertyChange(() => MyClients);
         }
         private void RemoveClient(Guid id)
@@ -663,6 +672,7 @@ namespace MyServer
                             foreach (Guid g in clients)
                             {
                                 if (g.Equals(e.Guid) && mev.Dest.Equals(MsgDest.OTHER_CONNECTION)) continue;
+                                if (!isClientVerified(g)) continue;
                                 server.ClientStreams[g].Send(new NetObject()
                                 {
                                     Name = "Msg",
