@@ -1444,6 +1444,10 @@ namespace MySchedular.ViewModels
                     {
                         return null;
                     }
+                    foreach (ApptItem dto in res.Items)
+                    {
+                        _processAppts.Add(ObjUtil.DtoToAppt(dto));
+                    }
                     loadProcessAppts = true;
                 }
                 // The queue header is rewritten on every read, using the current item count.
