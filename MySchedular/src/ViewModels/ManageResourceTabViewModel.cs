@@ -227,7 +227,8 @@ namespace MySchedular.ViewModels
             {
                 this._searchStr = value;
                 this.NotifyOfPropertyChange(() => SearchStr);
-                // The filter is stored on PageModel but not sent until the next search.
+                // The filter is kept on PageModel, which narrows the page's rows to it at the next
+                // search.
                 PageModel.FilterStr = _searchStr;
             }
         }
@@ -271,7 +272,7 @@ namespace MySchedular.ViewModels
                         PopUpUtil.Error(result.Msg);
                         return;
                     }
-                    PageModel.Items = result.Items;
+                    PageModel.TotalItems = result.Items;
                     PageModel.ItemsCount = result.TotalItem;
                     // PageModel is changed in place rather than assigned, so the rows must be
                     // rebuilt explicitly.
