@@ -217,9 +217,9 @@ namespace AppEventHandler.Handler
 
         /// <summary>
         /// Fills ship-to, bill-to, sale records, paid sum and vendor in five parallel tasks, then
-        /// polls every 30 ms until all flags are set or 8000 ms pass. After a timeout the caller
-        /// gets a partly filled invoice, and tasks still running may write into result after
-        /// return. An exception in a task leaves its flag unset, so the caller waits the full 8 s.
+        /// polls every 30 ms until all flags are set, a task fails or 8000 ms pass. After a timeout
+        /// the caller gets a partly filled invoice, and tasks still running may write into result
+        /// after return. The exception of a failed task is thrown to the caller.
         /// </summary>
         private void LoadInvoiceInfo(InvoiceEventResult result)
         {
@@ -233,43 +233,47 @@ namespace AppEventHandler.Handler
 
                 // The flags are plain captured locals written from other threads, with no lock or
                 // volatile.
-                System.Threading.Tasks.Task.Factory.StartNew(() =>
+                var shipToTask = System.Threading.Tasks.Task.Factory.StartNew(() =>
                 {
                     result.Invoice.ShipTo = clientService.FindPatientById(result.Invoice.Invoice.ShipTo);
                     shipToLoaded = true;
                 });
 
-                System.Threading.Tasks.Task.Factory.StartNew(() =>
+                var billToTask = System.Threading.Tasks.Task.Factory.StartNew(() =>
                 {
                     result.Invoice.BillTo = clientService.FindPatientById(result.Invoice.Invoice.BillTo);
                     billToLoaded = true;
                 });
 
-                System.Threading.Tasks.Task.Factory.StartNew(() =>
+                var srTask = System.Threading.Tasks.Task.Factory.StartNew(() =>
                 {
                     result.Invoice.SaleRecords = saleRecordService.getSaleItemsByInvoiceId(result.Invoice.Invoice.Id);
                     srLoaded = true;
                 });
 
-                System.Threading.Tasks.Task.Factory.StartNew(() =>
+                var paidTask = System.Threading.Tasks.Task.Factory.StartNew(() =>
                 {
                     result.Invoice.Paid = paymentService.getInvoicePaymentSum(result.Invoice.Invoice.Id);
                     paidLoaded = true;
                 });
 
-                System.Threading.Tasks.Task.Factory.StartNew(() =>
+                var venderTask = System.Threading.Tasks.Task.Factory.StartNew(() =>
                 {
                     result.Invoice.Vender = mainService.getVenderCfg();
                     venderLoaded = true;
                 });
 
+                var tasks = new[] { shipToTask, billToTask, srTask, paidTask, venderTask };
                 DateTime start = DateTime.Now;
                 while (true)
                 {
                     if (shipToLoaded && billToLoaded && srLoaded && paidLoaded && venderLoaded) break;
+                    if (Array.Exists(tasks, t => t.IsFaulted)) break;
                     if ((DateTime.Now - start).TotalMilliseconds > 8000) break;
                     System.Threading.Thread.Sleep(30);
                 }
+                // A failed load is thrown, so the caller gets its fault, not a part-filled invoice.
+                foreach (var t in tasks) if (t.IsFaulted) throw t.Exception.InnerException;
             }
         }
     }
