@@ -148,10 +148,12 @@ namespace MySchedular.ViewModels {
             ProductEvent evt = new ProductEvent(ProductEvent.Merge) {
                 product = _product
             };
-            new EventDispatcher().Dispatch(evt, null);
-
-            // Saved is set whatever the dispatch returned, so the caller refreshes its list even
-            // when the merge failed.
+            EventResult result = new EventDispatcher().Dispatch(evt, null);
+            // A failed merge is shown and the dialog stays open.
+            if (!result.Success) {
+                PopUpUtil.Error(result.Msg);
+                return;
+            }
             this.Saved = true;
             base.TryClose();
         }

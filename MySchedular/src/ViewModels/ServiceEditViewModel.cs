@@ -132,11 +132,16 @@ namespace MySchedular.ViewModels
             // empty. If the tax list failed to load, the stored taxes are left unchanged.
             if (_taxList != null)
                 _myservice.Taxs = string.Join(",", selectedTaxIds);
-            new EventDispatcher().Dispatch(
+            EventResult result = new EventDispatcher().Dispatch(
                 new MyServEvent(MyServEvent.Merge) { Service = MyService, CatId = CatId },
                 null
                 );
-            // Set once the merge has been dispatched; its result is not inspected.
+            // A failed merge is shown and the dialog stays open.
+            if (!result.Success)
+            {
+                PopUpUtil.Error(result.Msg);
+                return;
+            }
             Saved = true;
             TryClose();
         }
