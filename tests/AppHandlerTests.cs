@@ -157,6 +157,10 @@ namespace Suite.Tests
             var untyped = NewCalendarEvent(def, resourceId, day.AddHours(16));
             untyped.EventDefId = null;
             Handlers.Run<MyEventEventResult>(new MyEventEvent(MyEventEvent.MergeEvent) { Evnt = untyped, Op = "admin" });
+            var weekly = NewCalendarEvent(def, resourceId, day.AddDays(-7).AddHours(8));
+            weekly.Recur = "WEEKLY:1";
+            weekly.RangeEnd = weekly.EventRangeEnd = day.AddDays(1);
+            Handlers.Run<MyEventEventResult>(new MyEventEvent(MyEventEvent.MergeEvent) { Evnt = weekly, Op = "admin" });
 
             var result = Handlers.Run<BulkDataEventResult>(new BulkDataEvent(BulkDataEvent.ColumnsAndAppts) { StartDate = day, EndDate = day });
 
@@ -169,6 +173,8 @@ namespace Suite.Tests
             Assert.Equal("#FFFF0000", parsed["BkColor"]);
             // An event saved with no kind takes the colour of the kind its subject names.
             Assert.Equal("#FFFF0000", Assert.Single(result.Evnts, e => (string)e["Id"] == untyped.Id)["BkColor"]);
+            // A weekly event saved with no range start recurs from the week it starts.
+            Assert.Equal(day.AddHours(8), Assert.Single(result.Evnts, e => (string)e["Id"] == weekly.Id)["StartDate"]);
             Assert.Contains(result.Columns, c => c.Id == resourceId);
         }
     }

@@ -203,11 +203,11 @@ namespace Service
                 if ("NONE".Equals(evnt.Recur))
                     continue;
                 
-                // Recurring events require RangeStart. If RangeStart falls on the same day as
-                // StartFrom, expansion starts the next day, because that day was already emitted
-                // above. The time of day comes from StartFrom: StartFrom 3 Mar 09:30 and
-                // RangeStart 3 Mar give 4 Mar 09:30.
-                start = evnt.RangeStart!=null&&evnt.RangeStart.Value.Date.Equals(evnt.StartFrom.Date) ? evnt.RangeStart.Value.Date.AddDays(1).AddMinutes(evnt.StartFrom.TimeOfDay.TotalMinutes) : evnt.RangeStart.Value.Date.AddMinutes(evnt.StartFrom.TimeOfDay.TotalMinutes);
+                // A recurring event with no RangeStart ranges from StartFrom's day. If RangeStart
+                // falls on the same day as StartFrom, expansion starts the next day, because that
+                // day was already emitted above. The time of day comes from StartFrom: StartFrom
+                // 3 Mar 09:30 and RangeStart 3 Mar give 4 Mar 09:30.
+                start = evnt.RangeStart==null||evnt.RangeStart.Value.Date.Equals(evnt.StartFrom.Date) ? evnt.StartFrom.Date.AddDays(1).AddMinutes(evnt.StartFrom.TimeOfDay.TotalMinutes) : evnt.RangeStart.Value.Date.AddMinutes(evnt.StartFrom.TimeOfDay.TotalMinutes);
                 if (evnt.AllDayEvent)
                     start = start.Date;
                 var rcount = 0;
