@@ -268,12 +268,11 @@ namespace AppEventHandler.Handler
                 while (true)
                 {
                     if (shipToLoaded && billToLoaded && srLoaded && paidLoaded && venderLoaded) break;
-                    if (Array.Exists(tasks, t => t.IsFaulted)) break;
+                    // A failed load is thrown, so the caller gets its fault, not a part-filled invoice.
+                    foreach (var t in tasks) if (t.IsFaulted) throw t.Exception.InnerException;
                     if ((DateTime.Now - start).TotalMilliseconds > 8000) break;
                     System.Threading.Thread.Sleep(30);
                 }
-                // A failed load is thrown, so the caller gets its fault, not a part-filled invoice.
-                foreach (var t in tasks) if (t.IsFaulted) throw t.Exception.InnerException;
             }
         }
     }
